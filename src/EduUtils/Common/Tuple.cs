@@ -1,0 +1,16 @@
+namespace EduUtils.Common {
+    /// <summary>
+    /// Mutable fields and reference equality: two tuples holding equal values are not Equal.
+    /// </summary>
+    public class Tuple <T1, T2>
+    {
+        public T1 First;
+        public T2 Second;
+
+        public Tuple(T1 first, T2 second)
+        {
+            First = first;
+            Second = second;
+        }
+    }
+}

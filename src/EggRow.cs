@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class EggRow : MonoBehaviour
+{
+    public EggGrass[] eggsGrass;
+
+    /// <summary>
+    /// Turns on the first eggNumber grasses. eggNumber must not exceed eggsGrass.Length.
+    /// </summary>
+    public void SetEggsActive(bool activ, int eggNumber)
+    {
+        for (int i = 0; i < eggNumber; i++)
+        {
+            eggsGrass[i].SetEggActive(true);
+        }
+    }
+
+    public void ResetEggs()
+    {
+        for (int i = 0; i < eggsGrass.Length; i++)
+        {
+            eggsGrass[i].ResetEgg();
+        }
+    }
+}

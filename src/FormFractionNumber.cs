@@ -1,0 +1,92 @@
+using DG.Tweening;
+using System.Collections.Generic;
+using UnityEngine;
+using EduUtils.Visual;
+
+public class FormFractionNumber : MonoBehaviour
+{
+    public ObjectSequence numberSeqeunce;
+    public ObjectSequence oneDigit;
+    public ObjectSequence[] twoDigit;
+    public GameObject oneDigitHover;
+    public GameObject[] twoDigitHover;
+
+    [ReadOnly]
+    public int number;
+
+    Tween hover;
+    List<Tween> hovers = new List<Tween>();
+
+    /// <summary>
+    /// Single digits use frame 0 with one sprite. Two digits use frame 1, with one sprite per
+    /// digit, most significant first.
+    /// </summary>
+    public void SetNumber(int NumberToSet)
+    {
+        string numberString = NumberToSet.ToString();
+        if (numberString.Length == 1)
+        {
+            number = NumberToSet;
+            numberSeqeunce.setCurrentChildIndex(0);
+            oneDigit.setCurrentChildIndex(NumberToSet);
+        }
+        if (numberString.Length == 2)
+        {
+            numberSeqeunce.setCurrentChildIndex(1);
+            char[] sirr = numberString.ToCharArray();
+            for (int i = 0; i < sirr.Length; i++)
+            {
+                int slotColor = int.Parse(sirr[i].ToString());
+                twoDigit[i].setCurrentChildIndex(slotColor);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Yoyo-loops the alpha between 1 and 0 while active. When inactive it kills the loop and fades
+    /// back to opaque over one second. Only the one-digit tween is tracked in hover, so a repeated
+    /// activate does not start a second one.
+    /// </summary>
+    public void HoverActive(bool active)
+    {
+        string numberString = number.ToString();
+        if (numberString.Length == 1)
+        {
+            if (active)
+            {
+                if (hover == null)
+                {
+                    hover = oneDigitHover.GetComponent<SpriteRenderer>().DOFade(0, 1).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
+                }
+            }
+            else
+            {
+                if (hover != null)
+                    hover.Kill();
+                hover = null;
+                oneDigitHover.GetComponent<SpriteRenderer>().DOFade(1, 1).SetEase(Ease.Linear);
+            }
+        }
+        if (numberString.Length == 2)
+        {
+            for (int i = 0; i < twoDigitHover.Length; i++)
+            {
+                if (active)
+                {
+                    if (hovers[i] == null)
+                    {
+                        hover = twoDigitHover[i].GetComponent<SpriteRenderer>().DOFade(0, 1).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
+                    }
+                    hovers.Add(hover);
+                }
+                else
+                {
+                    if (hovers[i] != null)
+                        hovers[i].Kill();
+                    hovers.Clear();
+                    twoDigitHover[i].GetComponent<SpriteRenderer>().DOFade(1, 1).SetEase(Ease.Linear);
+                }
+            }
+        }
+    }
+}
