@@ -446,6 +446,8 @@ namespace UnityEngine
             return pendingOperation;
         }
 
+        internal static void CancelRequest() => pendingScene = null;
+
         internal static void LoadNow(string name)
         {
             foreach (GameObject root in Roots().Where(r => !r.keepOnLoad).ToList())

@@ -32,10 +32,13 @@ namespace UnityEngine
 
         public static bool HasScene(string name) => Engine.sceneBuilders.ContainsKey(name);
 
-        /// <summary>Loads at once; a name with no builder logs an error, as a load from the game does.</summary>
+        /// <summary>Loads at once and runs the first frame; a name with no builder logs an error, as a load from the game does.</summary>
         public static void LoadScene(string name)
         {
-            if (Engine.RequestScene(name) != null) RunFrame();
+            if (Engine.RequestScene(name) == null) return;
+            Engine.CancelRequest();
+            Engine.LoadNow(name);
+            RunFrame();
         }
 
         /// <summary>Keeps the object out of the scene, as a prefab asset: no messages, not found, copied by Instantiate.</summary>

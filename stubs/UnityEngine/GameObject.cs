@@ -70,6 +70,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             var c = (Component)Activator.CreateInstance(type, true);
+            InitSerialized(c);
             Attach(c);
             foreach (var req in type.GetCustomAttributes(typeof(RequireComponent), true).Cast<RequireComponent>())
             {

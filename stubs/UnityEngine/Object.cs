@@ -170,6 +170,27 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// As Unity's serializer does for a new script, serialized arrays, lists and
+        /// [Serializable] objects start empty rather than null.
+        /// </summary>
+        internal static void InitSerialized(Component c)
+        {
+            for (Type t = c.GetType(); t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    Type ft = f.FieldType;
+                    if (f.IsInitOnly || f.GetValue(c) != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || !Serializable(ft)) continue;
+                    if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) || ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(ft))
+                    {
+                        f.SetValue(c, Activator.CreateInstance(ft, true));
+                    }
+                }
+            }
+        }
+
         private static bool Serializable(Type t)
         {
             if (t.IsArray) return Serializable(t.GetElementType());
