@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace EduUtils.Events
+{
+    /// <summary>
+    /// The object that reports a particle effect's events, such as ParticleSystemCleaner.
+    /// </summary>
+    public class ParticleSystemEvent : MonoBehaviour
+    {
+    }
+}
