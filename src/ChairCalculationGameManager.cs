@@ -4,7 +4,6 @@ using EduUtils.GameUtil;
 using EduUtils.Sound;
 using EduUtils.Visual;
 using EduUtils.Visual.FadeScreen;
-using Logging;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using EduUtils.GameUtil;
-using EduUtils.Interface.Deprecated;
 using EduUtils.Events;
 using EduUtils.Visual.FadeScreen;
 using EduUtils.Sound;

@@ -253,7 +253,7 @@ public class FormCompareFractionGameManager : CustomGameScript
         // directly.
         toCompleteForm.setCurrentChildIndex(formIndex);
         toCompleteFormScript = toCompleteForm.GetCurrentSavedComponent<FormCompareFractionForm>();
-        toCompleteFormScript.ResetForm();
+        toCompleteFormScript.ResetForm(false);
         toCompleteFormScript.SetNumitor();
 
     }

@@ -1,5 +1,4 @@
 using EduUtils.GameUtil;
-using EduUtils.Interface.Deprecated;
 using EduUtils.Events;
 using EduUtils.Visual.FadeScreen;
 using EduUtils.Sound;
@@ -128,7 +127,7 @@ public class FormFractionGameManager : CustomGameScript
                 clickSound = sManager.Play(clickFXClip);
 
                 numbers[_hoverIndex].gameObject.SetActive(true);
-                numbers[_hoverIndex].setCurrentChildIndex(target.CurrentChildIndex);
+                numbers[_hoverIndex].setCurrentChildIndex((int)target.CurrentChildIndex);
                 _hoverIndex++;
                 _hoverIndex = Mathf.Clamp(_hoverIndex, 0, 2);
 

@@ -14,7 +14,7 @@ public class FormSideBox : MonoBehaviour {
     /// Maps the shown child index 0..3 to 3..6 sides; any other index leaves sideNumber unchanged.
     /// </summary>
     public void Init() {
-        int x = sideNumberSequence.CurrentChildIndex;
+        int x = (int)sideNumberSequence.CurrentChildIndex;
         if(x == 0) {
             sideNumber = 3;
         } else if(x == 1) {

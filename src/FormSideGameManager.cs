@@ -1,4 +1,3 @@
-using EduUtils.Data.CertHandler;
 using EduUtils.Events;
 using EduUtils.GameUtil;
 using EduUtils.Sound;

@@ -4,23 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using System.Runtime.CompilerServices;
-using EduUtils.Common.Logging;
 using EduUtils.GameUtil;
-using EduUtils.Common.UnityEngine;
-using EduUtils.Common.DesignPattern.TemplateMethod;
-using EduUtils.Common.DesignPattern.Composite;
-using EduUtils.Common.DesignPattern.Commons;
-using EduUtils.Common.DesignPattern.Memento;
-using EduUtils.Common.DesignPattern.ChainOfResponsability;
-using EduUtils.Common.DesignPattern.Proxy;
-using EduUtils.Common.DesignPattern.Observer;
-using EduUtils.Common.DesignPattern.Null;
-using EduUtils.Common.DesignPattern.Flyweight;
-using EduUtils.Creation.Loader;
-using EduUtils.Creation.Loader.Handler;
-using EduUtils.Data.Formatter;
-using EduUtils.Data.Netwrk;
-using EduUtils.Common.Threads;
 using EduUtils.Events;
 using System.Text;
 using EduUtils.Visual;
@@ -106,7 +90,7 @@ public class GraphicRepresentationCalcGame : CustomGameScript {
     private void DoNumberClick(ObjectSequence target, MouseEventType type) {
         if(type == MouseEventType.OVER && _canClick) {
             _clickFXClip.Play();
-            _currentCalcTemplate.OnKeyClick(target.CurrentChildIndex);
+            _currentCalcTemplate.OnKeyClick((int)target.CurrentChildIndex);
         }
     }
 

@@ -1,8 +1,6 @@
 using EduUtils.Events;
-using EduUtils.Interface.AudioIntro;
 using EduUtils.Interface.Navigation;
 using EduUtils.Sound;
-using EduUtils.Utils;
 using UnityEngine;
 
 public class Mate3GameCloseButton : MonoBehaviour

@@ -1,5 +1,4 @@
 using EduUtils.GameUtil;
-using EduUtils.Interface.Deprecated;
 using EduUtils.Sound;
 using EduUtils.Visual.FadeScreen;
 using UnityEngine;

@@ -90,8 +90,8 @@ public class ShapeElementTypeGame : CustomGameScript
     {
         if (type == MouseEventType.CLICK && canClick)
         {
-            int indexOfTarget = elements.CurrentChildIndex;
-            int indexOfClicked = target.CurrentChildIndex;
+            int indexOfTarget = (int)elements.CurrentChildIndex;
+            int indexOfClicked = (int)target.CurrentChildIndex;
 
             HandleAnswer(indexOfTarget == indexOfClicked, target.gameObject);
         }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using System.Text.RegularExpressions;
-using IxreTor.Game;
 using EduUtils.Events;
 using EduUtils.GameUtil;
 using EduUtils.Visual;

@@ -136,7 +136,7 @@ namespace Scripts.Games.Cap0.Game5
 				target.transform.DOScale(1.05f, 0.15f).SetEase(Ease.OutBack);
 				target.transform.DOScale(1.0f, 0.15f).SetEase(Ease.OutBack).SetDelay(0.15f);
 
-				fractions[fractionIndex].SetCurrentCellNumber(target.CurrentChildIndex);
+				fractions[fractionIndex].SetCurrentCellNumber((int)target.CurrentChildIndex);
             }
 		}
 

@@ -256,7 +256,7 @@ namespace ObvoVik.Scripts.Games.Cap3.Game2
 
                 hoverIndex = Mathf.Clamp(hoverIndex, 0, resultNumbers.Length - 1);
                 resultNumbers[hoverIndex].gameObject.SetActive(true);
-                resultNumbers[hoverIndex].setCurrentChildIndex(target.CurrentChildIndex);
+                resultNumbers[hoverIndex].setCurrentChildIndex((int)target.CurrentChildIndex);
                 // May reach resultNumbers.Length, which marks the answer as complete.
                 hoverIndex++;
 
