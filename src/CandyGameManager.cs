@@ -182,6 +182,10 @@ public class CandyGameManager : CustomGameScript
         // Both number displays show FirstTerm.
         thirdNumber.setCurrentChildIndex(calc.FirstTerm);
 
+        // Mended: question1.Init() ran after the candies were counted, so questionNumbers[0]
+        // still held the last round's first term (none in the first round); it runs first now.
+        question1.Init();
+
         foreach (var candy in candys)
             candy.gameObject.SetActive(false);
 
@@ -200,8 +204,6 @@ public class CandyGameManager : CustomGameScript
         }
 
 
-
-        question1.Init();
 
         MakeQuestionVisible(question1);
 
