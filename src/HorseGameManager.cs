@@ -108,14 +108,18 @@ public class HorseGameManager : CustomGameScript
                 {
                     if (correctNumbersZecimaleList.Contains(hovers[i].hoverNumber))
                     {
-                        int index = correctNumbersZecimaleList.IndexOf(hovers[i].hoverNumber);// ma uit unde sunt in alea pe care le verific si daca are si ala unitate aceeasi pozitie in hovers si in vectorul raspuns la unitate o sa fie pe prima pozitie
+                        // Mended: IndexOf took the first index of the tens digit and Remove took the
+                        // units digit by value, so a right pair was marked bad when partial answers
+                        // share a tens digit. The pair is now found where both digits agree (index 0,
+                        // which fails the check below, when nowhere) and both lists lose that index.
+                        int index = Enumerable.Range(0, correctNumbersZecimaleList.Count).FirstOrDefault(k => correctNumbersZecimaleList[k] == hovers[i].hoverNumber && correctNumbersUnitatiList[k] == hovers[i + 1].hoverNumber);// ma uit unde sunt in alea pe care le verific si daca are si ala unitate aceeasi pozitie in hovers si in vectorul raspuns la unitate o sa fie pe prima pozitie
                         Debug.Log(index);
                         if (hovers[i].hoverNumber == correctNumbersZecimaleList[index] && hovers[i + 1].hoverNumber == correctNumbersUnitatiList[index])
                         {
                             // A matched partial answer is removed so a second pair with the same
                             // digits cannot match it again.
-                            correctNumbersZecimaleList.Remove(hovers[i].hoverNumber);
-                            correctNumbersUnitatiList.Remove(hovers[i + 1].hoverNumber);
+                            correctNumbersZecimaleList.RemoveAt(index);
+                            correctNumbersUnitatiList.RemoveAt(index);
                         }
                         else
                         {
