@@ -133,7 +133,7 @@ public class IntersectionController : MonoBehaviour
                 CreateArrows(handler, (0, -0.75f, -180), (0, 0.75f, 0), (-0.75f, 0, 90));
                 break;
             case HitSide.Top:
-                CreateArrows(handler, (-0.75f, 0, 90), (0.75f, 0, -90), (0, -0.75f, -180));
+                CreateArrows(handler, (0.75f, 0, -90), (-0.75f, 0, 90), (0, -0.75f, -180));
                 break;
             case HitSide.Bottom:
                 CreateArrows(handler, (-0.75f, 0, 90), (0.75f, 0, -90), (0, 0.75f, 0));
