@@ -281,8 +281,8 @@ public class RocketFollowController : MonoBehaviour
             boost.gameObject.SetActive(false);
         }
 
-        // Outside x [-10, 10) or y [-6, 6], an empty rocket explodes at once. A fuelled one shows
-        // a warning and loses a life once maxDangerDelay runs out.
+        // Outside x [-10, 10) or y [-6, 6], an empty rocket explodes at once and loses a life, as a
+        // crash does. A fuelled one shows a warning and loses a life once maxDangerDelay runs out.
         if (transform.position.x < -10 ||
             transform.position.x >= 10f ||
             transform.position.y < -6 ||
@@ -292,6 +292,7 @@ public class RocketFollowController : MonoBehaviour
             {
                 Debug.Log("You need to work harder!!!");
                 Debug.Log("No more fuel!");
+                LifeEvent?.Invoke();
                 SoundEvent?.Invoke(0, true);
                 SoundEvent?.Invoke(1, false);
                 Debug.Log("Take life!");
