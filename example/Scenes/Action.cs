@@ -32,15 +32,16 @@ namespace Mate3.Example
             body.mass = 0.05f;
             follower.target = bird.transform;
 
-            Pickup("wing", "aripi", 4, 1.5f);
-            Pickup("cloud", "norFulger", 14, -2.5f, 2, 2);
-            Pickup("thunder", "norTun", 21, 0, 2, 1);
-            GameObject rocket = Pickup("rocket", "racheta", 30, 2, 2, 1);
+            Trigger("wing", "aripi", 4, 1.5f);
+            Trigger("cloud", "norFulger", 14, -2.5f, 2, 2);
+            Trigger("thunder", "norTun", 21, 1, 2, 1);
+            GameObject rocket = Trigger("rocket", "racheta", 30, 2, 2, 1);
             GameObject fire = Make.Sprite("fire", rocket.transform, -1.2f, 0, 0.5f, 0.5f).gameObject;
             fire.SetActive(false);
             Make.Add<RocketFly>(rocket, "maxFlyDistance", 16f, "flySpeed", 1.5f, "RocketFire", fire.transform,
                 "ExplosionFX", Effect("explosion"));
-            Pickup("kite", "zmeu", 64, 0, 1, 2);
+            Trigger("paper", "paper", 40, 3);
+            Trigger("kite", "zmeu", 64, 0, 1, 2);
 
             GameObject hud = Make.Obj("hud", cam.transform);
             var arrows = new GameObject[5];
@@ -78,7 +79,10 @@ namespace Mate3.Example
                 "lifeHud", Make.Lives(), "Levels", new[] { first, second });
         }
 
-        /// <summary>A level: solid blocks (name, tag, x, y, w, h), the rocket on the first pad, the flag on the right.</summary>
+        /// <summary>
+        /// A level prefab: solid blocks (name, tag, x, y, w, h), the rocket standing on the block
+        /// "pad", the flag on its own pad on the right.
+        /// </summary>
         private static Transform RocketLevel(string name, ParticleSystemCleaner boom, int fuel, params (string, string, float, float, float, float)[] blocks)
         {
             GameObject level = Make.Obj(name);
@@ -87,7 +91,7 @@ namespace Mate3.Example
                 Make.Box(block, level.transform, x, y, w, h).tag = tag;
             }
             Make.Box("flagPad", level.transform, 6, -4, 2, 0.4f);
-            Pickup("flag", "flag", 6, -3.2f).transform.SetParent(level.transform);
+            Trigger("flag", "flag", 6, -3.2f).transform.SetParent(level.transform);
             Vector3 start = level.transform.Find("pad").position + new Vector3(0, 0.65f, 0);
             GameObject rocket = Make.Box("rocket", level.transform, start.x, start.y, 0.6f, 0.9f);
             Rigidbody2D body = rocket.AddComponent<Rigidbody2D>();
@@ -126,9 +130,8 @@ namespace Mate3.Example
                 "rb", boy.AddComponent<Rigidbody2D>(), "animator", boy.AddComponent<Animator>(),
                 "jumpForce", 7f, "runningSpeed", 5f, "fadeDuration", 0.4f);
 
-            GameObject bee = Make.Sprite("bee", null, 0, 0, 1, 1).gameObject;
-            CircleCollider2D sting = bee.AddComponent<CircleCollider2D>();
-            sting.isTrigger = true;
+            GameObject bee = Make.Sprite("bee").gameObject;
+            bee.AddComponent<CircleCollider2D>().isTrigger = true;
             HouseSpawner spawner = Make.Add<HouseSpawner>(Make.Obj("houses"), "houseDefintinions", new[]
             {
                 Row(true, 480, 540, Scenery("house", "red", "blue"), Scenery("tower", "grey"), Scenery("tree", "oak", "pine")),
@@ -167,7 +170,7 @@ namespace Mate3.Example
         }
 
         /// <summary>A tagged trigger box that a moving body runs into.</summary>
-        private static GameObject Pickup(string name, string tag, float x, float y, float w = 1, float h = 1)
+        private static GameObject Trigger(string name, string tag, float x, float y, float w = 1, float h = 1)
         {
             GameObject go = Make.Box(name, null, x, y, w, h);
             go.tag = tag;
