@@ -32,6 +32,7 @@ public class FormFractionNumber : MonoBehaviour
         }
         if (numberString.Length == 2)
         {
+            number = NumberToSet; // was never set, so HoverActive took a two-digit number for the last one
             numberSeqeunce.setCurrentChildIndex(1);
             char[] sirr = numberString.ToCharArray();
             for (int i = 0; i < sirr.Length; i++)
@@ -44,8 +45,8 @@ public class FormFractionNumber : MonoBehaviour
 
     /// <summary>
     /// Yoyo-loops the alpha between 1 and 0 while active. When inactive it kills the loop and fades
-    /// back to opaque over one second. Only the one-digit tween is tracked in hover, so a repeated
-    /// activate does not start a second one.
+    /// back to opaque over one second. The one-digit tween is kept in hover and the two-digit ones in
+    /// hovers, so a repeated activate does not start a second one.
     /// </summary>
     public void HoverActive(bool active)
     {
@@ -73,17 +74,20 @@ public class FormFractionNumber : MonoBehaviour
             {
                 if (active)
                 {
-                    if (hovers[i] == null)
+                    // hovers starts empty, so hovers[i] threw; a digit without its tween gets one, kept
+                    // out of hover, which stopped the one-digit pulse after a two-digit one.
+                    if (hovers.Count <= i)
                     {
-                        hover = twoDigitHover[i].GetComponent<SpriteRenderer>().DOFade(0, 1).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
+                        hovers.Add(twoDigitHover[i].GetComponent<SpriteRenderer>().DOFade(0, 1).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo));
                     }
-                    hovers.Add(hover);
                 }
                 else
                 {
-                    if (hovers[i] != null)
+                    if (hovers.Count > i)
                         hovers[i].Kill();
-                    hovers.Clear();
+                    // Cleared after the last digit: clearing at the first left the second pulsing.
+                    if (i == twoDigitHover.Length - 1)
+                        hovers.Clear();
                     twoDigitHover[i].GetComponent<SpriteRenderer>().DOFade(1, 1).SetEase(Ease.Linear);
                 }
             }
