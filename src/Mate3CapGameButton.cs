@@ -16,7 +16,10 @@ public class Mate3CapGameButton : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        gameObject.AddComponent<MouseEventSystem>().MouseEvent += OnClick;
+        MouseEventSystem mouse = gameObject.AddComponent<MouseEventSystem>();
+        // Double clicks are raised only when asked for: without this a double click never opened the Intro.
+        mouse.hasDoubleClick = true;
+        mouse.MouseEvent += OnClick;
         SetIntro();
     }
 
