@@ -163,8 +163,7 @@ public class BusCalcGame : MathUtil.SimpleCalcGenerator {
       firstTermRange = new NumberRange(1,10);
       secondTermRange = new NumberRange(1,10);
       Configure();
-      // The answer has two slots, so 10 x 10 = 100 could never be typed: it is drawn again.
-      do calc = GenerateCalc(true); while(calc.getResult()>99);
+      calc = GenerateCalc(true);
       Debug.Log(calc);
       busController.MoveBus(calc);
     }

@@ -20,8 +20,8 @@ namespace Mate3.Example
             Make.CloseButton();
             GameObject game = Make.Obj("NorthCalc");
             SimpleCalcGenerator calc = game.AddComponent<SimpleCalcGenerator>();
-            calc.firstTermRange = new SimpleCalcGenerator.NumberRange(1, 9);
-            calc.secondTermRange = new SimpleCalcGenerator.NumberRange(10, 99);
+            calc.firstTermRange = new SimpleCalcGenerator.NumberRange(1, 10);
+            calc.secondTermRange = new SimpleCalcGenerator.NumberRange(10, 100);
             GameObject stars = Make.Sprite("stars", null, 0, 3.5f, 4, 1).gameObject;
             stars.SetActive(false);
             ObjectSequence[] slots = Enumerable.Range(0, 3).Select(i => Make.Digit("slot" + i, null, 2.4f - i * 0.6f, 0)).ToArray();
@@ -80,8 +80,8 @@ namespace Mate3.Example
             Make.CloseButton();
             GameObject game = Make.Obj("Candy");
             SimpleCalcGenerator calc = game.AddComponent<SimpleCalcGenerator>();
-            calc.firstTermRange = new SimpleCalcGenerator.NumberRange(1, 9);
-            calc.secondTermRange = new SimpleCalcGenerator.NumberRange(10, 89);
+            calc.firstTermRange = new SimpleCalcGenerator.NumberRange(1, 10);
+            calc.secondTermRange = new SimpleCalcGenerator.NumberRange(10, 90);
             GameObject question = Make.Obj("question");
             ObjectSequence first = Make.Digit("first", question.transform, -1.5f, 1.5f);
             ObjectSequenceNumberDisplay second = Make.Number("second", question.transform, 0, 1.5f);

@@ -12,7 +12,7 @@ namespace MathUtil
     public class SimpleCalcGenerator : MonoBehaviour
     {
         /// <summary>
-        /// Whole numbers from min to max, both included.
+        /// Whole numbers from min up to max, max left out, as Random.Range draws them.
         /// </summary>
         [Serializable]
         public struct NumberRange
@@ -90,8 +90,8 @@ namespace MathUtil
             SimpleCalc calc;
             do
             {
-                first = Random.Range(firstTermRange.min, firstTermRange.max + 1);
-                second = Random.Range(secondTermRange.min, secondTermRange.max + 1);
+                first = Random.Range(firstTermRange.min, firstTermRange.max);
+                second = Random.Range(secondTermRange.min, secondTermRange.max);
             }
             while (!SimpleCalc.Create(first, second, operation, out calc));
 
