@@ -1,5 +1,5 @@
 // The start: the chapter map, the intro and the outro, played through their scenes.
-using EduUtils.Interface.CapitolInterface;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -50,6 +50,32 @@ namespace Mate3.Tests
             play.Do("click left");
             Assert.Equal("c0i2", Play.Get<SpriteRenderer>("slide").sprite.name);
             Assert.False(Play.Shown("left"));
+        }
+
+        [Fact]
+        public void ContinueOpensTheStoredGameAndItsCloseButtonLeadsBackToTheMap()
+        {
+            var play = new Play("Interface_Capitol").Do("click cap0game2", "click play", "click continue");
+            Assert.Equal("cap0game2", play.Scene);
+            play.Do("click close");
+            Assert.Equal("Interface_Capitol", play.Scene);
+        }
+
+        [Fact]
+        public void DieRunsOnceAndTheOutroShowsItsResultUntilAClick()
+        {
+            var play = new Play("cap0game2");
+            CustomGameScript game = Play.Script<CustomGameScript>();
+            game.die(0);
+            game.die(1);
+            Assert.Contains("Cannot call die more than 1 time!!!", play.Text);
+            play.Do("wait 0.1");
+            Assert.Equal("Outro", play.Scene);
+            Assert.Equal("lost", Play.Get<EduUtils.Visual.ObjectSequence>("result").CurrentChild.name);
+            AudioSource[] sources = EngineHost.Objects.First(o => o.name == "SoundManager").GetComponents<AudioSource>();
+            Assert.Contains(sources, s => s.isPlaying && s.clip.name == "lostVoice");
+            play.Do("click result");
+            Assert.Equal("Interface_Capitol", play.Scene);
         }
     }
 }
