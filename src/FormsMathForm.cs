@@ -33,7 +33,10 @@ public class FormsMathForm : MonoBehaviour
         if (numberString.Length == 1)
         {
             numberScript.numberSequence.setCurrentChildIndex(0);
+            // Each flag clears the other: once an answer changed its digit count, both displays
+            // were used.
             numberScript.oneDigit = true;
+            numberScript.twoDigit = false;
             numberScript.SetHoverNumber();
             numberScript.SetHoverActive(false);
             numberScript.SetNumberActive(false);
@@ -43,6 +46,7 @@ public class FormsMathForm : MonoBehaviour
         {
             numberScript.numberSequence.setCurrentChildIndex(1);
             numberScript.twoDigit = true;
+            numberScript.oneDigit = false;
             numberScript.SetHoverNumber();
             numberScript.SetHoverActive(false);
             numberScript.SetNumberActive(false);
