@@ -39,7 +39,7 @@ namespace Mate3.Example
             GameObject fire = Make.Sprite("fire", rocket.transform, -1.2f, 0, 0.5f, 0.5f).gameObject;
             fire.SetActive(false);
             Make.Add<RocketFly>(rocket, "maxFlyDistance", 16f, "flySpeed", 1.5f, "RocketFire", fire.transform,
-                "ExplosionFX", Effect("explosion"));
+                "ExplosionFX", Make.CleanedEffect("explosionEffect", 0.5f));
             Trigger("paper", "paper", 40, 3);
             Trigger("kite", "zmeu", 64, 0, 1, 2);
 
@@ -55,7 +55,7 @@ namespace Mate3.Example
                 "lifeHUD", Make.Lives(hud.transform),
                 "clickFX", Make.Clip("click"), "collectFX", Make.Clip("collect"), "goodFX", Make.Clip("good"),
                 "badFX", Make.Clip("bad"), "bamfFX", Make.Clip("bamf"), "rocketFlyFX", Make.Clip("rocketFly", 2),
-                "badEffectPrefab", Effect("bad"), "goodEffectPrefab", Effect("good"), "pickupEffectPrefab", Effect("pickup"),
+                "badEffectPrefab", Make.CleanedEffect("badEffect", 0.5f), "goodEffectPrefab", Make.CleanedEffect("goodEffect", 0.5f), "pickupEffectPrefab", Make.CleanedEffect("pickupEffect", 0.5f),
                 "bird", body, "arrow", arrow.transform, "liftArrows", arrows, "followerCam", follower,
                 "startX", -6f, "endX", 70f, "mouseLaunchForce", 25f, "moveTime", 0.2f);
         }
@@ -70,7 +70,7 @@ namespace Mate3.Example
         {
             Make.Camera();
             Make.CloseButton();
-            ParticleSystemCleaner boom = Effect("boom");
+            ParticleSystemCleaner boom = Make.CleanedEffect("boomEffect", 0.5f);
             var ground = ("ground", "ground", 0f, -5.5f, 20f, 1f);
             Transform first = RocketLevel("level1", boom, 100, ground, ("pad", "ground", -6, -4, 2, 0.4f));
             Transform second = RocketLevel("level2", boom, 20, ground, ("pad", "fuel", -7, -4, 2, 0.4f), ("wall", "wall", 1.5f, -3, 1, 4));
@@ -139,7 +139,7 @@ namespace Mate3.Example
             });
             Make.Add<RunningBoyGame>(Make.Obj("RunningBoyGame"),
                 "lifeHud", Make.Lives(cam.transform), "hitFx", Make.Clip("hit"), "goodFx", Make.Clip("good"),
-                "starsSFX", Effect("stars"), "hitSFX", Effect("hit"), "boy", runner, "beePrefab", Make.Prefab(bee),
+                "starsSFX", Make.CleanedEffect("starsEffect", 0.5f), "hitSFX", Make.CleanedEffect("hitEffect", 0.5f), "boy", runner, "beePrefab", Make.Prefab(bee),
                 "cityObstaclePrefab", Obstacles("cityObstacle", "cone", "bin"), "villageObstaclePrfab", Obstacles("villageObstacle", "log", "rock"),
                 "cloudPrefab", Scenery("cloud", "small", "big"), "houseSpawner", spawner, "cityMaxX", 540f);
         }
@@ -176,14 +176,6 @@ namespace Mate3.Example
             go.tag = tag;
             go.GetComponent<BoxCollider2D>().isTrigger = true;
             return go;
-        }
-
-        /// <summary>A particle effect prefab that removes itself when played out.</summary>
-        private static ParticleSystemCleaner Effect(string name)
-        {
-            GameObject go = Make.Obj(name + "Effect");
-            go.AddComponent<ParticleSystem>().duration = 0.5f;
-            return Make.Prefab(go.AddComponent<ParticleSystemCleaner>());
         }
     }
 }

@@ -27,7 +27,7 @@ namespace Mate3.Example
                 "completedForm", shown, "toCompleteForm", toShade,
                 "semn", Make.Sequence("sign", null, 0, 0, ">", "<", "="),
                 "checkButton", Make.Box("check", null, 0, -3.5f, 1.5f, 0.8f),
-                "confetiFX", Effect("confetti"), "toAsk", 5);
+                "confetiFX", Make.Effect("confetti"), "toAsk", 5);
         }
 
         /// <summary>One FormCompareFractionForm a form, its pieces in a row, the fraction below.</summary>
@@ -73,16 +73,6 @@ namespace Mate3.Example
             return Make.Add<FormCompareFractionNumber>(go, "numberSeqeunce", sequence, "oneDigit", one, "twoDigit", two);
         }
 
-        /// <summary>A particle effect prefab.</summary>
-        private static ParticleSystem Effect(string name) => Make.Prefab(Make.Obj(name).AddComponent<ParticleSystem>());
-
-        /// <summary>A particle effect prefab that removes itself when played out.</summary>
-        private static ParticleSystemCleaner CleanedEffect(string name)
-        {
-            ParticleSystem effect = Make.Obj(name).AddComponent<ParticleSystem>();
-            return Make.Prefab(effect.gameObject.AddComponent<ParticleSystemCleaner>());
-        }
-
         /// <summary>A key showing a digit: "keyN" holding the clickable digit sequence "digit".</summary>
         private static ObjectSequence Key(int digit, float x, float y)
         {
@@ -113,7 +103,7 @@ namespace Mate3.Example
                 "life", Make.Lives(), "clickFX", Make.Clip("click"), "goodFX", Make.Clip("good"), "badFX", Make.Clip("bad"),
                 "numbers", new[] { Make.Digit("numerator", null, 3, 2), Make.Digit("denominator", null, 3, 1) },
                 "numberButtons", Keys(-3), "form", shape.AddComponent<ObjectSequence>(),
-                "checkButton", Make.Box("check", null, 5, 1.5f, 1.5f, 0.8f), "confetiFX", Effect("confetti"),
+                "checkButton", Make.Box("check", null, 5, 1.5f, 1.5f, 0.8f), "confetiFX", Make.Effect("confetti"),
                 "eraser", Make.Box("eraser", null, 5, 0.5f, 1.5f, 0.8f), "hover", Make.Sprite("cursor").gameObject, "toAsk", 5);
         }
 
@@ -146,7 +136,7 @@ namespace Mate3.Example
                 "life", Make.Lives(), "goodFX", Make.Clip("good"), "badFX", Make.Clip("bad"), "boxes", boxes,
                 "formInitialPos", Make.Obj("shapeIn", null, 0, 1.5f).transform, "formOutPos", Make.Obj("shapeOut", null, -10, 1.5f).transform,
                 "form", Make.Add<FormSideBox>(shape, "sideNumberSequence", shape.AddComponent<ObjectSequence>()),
-                "formSideTypes", kinds, "starFX", Effect("stars"), "boxYposOffset", baseY, "toAsk", 5);
+                "formSideTypes", kinds, "starFX", Make.Effect("stars"), "boxYposOffset", baseY, "toAsk", 5);
         }
 
         /// <summary>
@@ -195,7 +185,7 @@ namespace Mate3.Example
                 "life", Make.Lives(), "clickFX", Make.Clip("click"), "goodFX", Make.Clip("good"), "badFX", Make.Clip("bad"),
                 "numberButtons", Keys(-3.8f), "question1", questions[0], "question2", questions[1],
                 "question3", questions[2], "question4", questions[3], "eraser", Make.Box("eraser", null, 5.5f, -3.8f, 1.5f, 0.8f),
-                "starsFX", CleanedEffect("stars"),
+                "starsFX", Make.CleanedEffect("stars"),
                 "clickableBoxPairs", sets.Skip(1).SelectMany(s => s).Select(f => f.GetComponent<ClickableBoxPair>()).ToArray(),
                 "toAsk", 3, "minValue", 2, "maxValue", 9,
                 "formsSet1", sets[0], "formsSet2", sets[1], "formsSet3", sets[2], "formsSet4", sets[3], "startForm", q[1, 0]);
@@ -252,7 +242,7 @@ namespace Mate3.Example
                 .Select(i => FractionNumber(Make.Box("answer" + i, null, -4.5f + (i - 1) * 3, -3, 1.5f, 1.2f))).ToArray();
             Make.Add<ShapeCountGameManager>(Make.Obj("game"),
                 "life", Make.Lives(), "goodFX", Make.Clip("good"), "badFX", Make.Clip("bad"), "numberButtons", answers,
-                "shapeSequence", picture.AddComponent<ObjectSequence>(), "explosionFX", Effect("explosion"),
+                "shapeSequence", picture.AddComponent<ObjectSequence>(), "explosionFX", Make.Effect("explosion"),
                 "toAsk", 5, "formeUsoareIndex", new[] { 0, 1, 2 });
         }
 
@@ -298,7 +288,7 @@ namespace Mate3.Example
             stars.SetActive(false);
             Make.Add<ShapeLocalizationGame>(Make.Obj("game"),
                 "stars", stars, "lifeHud", Make.Lives(), "hitFx", Make.Clip("hit"), "goodFx", Make.Clip("good"),
-                "starsFX", CleanedEffect("starsFX"),
+                "starsFX", Make.CleanedEffect("starsFX"),
                 "letterSequence", Make.Sequence("letter", null, -6, 3, letters.Select(l => "label_letter_" + l).ToArray()),
                 "numberSequence", Make.Sequence("number", null, -5, 3, Enumerable.Range(1, 8).Select(n => "label_number_" + n).ToArray()),
                 "formSequencePrefab", Make.Prefab(Make.Sequence("shape", null, 0, 0, "circle", "square", "triangle", "star")),
