@@ -301,14 +301,14 @@ namespace UnityEngine
             var bodies = Engine.LiveObjects().SelectMany(o => o.GetComponents<Rigidbody2D>()).Where(b => b.Live).ToList();
             foreach (Rigidbody2D body in bodies) body.Integrate(dt);
 
-            List<Collider2D> colliders = LiveColliders();
+            var colliders = LiveColliders().Select(c => (collider: c, body: c.attachedRigidbody)).ToList();
             var found = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
             {
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
-                    Collider2D a = colliders[i], b = colliders[j];
-                    Rigidbody2D ba = a.attachedRigidbody, bb = b.attachedRigidbody;
+                    var (a, ba) = colliders[i];
+                    var (b, bb) = colliders[j];
                     if (ba == null && bb == null || ba != null && ba == bb) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     bool solid = !trigger && (ba != null && !ba.isKinematic || bb != null && !bb.isKinematic);
