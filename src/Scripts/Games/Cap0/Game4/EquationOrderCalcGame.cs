@@ -160,10 +160,10 @@ namespace Scripts.Games.Cap0.Game4
             foreach (var box in boxes)
             {
                 // Clicking a box clears every box's selection first, so at most one box is
-                // selected at a time.
+                // selected at a time. While a check runs, clicks change no selection.
                 box.gameObject.AddComponent<ClickableBoxMouseEvent>().MouseEvent += (ClickableBox target, MouseEventType type) => 
                 {
-                    if (type == MouseEventType.CLICK && target.CanClick)
+                    if (type == MouseEventType.CLICK && target.CanClick && canClick)
                     {
                         AbstractClickableTarget[] tmp = boxes;
 
@@ -178,7 +178,7 @@ namespace Scripts.Games.Cap0.Game4
             {
                 apple.gameObject.AddComponent<AppleMouseEvent>().MouseEvent += (ClickableApple target, MouseEventType type) =>
                 {
-                    if (type == MouseEventType.CLICK && target.CanClick)
+                    if (type == MouseEventType.CLICK && target.CanClick && canClick)
                     {
                         AbstractClickableTarget[] tmp = apples;
                         ResetTargets(tmp);
