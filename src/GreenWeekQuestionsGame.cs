@@ -99,7 +99,7 @@ public class GreenWeekQuestionsGame : CustomGameScript
         // A sentence counts as false when its current child's text contains "F", and only then is
         // this button correct.
         var isCorrect = sentences.CurrentChild.ToString().Contains("F");
-        Debug.Log(isCorrect ? "Bad!" : "Good!");
+        Debug.Log(isCorrect ? "Good!" : "Bad!");
         HandleAnswer(isCorrect, target);
     }
 
