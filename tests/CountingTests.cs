@@ -156,7 +156,8 @@ namespace Mate3.Tests
 
         // cap2game1: the chairs shown, and the number a chair hides, read from a term of the same
         // letter that shows.
-        private static ChairSign[] Chairs(ChairQuestionType q) => q.signWithChairs.Select(s => s.chair).Where(c => c.gameObject.activeSelf).ToArray();
+        private static ChairSign[] Chairs(ChairQuestionType q) =>
+            q.signWithChairs.Select(s => s.chair).Where(c => c.gameObject.activeSelf).ToArray();
 
         private static uint Hidden(ChairQuestionType q, ChairSign chair) =>
             new[] { q.terms1, q.terms2, q.termsMultipli }.First(t => t.Contains(chair)).First(t => t.sign.gameObject.activeInHierarchy).sign.CurrentChildIndex;

@@ -1,5 +1,6 @@
 // The counting and choosing games: count balls, share fruit on a chart, share eggs, find the
 // number under a chair, order of operations, true or false, rounding puzzle.
+using System.Collections.Generic;
 using System.Linq;
 using EduUtils.Visual;
 using Scripts.Games.Cap0.Game4;
@@ -32,6 +33,7 @@ namespace Mate3.Example
                 outside[i] = Column("outside" + i, x, 6, 0);
                 SpriteRenderer frame = Make.Sprite("frame" + i, null, x, 0, 1.5f, 3.5f);
                 ObjectSequence number = Make.Digit("number", frame.transform, 0, 2.2f);
+                // The frame's count is clear until it is answered.
                 foreach (SpriteRenderer digit in number.GetComponentsInChildren<SpriteRenderer>(true)) digit.color = new Color(1, 1, 1, 0);
                 controllers[i] = Make.Add<FrameController>(frame.gameObject, "ballSet", sets[i], "gameObjectRenderer", frame, "numberSequence", number);
             }
@@ -74,10 +76,8 @@ namespace Mate3.Example
             ChartPart[] parts = shares.Select((share, i) => Make.Add<ChartPart>(
                 Make.Box("slice" + share, null, 2 + 2.2f * (i % 3), 1.5f - 2.5f * (i / 3), 2, 2), "percentage", share)).ToArray();
 
-            GameObject stars = Make.Obj("stars");
-            stars.SetActive(false);
             Make.Add<DataOrganizationGame>(Make.Obj("DataOrganization"),
-                "stars", stars, "lifeHud", Make.Lives(), "hitFx", Make.Clip("hit"), "goodFx", Make.Clip("good"),
+                "stars", Hidden(Make.Obj("stars")), "lifeHud", Make.Lives(), "hitFx", Make.Clip("hit"), "goodFx", Make.Clip("good"),
                 "starsFX", StarsFX(), "chartParts", parts, "clickableBoxes", boxes, "toAsk", 3);
         }
 
@@ -109,11 +109,10 @@ namespace Mate3.Example
 
             ObjectSequence label = Make.Sequence("label", null, 0, 3.5f, "half", "third", "quarter", "fifth");
             for (int i = 0; i < 4; i++) label.children[i].AddComponent<EggLabel>().number = i + 2;
-            ParticleSystem stars = Make.Prefab(Make.Obj("starFX").AddComponent<ParticleSystem>());
             Make.Add<EggGameManager>(Make.Obj("Eggs"),
                 "life", Make.Lives(), "clickFX", Make.Clip("click"), "goodFX", Make.Clip("good"), "badFX", Make.Clip("bad"),
                 "starSpawnPos", Make.Obj("starSpot", null, 0, 2).transform, "label", label, "eggsGrass", eggs, "eggsRow", rows,
-                "checkButton", Make.Box("check", null, 6, -3.5f, 1.5f, 1), "starFX", stars, "toAsk", 4);
+                "checkButton", Make.Box("check", null, 6, -3.5f, 1.5f, 1), "starFX", Burst(), "toAsk", 4);
         }
 
         /// <summary>
@@ -140,7 +139,7 @@ namespace Mate3.Example
 
             Make.Add<ChairCalculationGameManager>(Make.Obj("Chairs"),
                 "life", Make.Lives(), "clickFX", Make.Clip("click"), "goodFX", Make.Clip("good"), "badFX", Make.Clip("bad"),
-                "starSpawnPos", Make.Obj("starSpot", null, 0, 2).transform, "starsFX", Make.Prefab(Make.Obj("starsFX").AddComponent<ParticleSystem>()),
+                "starSpawnPos", Make.Obj("starSpot", null, 0, 2).transform, "starsFX", Burst(),
                 "buttons", keys.Concat(types.GetComponentsInChildren<ChairButtonController>(true)).ToArray(),
                 "questionType", types.AddComponent<ObjectSequence>(), "toAsk", 3);
         }
@@ -154,9 +153,9 @@ namespace Mate3.Example
         {
             Transform layout = Make.Obj(name, parent).transform;
             string[] all = tokens.Split(' ');
-            var terms = "abc".ToDictionary(t => t, t => new System.Collections.Generic.List<ChairSign>());
-            var signs = new System.Collections.Generic.List<ChairSign>();
-            var hidden = new System.Collections.Generic.List<ChairSign>();
+            var terms = "abc".ToDictionary(t => t, t => new List<ChairSign>());
+            var signs = new List<ChairSign>();
+            var hidden = new List<ChairSign>();
             for (int i = 0; i < all.Length; i++)
             {
                 float x = (i - (all.Length - 1) / 2f) * 0.9f;
@@ -205,9 +204,8 @@ namespace Mate3.Example
             {
                 texts[i] = Make.Obj("equation" + (i + 1), null, -4 + 8 * i, 3.5f).AddComponent<TextMeshPro>();
                 GameObject box = Make.Box("box" + (i + 1), null, -4 + 8 * i, 0.5f, 3, 2);
-                GameObject apple = Make.Sprite("apple", box.transform, 0, 0.5f).gameObject;
-                apple.SetActive(false);
-                boxes[i] = Make.Add<ClickableBox>(box, "overlay", Selection(box.transform, 3.2f, 2.2f), "apple", apple);
+                boxes[i] = Make.Add<ClickableBox>(box, "overlay", Selection(box.transform, 3.2f, 2.2f),
+                    "apple", Hidden(Make.Sprite("apple", box.transform, 0, 0.5f).gameObject));
             }
             var apples = new ClickableApple[5];
             for (int i = 0; i < apples.Length; i++)
@@ -216,11 +214,10 @@ namespace Mate3.Example
                 apples[i] = Make.Add<ClickableApple>(apple, "overlay", Selection(apple.transform, 1.4f, 1.4f),
                     "number", Make.Number("number", apple.transform));
             }
-            GameObject stars = Make.Obj("stars");
-            stars.SetActive(false);
             Make.Add<EquationOrderCalcGame>(Make.Obj("EquationOrder"),
                 "lifeHud", Make.Lives(), "goodFXClip", Make.Clip("good"), "badFXClip", Make.Clip("bad"), "clickFXClip", Make.Clip("click"),
-                "stars", stars, "boxes", boxes, "apples", apples, "firstEquationText", texts[0], "secondEquationText", texts[1], "toAsk", 3);
+                "stars", Hidden(Make.Obj("stars")), "boxes", boxes, "apples", apples,
+                "firstEquationText", texts[0], "secondEquationText", texts[1], "toAsk", 3);
         }
 
         /// <summary>
@@ -249,10 +246,8 @@ namespace Mate3.Example
                 GameObject sentence = Make.Obj($"s{i / 2 + 1}{said[i + 1]}", sentences.transform);
                 Make.Obj("text", sentence.transform).AddComponent<TextMeshPro>().text = said[i];
             }
-            GameObject stars = Make.Obj("stars");
-            stars.SetActive(false);
             Make.Add<GreenWeekQuestionsGame>(Make.Obj("GreenWeek"),
-                "stars", stars, "lifeHud", Make.Lives(), "hitFx", Make.Clip("hit"), "goodFx", Make.Clip("good"),
+                "stars", Hidden(Make.Obj("stars")), "lifeHud", Make.Lives(), "hitFx", Make.Clip("hit"), "goodFx", Make.Clip("good"),
                 "sentences", sentences.AddComponent<ObjectSequence>(), "trueButton", Make.Box("true", null, -2, -2, 2, 1),
                 "falseButton", Make.Box("false", null, 2, -2, 2, 1), "toAsk", 5);
         }
@@ -276,12 +271,11 @@ namespace Mate3.Example
                 answers[i] = Make.Add<ClickableAnswerNumber>(answer, "shape", Make.Sprite("shape", answer.transform, 0, 0, 2, 2),
                     "numberDisplay", Make.Number("number", answer.transform, 0, 0, 4));
             }
-            GameObject stars = Make.Obj("stars");
-            stars.SetActive(false);
             Make.Add<RoundingPuzzleGame>(Make.Obj("RoundingPuzzle"),
                 "lifeHud", Make.Lives(), "goodFXClip", Make.Clip("good"), "badFXClip", Make.Clip("bad"),
-                "puzzleImages", new[] { Make.Sprite("picture0", null, -3, 0, 6, 6).gameObject, Make.Sprite("picture1", null, -3, 0, 6, 6).gameObject },
-                "starsTransform", stars, "levels", new[] { hundreds, tens }, "sprites", shapes.Select(n => Make.Blank(2, 2, n)).ToArray(),
+                "puzzleImages", new[] { "picture0", "picture1" }.Select(n => Make.Sprite(n, null, -3, 0, 6, 6).gameObject).ToArray(),
+                "starsTransform", Hidden(Make.Obj("stars")), "levels", new[] { hundreds, tens },
+                "sprites", shapes.Select(n => Make.Blank(2, 2, n)).ToArray(),
                 "puzzleShapesColors", Enumerable.Range(0, 9).Select(i => new Color(1 - i / 9f, i / 9f, 0.5f)).ToArray(),
                 "starsFX", StarsFX(), "answers", answers);
         }
@@ -303,12 +297,16 @@ namespace Mate3.Example
         }
 
         /// <summary>A hidden "select" sprite over its parent, shown while the parent is chosen.</summary>
-        private static GameObject Selection(Transform parent, float w, float h)
+        private static GameObject Selection(Transform parent, float w, float h) => Hidden(Make.Sprite("select", parent, 0, 0, w, h).gameObject);
+
+        private static GameObject Hidden(GameObject go)
         {
-            GameObject select = Make.Sprite("select", parent, 0, 0, w, h).gameObject;
-            select.SetActive(false);
-            return select;
+            go.SetActive(false);
+            return go;
         }
+
+        /// <summary>A star burst prefab.</summary>
+        private static ParticleSystem Burst() => Make.Prefab(Make.Obj("starsFX").AddComponent<ParticleSystem>());
 
         /// <summary>A star burst prefab that plays once and removes itself.</summary>
         private static ParticleSystemCleaner StarsFX()
