@@ -189,7 +189,11 @@ namespace Mate3.Example
             var line = new System.Text.StringBuilder(new string(' ', depth * 2) + t.name);
             ObjectSequence sequence = t.GetComponent<ObjectSequence>();
             ObjectSequenceNumberDisplay display = t.GetComponent<ObjectSequenceNumberDisplay>();
-            if (sequence != null && sequence.children.Length > 0) line.Append($" [shows {sequence.CurrentChild.name}]");
+            if (sequence != null && sequence.children.Length > 0)
+            {
+                SpriteRenderer shown = sequence.CurrentChild.GetComponent<SpriteRenderer>();
+                line.Append($" [shows {sequence.CurrentChild.name}{(shown != null && shown.color.a == 0 ? " (clear)" : "")}]");
+            }
             if (display != null) line.Append($" = {display.currentNumber}");
             LifeHUD lives = t.GetComponent<LifeHUD>();
             if (lives != null) line.Append($" lives {lives.transform.Cast<Transform>().Count(life => life.gameObject.activeSelf)}");

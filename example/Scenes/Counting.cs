@@ -28,9 +28,9 @@ namespace Mate3.Example
             for (int i = 0; i < frames; i++)
             {
                 float x = -4 + 4 * i;
-                sets[i] = Make.Set(Make.Set(Column("balls" + i, x, 6, 0.5f), "minBalls", 1), "maxBalls", 5);
-                inside[i] = Column("inside" + i, x, -1.2f, 0);
-                outside[i] = Column("outside" + i, x, 6, 0);
+                sets[i] = Make.Set(Make.Set(BallColumn("balls" + i, x, 6, 0.5f), "minBalls", 1), "maxBalls", 5);
+                inside[i] = BallColumn("inside" + i, x, -1.2f, 0);
+                outside[i] = BallColumn("outside" + i, x, 6, 0);
                 SpriteRenderer frame = Make.Sprite("frame" + i, null, x, 0, 1.5f, 3.5f);
                 ObjectSequence number = Make.Digit("number", frame.transform, 0, 2.2f);
                 // The frame's count is clear until it is answered.
@@ -320,7 +320,7 @@ namespace Mate3.Example
         /// A set of five balls in a column from (x, y) upwards, of that size; at size 0, hidden
         /// markers of where balls start or land.
         /// </summary>
-        private static BallSet Column(string name, float x, float y, float size)
+        private static BallSet BallColumn(string name, float x, float y, float size)
         {
             Transform set = Make.Obj(name).transform;
             set.gameObject.SetActive(size > 0);
