@@ -171,7 +171,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// As Unity's serializer does for a new script, serialized arrays, lists and
+        /// As Unity's serializer does for a new script, serialized strings, arrays, lists and
         /// [Serializable] objects start empty rather than null.
         /// </summary>
         internal static void InitSerialized(Component c)
@@ -183,6 +183,7 @@ namespace UnityEngine
                     Type ft = f.FieldType;
                     if (f.IsInitOnly || f.GetValue(c) != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || !Serializable(ft)) continue;
                     if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft == typeof(string)) f.SetValue(c, "");
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) || ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(ft))
                     {
                         f.SetValue(c, Activator.CreateInstance(ft, true));
