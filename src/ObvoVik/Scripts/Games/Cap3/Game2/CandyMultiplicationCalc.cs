@@ -147,9 +147,9 @@ namespace ObvoVik.Scripts.Games.Cap3.Game2
                 if(!_canClick) { return; }
 
                 // The answer is read as two digits: slot 1 is tens and slot 0 is units, so child
-                // indices 4 and 2 give 42. A hidden slot still counts with whatever index it last
-                // held.
-                int secondNumber = (((int)resultNumbers[1].CurrentChildIndex) * 10) + ((int)resultNumbers[0].CurrentChildIndex);
+                // indices 4 and 2 give 42. A hidden slot counts as 0, so a one-digit product is
+                // typed as one digit.
+                int secondNumber = (resultNumbers[1].gameObject.activeSelf ? (int)resultNumbers[1].CurrentChildIndex * 10 : 0) + (resultNumbers[0].gameObject.activeSelf ? (int)resultNumbers[0].CurrentChildIndex : 0);
                 Debug.Log("Result: " + secondNumber);
                 Debug.Log("Calc result: " + _calc.getResult());
 
