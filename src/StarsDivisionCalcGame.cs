@@ -277,7 +277,7 @@ public class StarsDivisionCalcGame : CustomGameScript
         if (lifes <= 0)
         {
             Debug.Log("END GAME BAD!");
-            die(1);
+            die(0);
         }
     }
 
