@@ -134,8 +134,9 @@ public class GraphicRepresentationCalcGame : CustomGameScript {
             _goodFXClip.Play();
             _currentCalcTemplate = _calcTemplates[1];
             _currentCalcTemplate.Init(_secondCalcString, _altCalcString);
-            // OnFinish is added every round with no matching removal; OnReset is assumed to drop
-            // it.
+            // Removing first keeps OnFinish subscribed once however many rounds reuse this
+            // template.
+            _currentCalcTemplate.OnCheck -= OnFinish;
             _currentCalcTemplate.OnCheck += OnFinish;
         } else {
             TakeLife();
