@@ -1,0 +1,168 @@
+// The keypad games that take a calculation digit by digit, played through their scenes: candy
+// products, "n:4=q", stars in an equation, a distance in parts, sums and differences in columns.
+using System;
+using System.Linq;
+using EduUtils.Visual;
+using MathUtil;
+using UnityEngine;
+using Xunit;
+
+namespace Mate3.Tests
+{
+    public class KeypadBTests
+    {
+        /// <summary>The star numbers that are copies of each other: (a ± b) : c = a : c ± b : c.</summary>
+        private static readonly int[] Copies = { 0, 1, 2, 0, 2, 1, 2 };
+
+        private static Play Type(Play play, string keys) => play.Do(keys.Select(c => "click key" + c).ToArray());
+
+        private static string Reversed(int n) => new string(n.ToString().Reverse().ToArray());
+
+        private static int Digit(string name) => (int)Play.Get<ObjectSequence>(name).CurrentChildIndex;
+
+        private static int Number(string name) => Play.Get<ObjectSequenceNumberDisplay>(name).currentNumber;
+
+        private static int Lives => Play.Find("lives").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf);
+
+        private static void Ends(Play play, string result)
+        {
+            Assert.Equal("Outro", play.Scene);
+            Assert.True(Play.Shown(result));
+        }
+
+        /// <summary>Plays three rounds, checking that each right round leads to the next.</summary>
+        private static void Wins(string scene, Action<Play, int> round)
+        {
+            var play = new Play(scene);
+            for (int i = 0; i < 3; i++)
+            {
+                Assert.Equal(scene, play.Scene);
+                round(play, i);
+                play.Do("wait 3.5");
+            }
+            Ends(play, "won");
+        }
+
+        [Theory]
+        [InlineData("cap3game2", "check")]
+        [InlineData("cap7game5", "check")]
+        [InlineData("cap4game3", "check1")]
+        [InlineData("cap0game5", "check")]
+        public void EachWrongCheckCostsALifeAndTheLastLoses(string scene, string check)
+        {
+            var play = new Play(scene).Do("click " + check, "click " + check);
+            Assert.Equal(1, Lives);
+            Ends(play.Do("click " + check), "lost");
+        }
+
+        [Fact]
+        public void CandyProductsTypedUnitsFirstWin() =>
+            Wins("cap3game2", (play, _) => Type(play, Reversed(Digit("first") * Number("second"))).Do("click check"));
+
+        [Fact]
+        public void CandyHiddenTensSlotCountsAsZero()
+        {
+            var play = new Play("cap3game2");
+            // From the second round on, the product is the first term: one digit.
+            Play.Script<SimpleCalcGenerator>().secondTermRange = new SimpleCalcGenerator.NumberRange(1, 1);
+            Type(play, Reversed(Digit("first") * Number("second"))).Do("click check", "wait 3.5");
+            Type(play, Digit("first") + "9").Do("click check");
+            Assert.Equal(2, Lives);
+            play.Do("click eraser", "click check");
+            Assert.Equal(2, Lives);
+            Assert.True(Play.Shown("stars"));
+        }
+
+        [Fact]
+        public void DivisionTypedInFullWins() =>
+            Wins("cap7game5", (play, _) => Type(play, $"{Number("number")}:4={Number("number") / 4}").Do("click check"));
+
+        [Fact]
+        public void DivisionWrongAnswerStaysToBeErasedAndRetyped()
+        {
+            var play = new Play("cap7game5");
+            int n = Number("number"), q = n / 4;
+            Type(play, $"{n}:4={q / 10}{(q + 1) % 10}").Do("click check");
+            Assert.Equal(2, Lives);
+            Assert.Equal(n, Number("number"));
+            Type(play.Do("click eraser"), (q % 10).ToString()).Do("click check");
+            Assert.True(Play.Shown("stars"));
+            Assert.Equal(2, Lives);
+        }
+
+        [Fact]
+        public void StarsTypedFromTheirCopiesWin() => Wins("cap3game3", (play, _) =>
+        {
+            foreach (int star in Enumerable.Range(0, 7).Where(Asked).ToList())
+            {
+                int copy = Enumerable.Range(0, 7).First(j => Copies[j] == Copies[star] && !Asked(j));
+                Type(play.Do("click star" + star), Number($"star{copy}/number").ToString());
+            }
+        });
+
+        private static bool Asked(int star) => Play.Get<SpriteRenderer>("star" + star).enabled;
+
+        [Fact]
+        public void StarsWrongNumberCostsALifeAndTheLastLoses()
+        {
+            var play = new Play("cap3game3");
+            string star = "click star" + Enumerable.Range(0, 7).First(Asked);
+            // A one-digit star is judged at the first 0 and let go, a two-digit one at the second.
+            Type(play.Do(star), "00");
+            Assert.Equal(2, Lives);
+            // The eraser lets the star go too.
+            Type(play.Do(star, "click eraser"), "00");
+            Assert.Equal(2, Lives);
+            Type(play.Do(star), "00");
+            Type(play.Do(star), "00");
+            Ends(play, "lost");
+        }
+
+        /// <summary>Both lines of a round, the second in either factor order; gives the second line.</summary>
+        private static string Parts(Play play, int round, bool wrongLastDigit = false)
+        {
+            int y = Digit("denominator"), part = Number("distance") / (y - 1);
+            Type(play, $"{Number("distance")}:{y - 1}={part}").Do("click check1");
+            string second = (round % 2 == 0 ? $"{part}*{y}" : $"{y}*{part}") + $"={part * y}";
+            Type(play, wrongLastDigit ? second[..^1] + (second[^1] - '0' + 1) % 10 : second).Do("click check2");
+            return second;
+        }
+
+        [Fact]
+        public void PartsTypedLineByLineWinAfterEveryRound() => Wins("cap4game3", (play, round) => Parts(play, round));
+
+        [Fact]
+        public void PartsWrongSecondLineCostsOneLifeInALaterRoundAndIsErased()
+        {
+            var play = new Play("cap4game3");
+            Parts(play, 0);
+            string second = Parts(play.Do("wait 3.5"), 1, wrongLastDigit: true);
+            Assert.Equal(2, Lives);
+            Type(play.Do("click erase2"), second[^1..]).Do("click check2");
+            Assert.True(Play.Shown("stars"));
+            Assert.Equal(2, Lives);
+        }
+
+        [Fact]
+        public void ColumnSumThenDifferenceWin() => Wins("cap0game5", (play, _) =>
+        {
+            int a = Number("first"), b = Number("second"), big = Math.Max(a, b), small = Math.Min(a, b);
+            Type(play, $"{a}+{b}{Reversed(a + b)}").Do("click check");
+            Type(play, $"{big}-{small}{Reversed(big - small)}").Do("click check");
+        });
+
+        [Fact]
+        public void ColumnSumTakesEitherOrderAndAnErasedDigitButDifferenceNeedsMinus()
+        {
+            var play = new Play("cap0game5");
+            int a = Number("first"), b = Number("second");
+            // The last cell, the hundreds of the sum, wrong, then erased and typed again.
+            Type(play, $"{b}+{a}{Reversed(a + b)[..2]}{((a + b) / 100 + 1) % 10}").Do("click check");
+            Assert.Equal(2, Lives);
+            Type(play.Do("click eraser"), Reversed(a + b)[2..]).Do("click check");
+            Assert.True(Play.Find("difference/check").activeInHierarchy);
+            Type(play, $"{Math.Max(a, b)}+{Math.Min(a, b)}{Reversed(Math.Abs(a - b))}").Do("click check");
+            Assert.Equal(1, Lives);
+        }
+    }
+}
