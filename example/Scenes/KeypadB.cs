@@ -66,7 +66,8 @@ namespace Mate3.Example
             // The stars start before the game, which fills them in its Start.
             var stars = new DivisionCalcStar[7];
             var signs = new ObjectSequence[5];
-            string layout = "(s+s)+s=s+s+s+s";
+            // In reading order: s a star, ? a sign, the rest plain.
+            string layout = "(s?s)?s=s?s?s?s";
             for (int i = 0, star = 0, sign = 0; i < layout.Length; i++)
             {
                 float x = -7 + i;
@@ -77,7 +78,7 @@ namespace Mate3.Example
                         "hover", Make.Sprite("hover", go.transform, 0, -0.17f, 0.3f, 0.5f).gameObject,
                         "numberSequence", Make.Number("number", go.transform));
                 }
-                else if (layout[i] == '+')
+                else if (layout[i] == '?')
                 {
                     signs[sign] = Make.Sequence("sign" + sign++, null, x, 1, "+", "-", ":");
                 }
