@@ -180,7 +180,7 @@ public class DivisionCalcStar : MonoBehaviour
 
     /// <summary>
     /// Fills in the correct value first, so a star that is not asked shows its number as plain
-    /// text.
+    /// text, which cannot be selected.
     /// </summary>
     public void SetActive(bool active)
     {
@@ -190,6 +190,7 @@ public class DivisionCalcStar : MonoBehaviour
             starRenderer = GetComponent<SpriteRenderer>();
         }
         starRenderer.enabled = active;
+        isClickable = active;
 
         if (active)
         {

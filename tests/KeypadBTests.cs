@@ -106,6 +106,9 @@ namespace Mate3.Tests
         public void StarsWrongNumberCostsALifeAndTheLastLoses()
         {
             var play = new Play("cap3game3");
+            // A number shown plain is not a star to select.
+            Type(play.Do("click star" + Enumerable.Range(0, 7).First(i => !Asked(i))), "00");
+            Assert.Equal(3, Lives);
             string star = "click star" + Enumerable.Range(0, 7).First(Asked);
             // A one-digit star is judged at the first 0 and let go, a two-digit one at the second.
             Type(play.Do(star), "00");
