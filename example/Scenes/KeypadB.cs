@@ -14,7 +14,6 @@ namespace Mate3.Example
 {
     public static partial class Scenes
     {
-        private static readonly string[] Digits = Enumerable.Range(0, 10).Select(i => i.ToString()).ToArray();
 
         /// <summary>
         /// A multiplication shown with candies; the product is typed units first (the right-hand
@@ -34,7 +33,7 @@ namespace Mate3.Example
                 "fractionSecondNumber", Make.Number("fracSecond", null, -2, -1),
                 "resultNumbers", new[] { Make.Digit("units", null, 1.4f, 1), Make.Digit("tens", null, 1, 1) },
                 "hover", Make.Sprite("hover", null, 1.4f, 1, 0.4f, 0.6f).gameObject,
-                "buttons", Keys(Digits, -4, -3), "eraser", Make.Box("eraser", null, 3, -3),
+                "buttons", Keys(Make.DigitNames, -4, -3), "eraser", Make.Box("eraser", null, 3, -3),
                 "checkButton", Make.Box("check", null, 5, -3), "stars", Hidden("stars"), "calcGenerator", calcs,
                 "goodFXClip", Make.Clip("good"), "badFXClip", Make.Clip("bad"), "clickFXClip", Make.Clip("click"), "toAsk", 3);
         }
@@ -45,7 +44,7 @@ namespace Mate3.Example
         {
             Make.Camera();
             Make.CloseButton();
-            string[] labels = Digits.Append("=").Append(":").ToArray();
+            string[] labels = Make.DigitNames.Append("=").Append(":").ToArray();
             Make.Add<DivisionCalcGame>(Make.Obj("DivisionCalc"), "life", Make.Lives(),
                 "textNumber", Make.Number("number", null, 0, 2.5f), "calcNumbers", Cells("cell", null, labels, 7, -1.5f, 1),
                 "hover", Make.Sprite("hover", null, -1.5f, 1, 0.4f, 0.6f).gameObject, "numbers", Keys(labels, -4, -2.5f),
@@ -88,7 +87,7 @@ namespace Mate3.Example
                 }
             }
             Make.Add<StarsDivisionCalcGame>(Make.Obj("StarsDivision"), "lifeHUD", Make.Lives(), "calcStars", stars,
-                "signs", signs, "keyNumber", Keys(Digits, -4, -2.5f), "eraser", Make.Box("eraser", null, 3, -2.5f),
+                "signs", signs, "keyNumber", Keys(Make.DigitNames, -4, -2.5f), "eraser", Make.Box("eraser", null, 3, -2.5f),
                 "stars", Hidden("stars"), "_starsFX", Sparkles(),
                 "goodFXClip", Make.Clip("good"), "badFXClip", Make.Clip("bad"), "clickFXClip", Make.Clip("click"), "toAsk", 3);
         }
@@ -102,7 +101,7 @@ namespace Mate3.Example
         {
             Make.Camera();
             Make.CloseButton();
-            string[] labels = Digits.Concat(new[] { "-", ":", "*", "=" }).ToArray();
+            string[] labels = Make.DigitNames.Concat(new[] { "-", ":", "*", "=" }).ToArray();
             ObjectSequenceNumberDisplay distance = Make.Number("distance");
             GameObject drawing = Make.Obj("drawing");
             Make.Add<SegmentDrawHelper>(drawing, "remainingDistanceNumber", distance,
@@ -137,7 +136,7 @@ namespace Mate3.Example
         {
             Make.Camera();
             Make.CloseButton();
-            string[] labels = Digits.Append("+").Append("-").ToArray();
+            string[] labels = Make.DigitNames.Append("+").Append("-").ToArray();
             // The panels start before the game, which opens the first in its Start.
             Fraction[] panels = { Panel("sum", -3, MathOperation.ADDITION, labels), Panel("difference", 3, MathOperation.SUBTRACTION, labels) };
             GameObject game = Make.Obj("FractionCalc");

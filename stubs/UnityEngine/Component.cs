@@ -8,6 +8,7 @@ namespace UnityEngine
     public class Component : Object
     {
         [NonSerialized] internal GameObject gameObjectValue;
+        [NonSerialized] internal long serial;
 
         public GameObject gameObject => gameObjectValue;
         public Transform transform => gameObjectValue.transform;

@@ -111,11 +111,9 @@ namespace UnityEngine
         internal static event Action<string> SceneLoaded;
         internal static event Action BeforeLateUpdate;
 
-        internal static long Register(GameObject go)
-        {
-            objects.Add(go);
-            return ++serialCounter;
-        }
+        internal static void Register(GameObject go) => objects.Add(go);
+
+        internal static long NextSerial() => ++serialCounter;
 
         internal static IEnumerable<GameObject> LiveObjects() => objects.Where(o => o.InScene).ToList();
 
@@ -180,7 +178,7 @@ namespace UnityEngine
         {
             while (startQueue.Count > 0)
             {
-                var now = startQueue.ToList();
+                var now = startQueue.OrderBy(mb => mb.serial).ToList();
                 startQueue.Clear();
                 foreach (MonoBehaviour mb in now)
                 {

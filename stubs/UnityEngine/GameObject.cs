@@ -11,7 +11,6 @@ namespace UnityEngine
         internal bool activeSelfValue = true;
         internal bool keepOnLoad;
         internal bool isAsset;
-        internal readonly long serial;
 
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
@@ -23,7 +22,7 @@ namespace UnityEngine
         public GameObject(string name)
         {
             this.name = name;
-            serial = Engine.Register(this);
+            Engine.Register(this);
             transform = new Transform();
             Attach(transform);
         }
@@ -62,6 +61,7 @@ namespace UnityEngine
         internal void Attach(Component c)
         {
             c.gameObjectValue = this;
+            c.serial = Engine.NextSerial();
             components.Add(c);
         }
 
