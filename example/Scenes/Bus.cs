@@ -39,16 +39,8 @@ namespace Mate3.Example
             Make.Add<BusCalcGame>(game, "customGameScript", game.AddComponent<CustomGameScript>(), "lifeHud", Make.Lives(),
                 "goodFXClip", Make.Clip("good"), "badFXClip", Make.Clip("bad"), "clickFXClip", Make.Clip("click"),
                 "starsFX", stars, "busController", bus.GetComponent<BusController>(), "toAsk", 5,
-                "numbers", Enumerable.Range(0, 10).Select(Key).ToArray(),
+                "numbers", Enumerable.Range(0, 10).Select(i => Make.DigitKey(i, null, -8 + i * 1.1f, -4)).ToArray(),
                 "removeButton", Make.Box("erase", null, 3.5f, -4), "checkButton", Make.Box("check", null, 5, -4));
-        }
-
-        /// <summary>A digit key: a sequence that the game sets to show its own digit.</summary>
-        private static ObjectSequence Key(int digit)
-        {
-            ObjectSequence key = Make.Digit("key" + digit, null, -8 + digit * 1.1f, -4);
-            key.gameObject.AddComponent<BoxCollider2D>();
-            return key;
         }
 
         /// <summary>

@@ -148,14 +148,9 @@ namespace Mate3.Example
         /// holder of its own (b0 to b9), which the game scales.
         /// </summary>
         private static ObjectSequence[] Keys(float y, bool held = false) =>
-            Enumerable.Range(0, 10).Select(i =>
-            {
-                Transform holder = held ? Make.Obj("b" + i, null, -4.5f + i, y).transform : null;
-                ObjectSequence key = Make.Digit("key" + i, holder, held ? 0 : -4.5f + i, held ? 0 : y);
-                key.setCurrentChildIndex(i);
-                key.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 0.8f);
-                return key;
-            }).ToArray();
+            Enumerable.Range(0, 10).Select(i => held
+                ? Make.DigitKey(i, Make.Obj("b" + i, null, -4.5f + i, y).transform, 0, 0, 0.8f)
+                : Make.DigitKey(i, null, -4.5f + i, y, 0.8f)).ToArray();
 
         /// <summary>
         /// A row of digits with their AppleNumbers, the most significant first; the first drawn
