@@ -182,8 +182,8 @@ public class CandyGameManager : CustomGameScript
         // Both number displays show FirstTerm.
         thirdNumber.setCurrentChildIndex(calc.FirstTerm);
 
-        // Mended: question1.Init() ran after the candies were counted, so questionNumbers[0]
-        // still held the last round's first term (none in the first round); it runs first now.
+        // Init brings questionNumbers in step with the terms shown, so it runs before the candies
+        // are counted from them.
         question1.Init();
 
         foreach (var candy in candys)

@@ -32,7 +32,7 @@ public class FormFractionNumber : MonoBehaviour
         }
         if (numberString.Length == 2)
         {
-            number = NumberToSet; // was never set, so HoverActive took a two-digit number for the last one
+            number = NumberToSet; // HoverActive reads it to pick the one- or two-digit hover
             numberSeqeunce.setCurrentChildIndex(1);
             char[] sirr = numberString.ToCharArray();
             for (int i = 0; i < sirr.Length; i++)
@@ -74,8 +74,8 @@ public class FormFractionNumber : MonoBehaviour
             {
                 if (active)
                 {
-                    // hovers starts empty, so hovers[i] threw; a digit without its tween gets one, kept
-                    // out of hover, which stopped the one-digit pulse after a two-digit one.
+                    // A digit without its tween gets one, kept apart from hover so that the one-digit
+                    // pulse still starts after a two-digit one.
                     if (hovers.Count <= i)
                     {
                         hovers.Add(twoDigitHover[i].GetComponent<SpriteRenderer>().DOFade(0, 1).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo));
@@ -85,7 +85,7 @@ public class FormFractionNumber : MonoBehaviour
                 {
                     if (hovers.Count > i)
                         hovers[i].Kill();
-                    // Cleared after the last digit: clearing at the first left the second pulsing.
+                    // Cleared once every digit's tween is killed.
                     if (i == twoDigitHover.Length - 1)
                         hovers.Clear();
                     twoDigitHover[i].GetComponent<SpriteRenderer>().DOFade(1, 1).SetEase(Ease.Linear);

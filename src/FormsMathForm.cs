@@ -33,8 +33,7 @@ public class FormsMathForm : MonoBehaviour
         if (numberString.Length == 1)
         {
             numberScript.numberSequence.setCurrentChildIndex(0);
-            // Each flag clears the other: once an answer changed its digit count, both displays
-            // were used.
+            // Each flag clears the other, so only the display of the answer's digit count is used.
             numberScript.oneDigit = true;
             numberScript.twoDigit = false;
             numberScript.SetHoverNumber();

@@ -17,7 +17,7 @@ public class Mate3CapGameButton : MonoBehaviour
     void Start()
     {
         MouseEventSystem mouse = gameObject.AddComponent<MouseEventSystem>();
-        // Double clicks are raised only when asked for: without this a double click never opened the Intro.
+        // Double clicks are raised only when asked for; a double click opens the Intro.
         mouse.hasDoubleClick = true;
         mouse.MouseEvent += OnClick;
         SetIntro();

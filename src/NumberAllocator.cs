@@ -16,7 +16,7 @@ public class NumberAllocator : MonoBehaviour
         int[] allocatedSlots = new int[percentages.Length];
 
         for (int i = 0; i < percentages.Length; i++)
-            // Whole-number arithmetic: the float percentage made 13% of 900 give 116, not 117.
+            // Whole-number arithmetic, so 13% of 900 is exactly 117.
             allocatedSlots[i] = generatedNumber * percentages[i] / 100;
 
         return (generatedNumber, allocatedSlots, percentages);
