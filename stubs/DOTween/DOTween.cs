@@ -1,5 +1,4 @@
-// Stand-in for DOTween (DG.Tweening): tweens run on the stand-in's frame loop in scaled time
-// (unscaled with SetUpdate(true)), from the value at their start (after any delay) to the end
+// Stand-in for DOTween (DG.Tweening): tweens run on the stand-in's frame loop in scaled time, from the value at their start (after any delay) to the end
 // value, through the ease, with loops, ids and callbacks, for the members that the game calls.
 using System;
 using System.Collections.Generic;
@@ -45,8 +44,7 @@ namespace DG.Tweening
         internal int loops = 1;
         internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
-        internal bool unscaled;
-        internal TweenCallback onComplete, onUpdate, onKill;
+        internal TweenCallback onComplete;
         internal bool active = true;
         private bool started;
         private float delayElapsed, elapsed;
@@ -91,7 +89,6 @@ namespace DG.Tweening
                 if (loops >= 0 && completedLoops >= loops)
                 {
                     Apply(Progress(1f, completedLoops - 1));
-                    onUpdate?.Invoke();
                     Complete();
                     return;
                 }
@@ -100,7 +97,6 @@ namespace DG.Tweening
             }
             if (!active) return;
             Apply(Progress(duration <= 0 ? 1f : elapsed / duration, completedLoops));
-            onUpdate?.Invoke();
         }
 
         /// <summary>Eased progress within loop number loop; a Yoyo loop of odd number runs backwards.</summary>
@@ -114,7 +110,6 @@ namespace DG.Tweening
         {
             DOTween.Remove(this);
             onComplete?.Invoke();
-            onKill?.Invoke();
         }
 
         internal void Kill(bool complete)
@@ -133,7 +128,6 @@ namespace DG.Tweening
                 return;
             }
             DOTween.Remove(this);
-            onKill?.Invoke();
         }
     }
 
@@ -256,7 +250,7 @@ namespace DG.Tweening
         {
             foreach (Tween t in tweens.ToList())
             {
-                t.Update(t.unscaled ? Time.unscaledDeltaTime : Time.deltaTime);
+                t.Update(Time.deltaTime);
             }
         }
 
@@ -371,27 +365,9 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
-        {
-            t.unscaled = isIndependentUpdate;
-            return t;
-        }
-
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
         {
             t.onComplete = action;
-            return t;
-        }
-
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween
-        {
-            t.onUpdate = action;
-            return t;
-        }
-
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween
-        {
-            t.onKill = action;
             return t;
         }
 
@@ -415,7 +391,5 @@ namespace DG.Tweening
     {
         /// <summary>Safe on a null or finished tween.</summary>
         public static void Kill(this Tween t, bool complete = false) => t?.Kill(complete);
-
-        public static bool IsActive(this Tween t) => t != null && t.active;
     }
 }

@@ -52,7 +52,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled => enabledValue && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -64,29 +63,14 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 
-        public Coroutine StartCoroutine(string methodName) =>
-            StartCoroutine((IEnumerator)Messages.Find(GetType(), methodName, 0).Invoke(this, null));
-
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(this, routine);
-
-        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutine(this, routine);
-
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
 
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1);
 
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             Engine.AddInvoke(this, methodName, time, repeatRate);
 
-        public void CancelInvoke() => Engine.CancelInvoke(this, null);
-
-        public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
-
-        public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
-
-        public bool IsInvoking() => Engine.IsInvoking(this, null);
-
-        public static void print(object message) => Debug.Log(message);
+        public void CancelInvoke() => Engine.CancelInvoke(this);
     }
 
     public class YieldInstruction
@@ -111,14 +95,9 @@ namespace UnityEngine
     {
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
         internal readonly System.Collections.Generic.Stack<IEnumerator> stack = new System.Collections.Generic.Stack<IEnumerator>();
         internal object waitingFor;
         internal double resumeAt;

@@ -105,7 +105,7 @@ namespace UnityEngine
         private static AsyncOperation pendingOperation;
 
         internal static long frameCount;
-        internal static double time, unscaledTime, fixedTime;
+        internal static double time, unscaledTime;
         internal static bool inFixedStep;
         internal static string activeScene = "";
         internal static event Action<string> SceneLoaded;
@@ -205,7 +205,6 @@ namespace UnityEngine
                 while (fixedAccumulator >= Time.fixedDeltaTime - 1e-6)
                 {
                     fixedAccumulator -= Time.fixedDeltaTime;
-                    fixedTime += Time.fixedDeltaTime;
                     inFixedStep = true;
                     RunStarts();
                     foreach (MonoBehaviour mb in RunningBehaviours().Where(m => m.started)) Messages.Send(mb, "FixedUpdate");
@@ -239,7 +238,7 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var co = new Coroutine { owner = owner, root = routine };
+            var co = new Coroutine { owner = owner };
             co.stack.Push(routine);
             coroutines.Add(co);
             Step(co);
@@ -329,11 +328,6 @@ namespace UnityEngine
             if (routine != null && routine.owner == owner) Stop(routine);
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine co in coroutines.Where(c => c.owner == owner && c.root == routine).ToList()) Stop(co);
-        }
-
         internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine co in coroutines.Where(c => ReferenceEquals(c.owner, owner)).ToList()) Stop(co);
@@ -344,11 +338,7 @@ namespace UnityEngine
         internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat) =>
             invokes.Add((owner, method, time + delay, repeat));
 
-        internal static void CancelInvoke(MonoBehaviour owner, string method) =>
-            invokes.RemoveAll(i => ReferenceEquals(i.owner, owner) && (method == null || i.method == method));
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method) =>
-            invokes.Any(i => ReferenceEquals(i.owner, owner) && (method == null || i.method == method));
+        internal static void CancelInvoke(MonoBehaviour owner) => invokes.RemoveAll(i => ReferenceEquals(i.owner, owner));
 
         private static void RunInvokes()
         {

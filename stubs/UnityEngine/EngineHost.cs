@@ -30,8 +30,6 @@ namespace UnityEngine
         /// <summary>The builder creates the scene's objects and sets their fields; Awake runs after it.</summary>
         public static void RegisterScene(string name, Action builder) => Engine.sceneBuilders[name] = builder;
 
-        public static bool HasScene(string name) => Engine.sceneBuilders.ContainsKey(name);
-
         /// <summary>Loads at once and runs the first frame; a name with no builder logs an error, as a load from the game does.</summary>
         public static void LoadScene(string name)
         {

@@ -16,8 +16,6 @@ namespace UnityEngine.Events
         private readonly List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
 
         public void Invoke()
         {
@@ -30,7 +28,6 @@ namespace UnityEngine.UI
 {
     public class Selectable : MonoBehaviour
     {
-        public bool interactable = true;
     }
 
     public class Button : Selectable
@@ -56,7 +53,7 @@ namespace UnityEngine.UI
             if (Input.GetMouseButtonDown(0)) pressed = PointerOver();
             if (Input.GetMouseButtonUp(0))
             {
-                if (pressed && interactable && PointerOver()) onClick.Invoke();
+                if (pressed && PointerOver()) onClick.Invoke();
                 pressed = false;
             }
         }
@@ -64,14 +61,6 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        public float minValue;
-        public float maxValue = 1f;
-        private float current;
-
-        public float value
-        {
-            get => current;
-            set => current = Mathf.Clamp(value, minValue, maxValue);
-        }
+        public float value { get; set; }
     }
 }

@@ -27,11 +27,6 @@ namespace UnityEngine
             Attach(transform);
         }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
-
         public bool activeSelf => activeSelfValue;
 
         /// <summary>False for a prefab held by the scene builder (an asset, not part of the scene).</summary>
@@ -128,8 +123,5 @@ namespace UnityEngine
             }
             return default;
         }
-
-        public static GameObject Find(string name) =>
-            Engine.LiveObjects().FirstOrDefault(go => go.activeInHierarchy && go.name == name);
     }
 }

@@ -51,7 +51,7 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size { get; set; } = Vector2.one;
+        public Vector2 size { get; set; } = new Vector2(1, 1);
 
         public override Bounds bounds
         {
@@ -86,7 +86,7 @@ namespace UnityEngine
             }
         }
 
-        public override Bounds bounds => Box(Center, Vector2.one * (2 * Radius.Value));
+        public override Bounds bounds => Box(Center, new Vector2(2 * Radius.Value, 2 * Radius.Value));
 
         public override bool OverlapPoint(Vector2 point) => (point - Center).magnitude <= Radius.Value;
     }
@@ -109,28 +109,11 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
-        public Rigidbody2D rigidbody => collider.attachedRigidbody;
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public Vector2 relativeVelocity { get; internal set; }
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
-        public float distance { get; internal set; }
-        public Transform transform => collider != null ? collider.transform : null;
-
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
-    }
-
-    public enum RigidbodyType2D
-    {
-        Dynamic,
-        Kinematic,
-        Static
     }
 
     public class Rigidbody2D : Component
@@ -140,14 +123,7 @@ namespace UnityEngine
         public float mass { get; set; } = 1f;
         public float gravityScale { get; set; } = 1f;
         public bool isKinematic { get; set; }
-        public bool freezeRotation { get; set; }
         private Vector2 force;
-
-        public RigidbodyType2D bodyType
-        {
-            get => isKinematic ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic;
-            set => isKinematic = value != RigidbodyType2D.Dynamic;
-        }
 
         /// <summary>Degrees about z, read from and written to the transform.</summary>
         public float rotation
@@ -158,12 +134,6 @@ namespace UnityEngine
                 return z > 180 ? z - 360 : z;
             }
             set => transform.rotation = Quaternion.Euler(0, 0, value);
-        }
-
-        public Vector2 position
-        {
-            get => transform.position;
-            set => transform.position = new Vector3(value.x, value.y, transform.position.z);
         }
 
         public void AddForce(Vector2 f) => AddForce(f, ForceMode2D.Force);
@@ -186,7 +156,7 @@ namespace UnityEngine
             force = Vector2.zero;
             Vector3 p = transform.position;
             transform.position = new Vector3(p.x + velocity.x * dt, p.y + velocity.y * dt, p.z);
-            if (angularVelocity != 0 && !freezeRotation)
+            if (angularVelocity != 0)
             {
                 rotation += angularVelocity * dt;
             }
@@ -215,8 +185,7 @@ namespace UnityEngine
         {
             if (direction.magnitude < 1e-6f)
             {
-                Collider2D at = OverlapPoint(origin);
-                return new RaycastHit2D { collider = at, point = origin };
+                return new RaycastHit2D { collider = OverlapPoint(origin) };
             }
             Vector2 d = direction.normalized;
             RaycastHit2D best = default;
@@ -227,7 +196,7 @@ namespace UnityEngine
                 if (t is float hit && hit < bestDistance)
                 {
                     bestDistance = hit;
-                    best = new RaycastHit2D { collider = c, point = origin + d * hit, distance = hit };
+                    best = new RaycastHit2D { collider = c };
                 }
             }
             return best;
@@ -341,14 +310,7 @@ namespace UnityEngine
             var targets = new List<GameObject> { self.gameObject };
             Rigidbody2D body = self.attachedRigidbody;
             if (body != null && body.gameObject != self.gameObject) targets.Add(body.gameObject);
-            object argument = other;
-            if (!trigger)
-            {
-                Vector2 va = body != null ? body.velocity : Vector2.zero;
-                Rigidbody2D ob = Object.Alive(other) ? other.attachedRigidbody : null;
-                Vector2 vb = ob != null ? ob.velocity : Vector2.zero;
-                argument = new Collision2D { collider = other, otherCollider = self, relativeVelocity = vb - va };
-            }
+            object argument = trigger ? (object)other : new Collision2D { collider = other };
             string message = (trigger ? "OnTrigger" : "OnCollision") + phase + "2D";
             foreach (GameObject go in targets)
             {

@@ -26,28 +26,23 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; } = 100f;
+        private Rect rect;
+        private const float PixelsPerUnit = 100f;
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             if (texture == null) throw new ArgumentNullException(nameof(texture));
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture.name };
+            return new Sprite { rect = rect, name = texture.name };
         }
 
-        public Vector2 size => new Vector2(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit);
+        internal Vector2 size => new Vector2(rect.width / PixelsPerUnit, rect.height / PixelsPerUnit);
     }
 
     public class Material : Object
     {
-        public Color color { get; set; } = Color.white;
-
         public Material(Material source)
         {
             name = source?.name;
-            color = source?.color ?? Color.white;
         }
     }
 
@@ -96,7 +91,6 @@ namespace UnityEngine
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
         public bool flipX { get; set; }
-        public bool flipY { get; set; }
         public SpriteDrawMode drawMode { get; set; }
         private Vector2 sizeValue;
 
@@ -139,7 +133,6 @@ namespace UnityEngine
         private double startedAt;
 
         public bool isPlaying => playing && (loop || Engine.time < startedAt + duration);
-        public bool isStopped => !isPlaying;
 
         public void Play()
         {
@@ -172,7 +165,7 @@ namespace UnityEngine
         }
 
         private Rect PixelRect => new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height);
-        public float aspect => PixelRect.width / PixelRect.height;
+        private float aspect => PixelRect.width / PixelRect.height;
 
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
@@ -181,7 +174,7 @@ namespace UnityEngine
             return ViewportToWorldPoint(new Vector3(vx, vy, position.z));
         }
 
-        public Vector3 ViewportToWorldPoint(Vector3 v)
+        private Vector3 ViewportToWorldPoint(Vector3 v)
         {
             Quaternion r = transform.rotation;
             return transform.position

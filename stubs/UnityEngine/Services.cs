@@ -15,9 +15,7 @@ namespace UnityEngine
         public static float unscaledDeltaTime => Engine.FrameSeconds;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float time => (float)Engine.time;
-        public static float unscaledTime => (float)Engine.unscaledTime;
         public static float realtimeSinceStartup => (float)Engine.unscaledTime;
-        public static int frameCount => (int)Engine.frameCount;
 
         public static float timeScale
         {
@@ -51,7 +49,6 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         public static bool GetMouseButton(int button) => held.Contains(button);
         public static bool GetMouseButtonDown(int button) => down.Contains(button);
         public static bool GetMouseButtonUp(int button) => up.Contains(button);
@@ -133,8 +130,6 @@ namespace UnityEngine
                 return dataPath;
             }
         }
-
-        public static void Quit() => Debug.Log("Application.Quit");
     }
 
     /// <summary>Kept in memory for the run.</summary>
@@ -145,34 +140,18 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue) => values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static string GetString(string key) => GetString(key, "");
         public static void SetString(string key, string value) => values[key] = value;
-        public static int GetInt(string key, int defaultValue) => values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        public static void SetInt(string key, int value) => values[key] = value;
-        public static float GetFloat(string key, float defaultValue) => values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-        public static void SetFloat(string key, float value) => values[key] = value;
-        public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteKey(string key) => values.Remove(key);
         public static void DeleteAll() => values.Clear();
-
-        public static void Save()
-        {
-        }
-    }
-
-    public class TextAsset : Object
-    {
-        public string text { get; internal set; }
     }
 
     /// <summary>
-    /// Reads src/Resources/&lt;path&gt;.&lt;ext&gt;: a PNG gives a Sprite or Texture2D named after
-    /// the file, a text file a TextAsset; null when there is none. MATE3_RESOURCES points at
-    /// another folder.
+    /// Reads src/Resources/&lt;path&gt;.png: a Sprite or Texture2D named after the file; null when
+    /// there is none. MATE3_RESOURCES points at another folder.
     /// </summary>
     public static class Resources
     {
         private static string root;
 
-        public static string Root
+        private static string Root
         {
             get
             {
@@ -187,7 +166,6 @@ namespace UnityEngine
                 }
                 return root ?? "Resources";
             }
-            set => root = value;
         }
 
         public static T Load<T>(string path) where T : Object
@@ -202,17 +180,6 @@ namespace UnityEngine
                     return Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f)) as T;
                 }
             }
-            if (typeof(T) == typeof(TextAsset))
-            {
-                foreach (string ext in new[] { ".txt", ".json", ".csv", ".xml", ".bytes" })
-                {
-                    string file = Path.Combine(Root, path + ext);
-                    if (File.Exists(file))
-                    {
-                        return new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file) } as T;
-                    }
-                }
-            }
             return null;
         }
     }
@@ -220,27 +187,17 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1f : 0f;
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
-
     /// <summary>
     /// Loads a scene by the name its builder was registered under: the load happens at the end of
     /// the frame; a name with no builder logs an error and nothing else changes.
     /// </summary>
     public static class SceneManager
     {
-        public static void LoadScene(string sceneName) => Engine.RequestScene(sceneName);
-
         public static AsyncOperation LoadSceneAsync(string sceneName) => Engine.RequestScene(sceneName);
-
-        public static Scene GetActiveScene() => new Scene { name = Engine.activeScene };
     }
 }

@@ -5,12 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space
-    {
-        World,
-        Self
-    }
-
     public class Transform : Component, IEnumerable
     {
         internal readonly List<Transform> children = new List<Transform>();
@@ -102,13 +96,6 @@ namespace UnityEngine
         }
 
         /// <summary>Moves along the object's own axes, as Space.Self does.</summary>
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-
-        public void Translate(Vector3 translation, Space relativeTo) =>
-            position += relativeTo == Space.Self ? rotation * translation : translation;
-
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
-
-        public void Rotate(float x, float y, float z) => localRotation = localRotation * Quaternion.Euler(x, y, z);
+        public void Translate(Vector3 translation) => position += rotation * translation;
     }
 }
