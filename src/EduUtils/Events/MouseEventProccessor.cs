@@ -37,7 +37,7 @@ namespace EduUtils.Events
         /// The object whose enabled collider holds the point; the nearest to the camera, then the
         /// one drawn on top, where several do.
         /// </summary>
-        public static GameObject ObjectUnder(Vector3 screenPosition)
+        private static GameObject ObjectUnder(Vector3 screenPosition)
         {
             Camera cam = Camera.main;
             if (cam == null)

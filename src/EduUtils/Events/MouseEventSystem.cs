@@ -5,14 +5,14 @@ namespace EduUtils.Events
 {
     /// <summary>
     /// Raises the pointer events of its object. With hasDoubleClick set, a second click on the
-    /// object within doubleClickTime also raises DOUBLE_CLICK, after its CLICK.
+    /// object within DoubleClickTime seconds also raises DOUBLE_CLICK, after its CLICK.
     /// </summary>
     public class MouseEventSystem : MonoBehaviour, IMouseEventListener
     {
         public event UnityAction<GameObject, MouseEventType> MouseEvent;
 
         public bool hasDoubleClick;
-        public float doubleClickTime = 0.4f;
+        private const float DoubleClickTime = 0.4f;
 
         private float lastClickTime = float.NegativeInfinity;
 
@@ -28,7 +28,7 @@ namespace EduUtils.Events
 
             if (type == MouseEventType.CLICK && hasDoubleClick)
             {
-                if (Time.realtimeSinceStartup - lastClickTime <= doubleClickTime)
+                if (Time.realtimeSinceStartup - lastClickTime <= DoubleClickTime)
                 {
                     lastClickTime = float.NegativeInfinity;
                     MouseEvent?.Invoke(gameObject, MouseEventType.DOUBLE_CLICK);

@@ -3,12 +3,11 @@ using UnityEngine;
 namespace EduUtils.Visual
 {
     /// <summary>
-    /// Keeps the camera over its target on the axes it follows; z stays.
+    /// Keeps the camera over its target: x always, y where followY is set; z stays.
     /// </summary>
     public class FollowerCam : MonoBehaviour
     {
         public Transform target;
-        public bool followX = true;
         public bool followY = true;
 
         private void LateUpdate()
@@ -19,7 +18,7 @@ namespace EduUtils.Visual
             }
 
             Vector3 position = transform.position;
-            transform.position = new Vector3(followX ? target.position.x : position.x, followY ? target.position.y : position.y, position.z);
+            transform.position = new Vector3(target.position.x, followY ? target.position.y : position.y, position.z);
         }
     }
 }
