@@ -42,7 +42,7 @@ namespace Mate3.Tests
         public static bool Shown(string name) => EngineHost.Objects.Any(go => go.name == name && go.activeInHierarchy);
 
         /// <summary>The script of that type in the scene.</summary>
-        public static T Script<T>() where T : Object => Object.FindObjectOfType<T>();
+        public static T Script<T>() where T : Object => Object.FindAnyObjectByType<T>();
 
         public bool Logged(string line) => Text.Split('\n').Any(l => l.Trim() == line);
     }

@@ -15,8 +15,8 @@ namespace Mate3.Tests
             Assert.Equal(Play.Find("cap3game2").transform.position, Play.Find("indicator").transform.position);
             play.Do("click play");
             Assert.Equal("Intro", play.Scene);
-            Assert.Equal("c3i2", PlayerPrefs.GetString("Intro"));
-            Assert.Equal("cap3game2", PlayerPrefs.GetString("Game"));
+            Assert.Equal("c3i2", PlayerPrefs.GetString("Intro", ""));
+            Assert.Equal("cap3game2", PlayerPrefs.GetString("Game", ""));
         }
 
         [Fact]
@@ -26,7 +26,7 @@ namespace Mate3.Tests
             Assert.True(Play.Find("indicator/lessonMark").activeSelf);
             play.Do("dclick cap0game4");
             Assert.Equal("Intro", play.Scene);
-            Assert.Equal("cap0game4", PlayerPrefs.GetString("Game"));
+            Assert.Equal("cap0game4", PlayerPrefs.GetString("Game", ""));
         }
 
         [Fact]

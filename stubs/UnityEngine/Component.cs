@@ -27,7 +27,6 @@ namespace UnityEngine
 
         public bool CompareTag(string t) => gameObjectValue.CompareTag(t);
         public T GetComponent<T>() => gameObjectValue.GetComponent<T>();
-        public Component GetComponent(string type) => gameObjectValue.GetComponent(type);
         public bool TryGetComponent<T>(out T component) => gameObjectValue.TryGetComponent(out component);
         public T[] GetComponents<T>() => gameObjectValue.GetComponents<T>();
         public T GetComponentInChildren<T>() => gameObjectValue.GetComponentInChildren<T>();

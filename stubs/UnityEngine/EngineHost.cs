@@ -8,9 +8,6 @@ namespace UnityEngine
 {
     public static class EngineHost
     {
-        /// <summary>Seconds of unscaled time that one frame takes.</summary>
-        public static float FrameSeconds => Engine.FrameSeconds;
-
         public static string ActiveScene => Engine.activeScene;
 
         /// <summary>Every line the game logs, with its level.</summary>

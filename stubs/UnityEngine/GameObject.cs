@@ -13,7 +13,6 @@ namespace UnityEngine
         internal bool isAsset;
 
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
         public Transform transform { get; }
         public GameObject gameObject => this;
 

@@ -66,9 +66,7 @@ namespace UnityEngine
             }
         }
 
-        public static T FindAnyObjectByType<T>() where T : Object => FindObjectOfType<T>();
-
-        public static T FindObjectOfType<T>() where T : Object
+        public static T FindAnyObjectByType<T>() where T : Object
         {
             foreach (GameObject go in Engine.LiveObjects())
             {
@@ -80,21 +78,13 @@ namespace UnityEngine
             return null;
         }
 
-        public static T Instantiate<T>(T original) where T : Object => Clone(original, null, false, null, null);
-
         public static T Instantiate<T>(T original, Transform parent) where T : Object =>
-            Clone(original, parent, false, null, null);
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
-            Clone(original, parent, worldPositionStays, null, null);
+            Clone(original, parent, null, null);
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            Clone(original, null, true, position, rotation);
+            Clone(original, null, position, rotation);
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            Clone(original, parent, true, position, rotation);
-
-        private static T Clone<T>(T original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion? rotation)
+        private static T Clone<T>(T original, Transform parent, Vector3? position, Quaternion? rotation)
             where T : Object
         {
             if (!Alive(original))
@@ -117,7 +107,7 @@ namespace UnityEngine
                 copy.name = source.name + "(Clone)";
                 if (parent != null)
                 {
-                    copy.transform.SetParent(parent, worldPositionStays);
+                    copy.transform.SetParent(parent, false);
                 }
                 if (position.HasValue) copy.transform.position = position.Value;
                 if (rotation.HasValue) copy.transform.rotation = rotation.Value;
@@ -128,7 +118,7 @@ namespace UnityEngine
 
         private static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map)
         {
-            var copy = new GameObject(source.name) { tag = source.tag, layer = source.layer };
+            var copy = new GameObject(source.name) { tag = source.tag };
             copy.activeSelfValue = source.activeSelf;
             map[source] = copy;
             Transform st = source.transform, ct = copy.transform;

@@ -124,15 +124,14 @@ namespace UnityEngine
         public void Play(string stateName) => currentState = stateName;
     }
 
-    /// <summary>Plays for its duration, then stops by itself unless it loops.</summary>
+    /// <summary>Plays for its duration, then stops by itself.</summary>
     public class ParticleSystem : Component
     {
         public float duration = 1f;
-        public bool loop;
         private bool playing;
         private double startedAt;
 
-        public bool isPlaying => playing && (loop || Engine.time < startedAt + duration);
+        public bool isPlaying => playing && Engine.time < startedAt + duration;
 
         public void Play()
         {
@@ -146,7 +145,6 @@ namespace UnityEngine
     /// <summary>Orthographic; conversions follow its position, size and viewport rect.</summary>
     public class Camera : Behaviour
     {
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
 
@@ -221,16 +219,15 @@ namespace UnityEngine
             new AudioClip { name = name, length = (float)lengthSamples / frequency };
     }
 
-    /// <summary>Plays nothing; isPlaying holds until the clip's length has passed, unless it loops.</summary>
+    /// <summary>Plays nothing; isPlaying holds until the clip's length has passed.</summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip { get; set; }
-        public bool loop { get; set; }
         public float volume { get; set; } = 1f;
         private bool playing;
         private double startedAt;
 
-        public bool isPlaying => playing && clip != null && (loop || Engine.unscaledTime < startedAt + clip.length);
+        public bool isPlaying => playing && clip != null && Engine.unscaledTime < startedAt + clip.length;
 
         public void Play()
         {

@@ -138,14 +138,13 @@ namespace UnityEngine
         private static readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
         public static string GetString(string key, string defaultValue) => values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-        public static string GetString(string key) => GetString(key, "");
         public static void SetString(string key, string value) => values[key] = value;
         public static void DeleteAll() => values.Clear();
     }
 
     /// <summary>
     /// Reads src/Resources/&lt;path&gt;.png: a Sprite or Texture2D named after the file; null when
-    /// there is none. MATE3_RESOURCES points at another folder.
+    /// there is none.
     /// </summary>
     public static class Resources
     {
@@ -157,7 +156,6 @@ namespace UnityEngine
             {
                 if (root == null)
                 {
-                    root = Environment.GetEnvironmentVariable("MATE3_RESOURCES");
                     for (var dir = new DirectoryInfo(AppContext.BaseDirectory); root == null && dir != null; dir = dir.Parent)
                     {
                         string candidate = Path.Combine(dir.FullName, "src", "Resources");
