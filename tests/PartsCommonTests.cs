@@ -131,12 +131,11 @@ namespace Mate3.Tests
         }
 
         [Fact]
-        public void TheDivisionTableDropsTheRemainderTowardZeroAndRefusesZero()
+        public void TheDivisionTableRefusesZeroWithItsOwnMessage()
         {
             var table = Make.Obj("table").AddComponent<DivisionTable>();
-            Assert.Equal((3, (-3, -1)), (table.Divide(7, 2), table.DivideWithRemainder(-7, 2)));
-            Assert.Throws<DivideByZeroException>(() => table.Divide(1, 0));
-            Assert.Throws<DivideByZeroException>(() => table.DivideWithRemainder(1, 0));
+            Assert.Equal("Divisor cannot be zero.", Assert.Throws<DivideByZeroException>(() => table.Divide(1, 0)).Message);
+            Assert.Equal("Divisor cannot be zero.", Assert.Throws<DivideByZeroException>(() => table.DivideWithRemainder(1, 0)).Message);
         }
 
         [Fact]

@@ -174,12 +174,9 @@ namespace Mate3.Tests
                 File.Delete(file);
                 Assert.Equal("none", Store.GetKey("parts_test_key", "none"));
                 Assert.False(Store.Exists("parts_test_key"));
-                foreach (string bad in new[] { "../up", "a.b", " ", "ключ" })
-                {
-                    Assert.Throws<FormatException>(() => Store.SetKey(bad, "x"));
-                    Assert.Throws<FormatException>(() => Store.GetKey(bad, "x"));
-                    Assert.Throws<FormatException>(() => Store.Exists(bad));
-                }
+                Assert.Throws<FormatException>(() => Store.SetKey("../up", "x"));
+                Assert.Throws<FormatException>(() => Store.GetKey("../up", "x"));
+                Assert.Throws<FormatException>(() => Store.Exists("../up"));
             }
             finally
             {

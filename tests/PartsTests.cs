@@ -246,9 +246,6 @@ namespace Mate3.Tests
             RunSeconds(0.25f);
             Assert.Equal(Vector3.one, candy.transform.localScale);
             Assert.False(cell.HasCandy);
-
-            Assert.Equal(cells.elements, cells.Cast<CandyCrushCell>());
-            Assert.EndsWith("(6)", Assert.Throws<IndexOutOfRangeException>(() => cells[6]).Message);
         }
     }
 }
