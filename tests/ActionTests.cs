@@ -8,14 +8,6 @@ namespace Mate3.Tests
 {
     public class ActionTests
     {
-        private static int Lives => Play.Find("lives").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf);
-
-        private static void Ends(Play play, string result)
-        {
-            Assert.Equal("Outro", play.Scene);
-            Assert.True(Play.Shown(result));
-        }
-
         // The flying bird: a press launches it, then each press spends a lift arrow on a jump.
 
         private static int LiftArrows => Enumerable.Range(0, 5).Count(i => Play.Shown("liftArrow" + i));
@@ -28,9 +20,9 @@ namespace Mate3.Tests
             var play = new Play("cap6game2").Do("press", "release", "wait 1.1", "press", "release", "wait 3");
             Assert.Equal("rocket", Play.Find("bird").transform.parent.name);
             play.Do("wait 1.9", "press", "release", "wait 2");
-            Assert.Equal(3, Lives);
+            Assert.Equal(3, Play.Lives);
             play.Do("wait 4");
-            Ends(play, "won");
+            play.Ends("won");
         }
 
         [Fact]
@@ -56,13 +48,13 @@ namespace Mate3.Tests
         public void ACloudAndEachFallCostOneLifeAndTheLastLosesTheBird()
         {
             var play = new Play("cap6game2").Do("press", "release", "wait 2.2");
-            Assert.Equal(1, Lives);
+            Assert.Equal(1, Play.Lives);
             Assert.False(Play.Get<Collider2D>("cloud").enabled);
             Assert.True(Play.Find("bird").transform.position.y > -3.5f);
             play.Do("wait 2");
             Assert.False(Play.Shown("bird"));
             play.Do("wait 1");
-            Ends(play, "lost");
+            play.Ends("lost");
         }
 
         // The rocket roll: holding the button pulls the rocket toward the pointer and burns fuel.
@@ -79,18 +71,18 @@ namespace Mate3.Tests
             Assert.Equal(100, Fuel);
             play.Do("press 6 2.5", "wait 1.1", "release", "press 6 -3.2", "wait 1.1", "release");
             Assert.True(play.Logged("END GAME GOOD!"));
-            Ends(play, "won");
+            play.Ends("won");
         }
 
         [Fact]
         public void EachFastCrashCostsALifeAndRestartsTheLevelUntilNoneAreLeft()
         {
             var play = new Play("cap6game3").Do("press 0 -6", "wait 1", "release", "wait 2.5");
-            Assert.Equal(2, Lives);
+            Assert.Equal(2, Play.Lives);
             Assert.True((Play.Find("rocket").transform.position - new Vector3(-6, -3.35f, 0)).magnitude < 0.05f);
             Assert.Equal(100, Fuel);
             play.Do("press 0 -6", "wait 1", "release", "wait 2.5", "press 0 -6", "wait 1", "release", "wait 1");
-            Ends(play, "lost");
+            play.Ends("lost");
         }
 
         [Fact]
@@ -98,7 +90,7 @@ namespace Mate3.Tests
         {
             var play = new Play("cap6game3").Do("press 6 5", "wait 3", "release");
             Assert.True(play.Logged("No more fuel!"));
-            Assert.Equal(2, Lives);
+            Assert.Equal(2, Play.Lives);
         }
 
         [Fact]
@@ -106,9 +98,9 @@ namespace Mate3.Tests
         {
             var play = new Play("cap6game3").Do("press 20 2", "wait 1", "release", "wait 1");
             Assert.True(Play.Shown("danger"));
-            Assert.Equal(3, Lives);
+            Assert.Equal(3, Play.Lives);
             play.Do("wait 1");
-            Assert.Equal(2, Lives);
+            Assert.Equal(2, Play.Lives);
             Assert.True(Fuel > 0);
         }
 
@@ -137,7 +129,7 @@ namespace Mate3.Tests
                 play.Do(bee ? "key DownArrow" : "key Space");
                 passed.Add(next);
             }
-            Ends(play, "won");
+            play.Ends("won");
             Assert.Contains(passed, c => c is CircleCollider2D);
             Assert.Contains(passed, c => c is BoxCollider2D);
         }
@@ -162,13 +154,13 @@ namespace Mate3.Tests
         public void EveryHazardHitsAStillBoyWhoThenRunsOnDeafToKeysAndLoses()
         {
             var play = new Play("cap6game4");
-            for (int i = 0; i < 40 && Lives > 0; i++) play.Do("wait 0.5");
+            for (int i = 0; i < 40 && Play.Lives > 0; i++) play.Do("wait 0.5");
             float y = Boy.position.y, x = Boy.position.x;
             play.Do("key Space", "wait 0.3");
             Assert.Equal(y, Boy.position.y, 2);
             Assert.True(Boy.position.x > x);
             play.Do("wait 1");
-            Ends(play, "lost");
+            play.Ends("lost");
         }
     }
 }

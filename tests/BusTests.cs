@@ -12,8 +12,6 @@ namespace Mate3.Tests
 {
     public class BusTests
     {
-        private static int Lives => Play.Find("lives").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf);
-
         /// <summary>Waits until the bus has stopped and takes an answer.</summary>
         private static void AwaitBus(Play play)
         {
@@ -59,7 +57,7 @@ namespace Mate3.Tests
             Assert.Equal(answer % 10, (int)Play.Get<ObjectSequence>(answer >= 10 ? "answer1" : "answer0").CurrentChildIndex);
             play.Do("wait 3.5");
             Assert.False(Play.Shown("answer0"));
-            Assert.Equal(3, Lives);
+            Assert.Equal(3, Play.Lives);
         }
 
         [Fact]
@@ -73,7 +71,7 @@ namespace Mate3.Tests
             {
                 Type(play, Answer() + 1);
                 play.Do("click check");
-                Assert.Equal(lives, Lives);
+                Assert.Equal(lives, Play.Lives);
                 Assert.False(Play.Shown("answer0"));
             }
             Type(play, Answer() + 1);

@@ -10,30 +10,9 @@ namespace Mate3.Tests
 {
     public class CountingTests
     {
-        private static int Lives() => Play.Find("lives").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf);
-
         private static int Num(string path) => Play.Get<ObjectSequenceNumberDisplay>(path).currentNumber;
 
         private static string Shows(string path) => Play.Get<ObjectSequence>(path).CurrentChild.name;
-
-        /// <summary>Whether the object at that path (parent/child) shows.</summary>
-        private static bool Shown(string path)
-        {
-            try
-            {
-                return Play.Find(path) != null;
-            }
-            catch (ArgumentException)
-            {
-                return false;
-            }
-        }
-
-        private static void Ends(Play play, string result)
-        {
-            Assert.Equal("Outro", play.Scene);
-            Assert.Equal(result, Shows("result"));
-        }
 
         private static void Until(Play play, Func<bool> ready)
         {
@@ -59,7 +38,7 @@ namespace Mate3.Tests
                 for (int f = 0; f < 3; f++) play.Do("click button" + Balls());
                 play.Do("wait 2.5");
             }
-            Ends(play, "won");
+            play.Ends("won");
         }
 
         [Fact]
@@ -67,11 +46,11 @@ namespace Mate3.Tests
         {
             // A set shows fewer balls than its five, so five is always wrong.
             var play = CountBallsReady(new Play("cap2game2")).Do("click button5", "click button5");
-            Assert.Equal(2, Lives());
+            Assert.Equal(2, Play.Lives);
             play.Do("click button" + Balls(), "click button5");
-            Assert.Equal(1, Lives());
+            Assert.Equal(1, Play.Lives);
             play.Do("click button" + (Balls() % 4 + 1));
-            Ends(play, "lost");
+            play.Ends("lost");
         }
 
         // cap2game4: the boxes from the largest amount to the smallest, and the slices in that order.
@@ -89,7 +68,7 @@ namespace Mate3.Tests
                 for (int i = 0; i < 5; i++) play.Do($"click {boxes[i]}", $"click slice{Shares[i]}", "wait 0.6");
                 play.Do("wait 3.5");
             }
-            Ends(play, "won");
+            play.Ends("won");
         }
 
         [Fact]
@@ -98,15 +77,15 @@ namespace Mate3.Tests
             var play = new Play("cap2game4");
             string[] boxes = Boxes();
             play.Do("click slice45", $"click {boxes[0]}", $"click {boxes[0]}", "click slice45");
-            Assert.Equal(3, Lives());
-            Assert.True(Shown(boxes[0] + "/fruit"));
+            Assert.Equal(3, Play.Lives);
+            Assert.True(Play.Visible(boxes[0] + "/fruit"));
             play.Do($"click {boxes[0]}", "click slice4");
-            Assert.Equal(2, Lives());
+            Assert.Equal(2, Play.Lives);
             play.Do("click slice45", $"click {boxes[0]}");
-            Assert.False(Shown(boxes[0] + "/fruit"));
-            Assert.False(Shown(boxes[0] + "/select"));
+            Assert.False(Play.Visible(boxes[0] + "/fruit"));
+            Assert.False(Play.Visible(boxes[0] + "/select"));
             play.Do($"click {boxes[1]}", "click slice4", "click slice4");
-            Ends(play, "lost");
+            play.Ends("lost");
         }
 
         // cap2game3: the eggs laid, and how many the label asks for.
@@ -130,19 +109,19 @@ namespace Mate3.Tests
                 Assert.Equal(eggs.Length, eggs.Count(i => i < 10) * 2);
                 Choose(play, Share()).Do("wait 3");
             }
-            Ends(play, "won");
+            play.Ends("won");
         }
 
         [Fact]
         public void AWrongShareMarksThePicksCostsALifeAndMovesOn()
         {
             var play = new Play("cap2game3").Do("click check", "click egg0", "click egg0");
-            Assert.Equal(3, Lives());
+            Assert.Equal(3, Play.Lives);
             Assert.False(Play.Shown("hover0"));
             int[] eggs = Eggs();
             int share = Share();
             Choose(play, share + 1);
-            Assert.Equal(2, Lives());
+            Assert.Equal(2, Play.Lives);
             Assert.Equal("good", Shows("egg" + eggs[share - 1]));
             Assert.Equal("bad", Shows("egg" + eggs[share]));
             play.Do("wait 3");
@@ -151,7 +130,7 @@ namespace Mate3.Tests
             Assert.Equal("bad", Shows("egg" + eggs[0]));
             play.Do("wait 3");
             Choose(play, 1);
-            Ends(play, "lost");
+            play.Ends("lost");
         }
 
         // cap2game1: the chairs shown, and the number a chair hides, read from a term of the same
@@ -173,7 +152,7 @@ namespace Mate3.Tests
                 foreach (ChairSign chair in Chairs(q)) play.Do($"click {chair.name}", $"click key{Hidden(q, chair)}");
                 play.Do("wait 3");
             }
-            Ends(play, "won");
+            play.Ends("won");
         }
 
         [Fact]
@@ -185,16 +164,16 @@ namespace Mate3.Tests
             string one = chairs[0].name, two = chairs[1].name;
             uint right = Hidden(q, chairs[0]), wrong = right % 9 + 1, wrongTwo = Hidden(q, chairs[1]) % 9 + 1;
             play.Do($"click {one}", $"click {one}", $"click key{wrong}");
-            Assert.Equal(3, Lives());
+            Assert.Equal(3, Play.Lives);
             play.Do($"click {one}");
-            Assert.Equal(2, Lives());
+            Assert.Equal(2, Play.Lives);
             play.Do($"click key{right}", $"click {one}", $"click key{wrong}", $"click {one}");
-            Assert.True(Shown(one + "/number"));
-            Assert.Equal(2, Lives());
+            Assert.True(Play.Visible(one + "/number"));
+            Assert.Equal(2, Play.Lives);
             play.Do($"click key{wrong}", $"click {two}", $"click key{wrongTwo}");
-            Assert.Equal(1, Lives());
+            Assert.Equal(1, Play.Lives);
             play.Do($"click {two}", $"click key{wrongTwo}");
-            Ends(play, "lost");
+            play.Ends("lost");
         }
 
         // cap0game4: an equation's result, and the apple that shows a number.
@@ -215,7 +194,7 @@ namespace Mate3.Tests
                 for (int e = 1; e <= 2; e++) play.Do($"click {Apple(n => n == Result("equation" + e))}", $"click box{e}", "wait 1.5");
                 play.Do("wait 1");
             }
-            Ends(play, "won");
+            play.Ends("won");
         }
 
         [Fact]
@@ -225,15 +204,15 @@ namespace Mate3.Tests
             int one = Result("equation1"), two = Result("equation2");
             string right = Apple(n => n == one), wrong = Apple(n => n != one && n != two);
             play.Do($"click {wrong}", "click box1", "wait 0.5");
-            Assert.Equal(2, Lives());
-            Assert.False(Shown(wrong + "/select"));
+            Assert.Equal(2, Play.Lives);
+            Assert.False(Play.Visible(wrong + "/select"));
             play.Do($"click {right}", "click box1", $"click {wrong}", "wait 1.5", "click box1");
-            Assert.True(Shown("box1/apple"));
+            Assert.True(Play.Visible("box1/apple"));
             Assert.False(Play.Shown(right));
-            Assert.False(Shown(wrong + "/select"));
-            Assert.False(Shown("box1/select"));
+            Assert.False(Play.Visible(wrong + "/select"));
+            Assert.False(Play.Visible("box1/select"));
             play.Do($"click {wrong}", "click box2", "wait 0.5", $"click {wrong}", "click box2", "wait 0.5");
-            Ends(play, "lost");
+            play.Ends("lost");
         }
 
         // cap1game4: a sentence's name ends in A when it is true.
@@ -249,7 +228,7 @@ namespace Mate3.Tests
                 Assert.EndsWith("Good!", play.Text.Trim());
                 play.Do("wait 3.5");
             }
-            Ends(play, "won");
+            play.Ends("won");
         }
 
         [Fact]
@@ -258,12 +237,12 @@ namespace Mate3.Tests
             var play = new Play("cap1game4");
             string wrong = Answer(false);
             play.Do($"click {wrong}", $"click {wrong}");
-            Assert.Equal(2, Lives());
+            Assert.Equal(2, Play.Lives);
             Assert.True(Play.Get<EDUGrayscale>(wrong) != null);
             play.Do($"click {Answer(true)}", "wait 3.5");
             Assert.True(Play.Get<EDUGrayscale>(wrong) == null);
             play.Do($"click {Answer(false)}").Do($"click {Answer(true)}", "wait 3.5").Do($"click {Answer(false)}");
-            Ends(play, "lost");
+            play.Ends("lost");
         }
 
         // cap0game1: the answers that round to the blinking piece's number.
@@ -279,7 +258,7 @@ namespace Mate3.Tests
                 for (int p = 0; p < pieces; p++) play.Do("click " + Assert.Single(Rounding(unit)));
                 play.Do("wait 3.5");
             }
-            Ends(play, "won");
+            play.Ends("won");
         }
 
         [Fact]
@@ -289,10 +268,10 @@ namespace Mate3.Tests
             int number = Num("label/number");
             string wrong = Enumerable.Range(1, 3).Select(i => "answer" + i).Except(Rounding(100)).First();
             play.Do("click " + wrong);
-            Assert.Equal(2, Lives());
+            Assert.Equal(2, Play.Lives);
             Assert.Equal(number, Num("hundreds/piece0/tl/label/number"));
             play.Do("click " + wrong, "click " + wrong);
-            Ends(play, "lost");
+            play.Ends("lost");
         }
     }
 }

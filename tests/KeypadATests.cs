@@ -17,8 +17,6 @@ namespace Mate3.Tests
 
         private static int Second => Play.Get<ObjectSequenceNumberDisplay>("second").currentNumber;
 
-        private static int Lives => Play.Find("lives").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf);
-
         /// <summary>Clicks the keys of the number, units first.</summary>
         private static void Type(Play play, int number)
         {
@@ -34,12 +32,6 @@ namespace Mate3.Tests
             }
         }
 
-        private static void Ends(Play play, string result)
-        {
-            Assert.Equal("Outro", play.Scene);
-            Assert.True(Play.Shown(result));
-        }
-
         [Fact]
         public void NorthCalcIsWonByThreeSumsTypedAndChecked()
         {
@@ -49,7 +41,7 @@ namespace Mate3.Tests
                 Type(play, Digit("first") + Second);
                 play.Do("click check", "wait 3.5");
             }
-            Ends(play, "won");
+            play.Ends("won");
         }
 
         [Fact]
@@ -63,10 +55,10 @@ namespace Mate3.Tests
             Assert.False(Play.Shown("slot0"));
             Type(play, Digit("first") + Second + 1);
             play.Do("click check", "click check");
-            Assert.Equal(1, Lives);
+            Assert.Equal(1, Play.Lives);
             Assert.True(Play.Shown("slot1"));
             play.Do("click check");
-            Ends(play, "lost");
+            play.Ends("lost");
         }
 
         [Fact]
@@ -80,7 +72,7 @@ namespace Mate3.Tests
                 Assert.Equal(difference.ToString().Length, Enumerable.Range(0, 3).Count(i => Play.Shown("answer" + i)));
                 play.Do("wait 2.5");
             }
-            Ends(play, "won");
+            play.Ends("won");
         }
 
         [Fact]
@@ -91,13 +83,13 @@ namespace Mate3.Tests
             Assert.Equal(sum > 999 ? 1.35f : 1f, Play.Find("line").transform.localScale.x, 3);
             int[] wrong = Enumerable.Range(0, 10).Where(d => d != sum % 10 && d != sum / 10 % 10).ToArray();
             play.Do($"click key{wrong[0]}", $"click key{wrong[0]}");
-            Assert.Equal(2, Lives);
+            Assert.Equal(2, Play.Lives);
             Assert.Equal(1, Digit("hover0"));
             play.Do($"click key{sum % 10}", $"click key{wrong[0]}");
-            Assert.Equal(1, Lives);
+            Assert.Equal(1, Play.Lives);
             Assert.True(Play.Shown("answer0"));
             play.Do($"click key{wrong[1]}");
-            Ends(play, "lost");
+            play.Ends("lost");
         }
 
         [Fact]
@@ -110,7 +102,7 @@ namespace Mate3.Tests
                 Type(play, Digit("first") + Second);
                 play.Do("wait 2.5");
             }
-            Ends(play, "won");
+            play.Ends("won");
         }
 
         [Fact]
@@ -120,9 +112,9 @@ namespace Mate3.Tests
             int units = (Digit("first") + Second) % 10;
             int[] wrong = Enumerable.Range(0, 10).Where(d => d != units).ToArray();
             play.Do($"click key{wrong[0]}", $"click key{wrong[0]}", $"click key{wrong[1]}");
-            Assert.Equal(1, Lives);
+            Assert.Equal(1, Play.Lives);
             play.Do($"click key{wrong[2]}");
-            Ends(play, "lost");
+            play.Ends("lost");
         }
 
         /// <summary>
@@ -139,7 +131,7 @@ namespace Mate3.Tests
                 if (n[1] / 10 != n[2] / 10) continue;
                 Write(play, n[2], n[1], n[0], n.Sum());
                 play.Do("click check");
-                Ends(play, "won");
+                play.Ends("won");
                 return;
             }
         }
@@ -152,12 +144,12 @@ namespace Mate3.Tests
             int sum = n.Sum();
             Write(play, n[0], n[1], n[2], sum / 10 * 10 + (sum + 1) % 10);
             play.Do("click check", "click check");
-            Assert.Equal(2, Lives);
+            Assert.Equal(2, Play.Lives);
             Assert.Equal(new[] { 0, 0, 0, 0, 0, 0, 1, 1 }, Enumerable.Range(0, 8).Select(i => Digit($"slot{i}/frame")));
             play.Do("click slot0", "click slot0", "click key0");
             Assert.Equal(n[0] / 10, Digit("slot0/digit"));
             play.Do("click slot7", $"click key{(sum + 2) % 10}", "click check", "click slot7", $"click key{(sum + 3) % 10}", "click check");
-            Ends(play, "lost");
+            play.Ends("lost");
         }
     }
 }

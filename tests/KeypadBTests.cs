@@ -22,14 +22,6 @@ namespace Mate3.Tests
 
         private static int Number(string name) => Play.Get<ObjectSequenceNumberDisplay>(name).currentNumber;
 
-        private static int Lives => Play.Find("lives").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf);
-
-        private static void Ends(Play play, string result)
-        {
-            Assert.Equal("Outro", play.Scene);
-            Assert.True(Play.Shown(result));
-        }
-
         /// <summary>Plays three rounds, checking that each right round leads to the next.</summary>
         private static void Wins(string scene, Action<Play, int> round)
         {
@@ -40,7 +32,7 @@ namespace Mate3.Tests
                 round(play, i);
                 play.Do("wait 3.5");
             }
-            Ends(play, "won");
+            play.Ends("won");
         }
 
         [Theory]
@@ -51,8 +43,8 @@ namespace Mate3.Tests
         public void EachWrongCheckCostsALifeAndTheLastLoses(string scene, string check)
         {
             var play = new Play(scene).Do("click " + check, "click " + check);
-            Assert.Equal(1, Lives);
-            Ends(play.Do("click " + check), "lost");
+            Assert.Equal(1, Play.Lives);
+            play.Do("click " + check).Ends("lost");
         }
 
         [Fact]
@@ -67,9 +59,9 @@ namespace Mate3.Tests
             Play.Script<SimpleCalcGenerator>().secondTermRange = new SimpleCalcGenerator.NumberRange(1, 1);
             Type(play, Reversed(Digit("first") * Number("second"))).Do("click check", "wait 3.5");
             Type(play, Digit("first") + "9").Do("click check");
-            Assert.Equal(2, Lives);
+            Assert.Equal(2, Play.Lives);
             play.Do("click eraser", "click check");
-            Assert.Equal(2, Lives);
+            Assert.Equal(2, Play.Lives);
             Assert.True(Play.Shown("stars"));
         }
 
@@ -83,11 +75,11 @@ namespace Mate3.Tests
             var play = new Play("cap7game5");
             int n = Number("number"), q = n / 4;
             Type(play, $"{n}:4={q / 10}{(q + 1) % 10}").Do("click check");
-            Assert.Equal(2, Lives);
+            Assert.Equal(2, Play.Lives);
             Assert.Equal(n, Number("number"));
             Type(play.Do("click eraser"), (q % 10).ToString()).Do("click check");
             Assert.True(Play.Shown("stars"));
-            Assert.Equal(2, Lives);
+            Assert.Equal(2, Play.Lives);
         }
 
         [Fact]
@@ -108,17 +100,17 @@ namespace Mate3.Tests
             var play = new Play("cap3game3");
             // A number shown plain is not a star to select.
             Type(play.Do("click star" + Enumerable.Range(0, 7).First(i => !Asked(i))), "00");
-            Assert.Equal(3, Lives);
+            Assert.Equal(3, Play.Lives);
             string star = "click star" + Enumerable.Range(0, 7).First(Asked);
             // A one-digit star is judged at the first 0 and let go, a two-digit one at the second.
             Type(play.Do(star), "00");
-            Assert.Equal(2, Lives);
+            Assert.Equal(2, Play.Lives);
             // The eraser lets the star go too.
             Type(play.Do(star, "click eraser"), "00");
-            Assert.Equal(2, Lives);
+            Assert.Equal(2, Play.Lives);
             Type(play.Do(star), "00");
             Type(play.Do(star), "00");
-            Ends(play, "lost");
+            play.Ends("lost");
         }
 
         /// <summary>Both lines of a round, the second in either factor order; gives the second line.</summary>
@@ -140,10 +132,10 @@ namespace Mate3.Tests
             var play = new Play("cap4game3");
             Parts(play, 0);
             string second = Parts(play.Do("wait 3.5"), 1, wrongLastDigit: true);
-            Assert.Equal(2, Lives);
+            Assert.Equal(2, Play.Lives);
             Type(play.Do("click erase2"), second[^1..]).Do("click check2");
             Assert.True(Play.Shown("stars"));
-            Assert.Equal(2, Lives);
+            Assert.Equal(2, Play.Lives);
         }
 
         [Fact]
@@ -161,11 +153,11 @@ namespace Mate3.Tests
             int a = Number("first"), b = Number("second");
             // The last cell, the hundreds of the sum, wrong, then erased and typed again.
             Type(play, $"{b}+{a}{Reversed(a + b)[..2]}{((a + b) / 100 + 1) % 10}").Do("click check");
-            Assert.Equal(2, Lives);
+            Assert.Equal(2, Play.Lives);
             Type(play.Do("click eraser"), Reversed(a + b)[2..]).Do("click check");
             Assert.True(Play.Find("difference/check").activeInHierarchy);
             Type(play, $"{Math.Max(a, b)}+{Math.Min(a, b)}{Reversed(Math.Abs(a - b))}").Do("click check");
-            Assert.Equal(1, Lives);
+            Assert.Equal(1, Play.Lives);
         }
     }
 }

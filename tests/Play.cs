@@ -2,6 +2,7 @@
 using System.IO;
 using System.Linq;
 using EduUtils.Interface.InterfacePlayList;
+using EduUtils.Visual;
 using Mate3.Example;
 using UnityEngine;
 using Xunit;
@@ -40,6 +41,28 @@ namespace Mate3.Tests
         public static T Get<T>(string path) => Session.Find(path).GetComponent<T>();
 
         public static bool Shown(string name) => EngineHost.Objects.Any(go => go.name == name && go.activeInHierarchy);
+
+        /// <summary>Whether the object at that path (parent/child) shows, as a click finds it.</summary>
+        public static bool Visible(string path)
+        {
+            try
+            {
+                return Find(path) != null;
+            }
+            catch (System.ArgumentException)
+            {
+                return false;
+            }
+        }
+
+        public static int Lives => Find("lives").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf);
+
+        /// <summary>The game has ended on the outro, showing "won" or "lost".</summary>
+        public void Ends(string result)
+        {
+            Assert.Equal("Outro", Scene);
+            Assert.Equal(result, Get<ObjectSequence>("result").CurrentChild.name);
+        }
 
         /// <summary>The script of that type in the scene.</summary>
         public static T Script<T>() where T : Object => Object.FindAnyObjectByType<T>();

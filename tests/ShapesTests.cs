@@ -14,37 +14,10 @@ namespace Mate3.Tests
         /// <summary>The child that a sequence shows, as `show` prints it.</summary>
         private static string Shows(string path) => Play.Get<ObjectSequence>(path).CurrentChild.name;
 
-        private static bool Visible(string path)
-        {
-            try
-            {
-                Play.Find(path);
-                return true;
-            }
-            catch (ArgumentException)
-            {
-                return false;
-            }
-        }
-
-        private static int Lives => Play.Find("lives").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf);
-
         /// <summary>A number of one "digit" or two "digits".</summary>
         private static int Number(string path) => Shows(path) == "digit"
             ? int.Parse(Shows(path + "/digit"))
             : int.Parse(Shows(path + "/digits/tens") + Shows(path + "/digits/units"));
-
-        private static void Won(Play play)
-        {
-            Assert.Equal("Outro", play.Scene);
-            Assert.Equal("won", Shows("result"));
-        }
-
-        private static void Lost(Play play)
-        {
-            Assert.Equal("Outro", play.Scene);
-            Assert.Equal("lost", Shows("result"));
-        }
 
         private static string[] Answers(int count) => Enumerable.Range(1, count).Select(i => "answer" + i).ToArray();
 
@@ -67,7 +40,7 @@ namespace Mate3.Tests
         {
             var play = new Play("cap4game1");
             for (int round = 0; round < 5; round++) Compare(play, true);
-            Won(play);
+            play.Ends("won");
             Assert.DoesNotContain("Bad", play.Text);
         }
 
@@ -77,15 +50,15 @@ namespace Mate3.Tests
             var play = new Play("cap4game1");
             string numerator = $"toShade/{Shows("toShade")}/numerator";
             play.Do("click check", "click part1");
-            Assert.Equal(3, Lives);
+            Assert.Equal(3, Play.Lives);
             Assert.Equal(1, Number(numerator));
             play.Do("click part1");
-            Assert.False(Visible(numerator));
+            Assert.False(Play.Visible(numerator));
             Compare(play, false);
-            Assert.Equal(2, Lives);
+            Assert.Equal(2, Play.Lives);
             Compare(play, false);
             Compare(play, false);
-            Lost(play);
+            play.Ends("lost");
         }
 
         // cap4game2: type the shaded fraction.
@@ -109,7 +82,7 @@ namespace Mate3.Tests
                 Fraction(play, shaded, pieces);
                 play.Do("wait 3");
             }
-            Won(play);
+            play.Ends("won");
         }
 
         [Fact]
@@ -118,15 +91,15 @@ namespace Mate3.Tests
             var play = new Play("cap4game2");
             var (shaded, pieces) = Shaded();
             Fraction(play, shaded + 1, pieces);
-            Assert.Equal(2, Lives);
+            Assert.Equal(2, Play.Lives);
             play.Do("click eraser", "click eraser");
-            Assert.False(Visible("numerator") || Visible("denominator"));
+            Assert.False(Play.Visible("numerator") || Play.Visible("denominator"));
             Fraction(play, shaded, pieces);
             Assert.True(play.Logged("Good"));
             play.Do("wait 3");
             Fraction(play, 0, 0);
             play.Do("click check");
-            Lost(play);
+            play.Ends("lost");
         }
 
         // cap5game1: pick the box with the shape's number of sides.
@@ -140,7 +113,7 @@ namespace Mate3.Tests
         {
             var play = new Play("cap5game1");
             for (int round = 0; round < 5; round++) play.Do("wait 1", $"click box{Sides()}", "wait 3");
-            Won(play);
+            play.Ends("won");
             Assert.DoesNotContain("Bad", play.Text);
         }
 
@@ -150,16 +123,16 @@ namespace Mate3.Tests
             var play = new Play("cap5game1");
             string wrong = "box" + (Sides() == 3 ? 4 : 3);
             play.Do("click " + wrong);
-            Assert.Equal(3, Lives);
+            Assert.Equal(3, Play.Lives);
             play.Do("wait 1", "click " + wrong, "click " + wrong);
-            Assert.Equal(2, Lives);
+            Assert.Equal(2, Play.Lives);
             play.Do($"click box{Sides()}", "wait 4");
             Assert.Equal(Vector3.one, Play.Find(wrong).transform.localScale);
             List<string> wrongs = Enumerable.Range(3, 4).Where(s => s != Sides()).Select(s => "box" + s).OrderBy(b => b != wrong).ToList();
             play.Do("click " + wrongs[0]);
-            Assert.Equal(1, Lives);
+            Assert.Equal(1, Play.Lives);
             play.Do("click " + wrongs[1]);
-            Lost(play);
+            play.Ends("lost");
         }
 
         // cap5game2: shapes stand for numbers in four chained equations.
@@ -183,7 +156,7 @@ namespace Mate3.Tests
         {
             var play = new Play("cap5game2");
             for (int round = 0; round < 3; round++) Solve(play);
-            Won(play);
+            play.Ends("won");
             Assert.DoesNotContain("AudibleSound", play.Text);
         }
 
@@ -195,18 +168,18 @@ namespace Mate3.Tests
             Solve(play);
             int k = int.Parse(Shows("q1a/number/digit")), square = k * k;
             play.Do("click q1c", $"click key{square / 10}");
-            Assert.Equal(3, Lives);
+            Assert.Equal(3, Play.Lives);
             play.Do("click eraser");
-            Assert.False(Visible("q1c/first"));
+            Assert.False(Play.Visible("q1c/first"));
             play.Do($"click key{square / 10}", $"click key{(square + 1) % 10}");
-            Assert.Equal(2, Lives);
-            Assert.False(Visible("q1c/first"));
+            Assert.Equal(2, Play.Lives);
+            Assert.False(Play.Visible("q1c/first"));
             play.Do($"click key{square / 10}", $"click key{square % 10}");
             Assert.Equal(square.ToString(), Shows("q2a/first") + Shows("q2a/second"));
             play.Do("click q4c", "click q4c", "click key2");
-            Assert.Equal(2, Lives);
+            Assert.Equal(2, Play.Lives);
             play.Do("click q4c", "click key2", "click key3");
-            Lost(play);
+            play.Ends("lost");
         }
 
         [Fact]
@@ -220,7 +193,7 @@ namespace Mate3.Tests
             form.SetHoverLenghtAndNumber();
             form.SetNumberForm(16);
             form.numberScript.SetNumberActive(true);
-            Assert.False(Visible("q1c/number/digit"));
+            Assert.False(Play.Visible("q1c/number/digit"));
             Assert.Equal(16, Number("q1c/number"));
         }
 
@@ -240,7 +213,7 @@ namespace Mate3.Tests
                 Assert.Equal(4, Answers(4).Select(Number).Distinct().Count());
                 play.Do("click " + CountAnswer(true), "wait 2.5");
             }
-            Won(play);
+            play.Ends("won");
             Assert.Equal(5, pictures.Distinct().Count());
             Assert.Subset(new HashSet<string> { "picture1", "picture2", "picture3" }, pictures.Take(2).ToHashSet());
         }
@@ -251,10 +224,10 @@ namespace Mate3.Tests
             var play = new Play("cap5game3");
             string wrong = CountAnswer(false);
             play.Do("click " + wrong, "click " + wrong);
-            Assert.Equal(2, Lives);
+            Assert.Equal(2, Play.Lives);
             string right = CountAnswer(true);
             foreach (string answer in Answers(4).Where(a => a != wrong && a != right).ToList()) play.Do("click " + answer);
-            Lost(play);
+            play.Ends("lost");
         }
 
         // cap5game4: click the answer naming the element shown.
@@ -267,7 +240,7 @@ namespace Mate3.Tests
         {
             var play = new Play("cap5game4");
             for (int round = 0; round < 5; round++) play.Do("click " + Assert.Single(ElementAnswers(true)), "wait 3.5");
-            Won(play);
+            play.Ends("won");
         }
 
         [Fact]
@@ -276,15 +249,15 @@ namespace Mate3.Tests
             var play = new Play("cap5game4");
             string wrong = ElementAnswers(false)[0];
             play.Do("click " + wrong, "click " + wrong);
-            Assert.Equal(2, Lives);
+            Assert.Equal(2, Play.Lives);
             Assert.NotNull(Play.Get<EDUGrayscale>(wrong));
             play.Do("click " + ElementAnswers(true)[0], "wait 2.9");
             play.Do("click " + ElementAnswers(false)[0]);
-            Assert.Equal(2, Lives);
+            Assert.Equal(2, Play.Lives);
             play.Do("wait 0.5");
             Assert.All(Answers(3), a => Assert.Null(Play.Get<EDUGrayscale>(a)));
             foreach (string answer in ElementAnswers(false)) play.Do("click " + answer);
-            Lost(play);
+            play.Ends("lost");
         }
 
         // cap5game5: put the shape in the cell named by a letter and a number.
@@ -301,7 +274,7 @@ namespace Mate3.Tests
                 letters.Add(Cell()[0]);
                 play.Do("click " + Cell(), "wait 1.2");
             }
-            Won(play);
+            play.Ends("won");
             Assert.Equal(8, letters.Count);
         }
 
@@ -311,11 +284,11 @@ namespace Mate3.Tests
             var play = new Play("cap5game5");
             string cell = Cell(), wrong = cell == "A1" ? "B1" : "A1";
             play.Do("click " + wrong, "click " + wrong);
-            Assert.Equal(2, Lives);
+            Assert.Equal(2, Play.Lives);
             play.Do("click " + cell, "click " + wrong, "wait 1.2", "click " + cell);
-            Assert.Equal(2, Lives);
+            Assert.Equal(2, Play.Lives);
             foreach (string other in new[] { "A1", "B1", "C1" }.Where(c => c != cell && c != Cell()).Take(2).ToList()) play.Do("click " + other);
-            Lost(play);
+            play.Ends("lost");
         }
     }
 }
