@@ -30,11 +30,18 @@ namespace Mate3.Example
 
         private static Session current;
         private readonly TextWriter output;
+        // The real time of the latest scene load; the stand-in moves real time only with frames.
+        private float loadedAt = -1;
 
         static Session()
         {
             EngineHost.Logged += (type, message) => current?.Print(type == LogType.Log ? message : $"[{type}] {message}");
-            EngineHost.SceneLoaded += name => current?.Print($"== scene {name} ==");
+            EngineHost.SceneLoaded += name =>
+            {
+                if (current == null) return;
+                current.loadedAt = Time.realtimeSinceStartup;
+                current.Print($"== scene {name} ==");
+            };
         }
 
         /// <summary>Starts afresh: the engine, the stored keys and the scene builders.</summary>
@@ -117,6 +124,8 @@ namespace Mate3.Example
             {
                 Print(e.Message);
             }
+            // A scene that the command's last frame loaded runs its Start before the next command.
+            if (loadedAt == Time.realtimeSinceStartup) EngineHost.RunFrame();
             return true;
         }
 
@@ -129,8 +138,6 @@ namespace Mate3.Example
             EngineHost.SetMouseButton(0, true);
             EngineHost.RunFrame();
             EngineHost.SetMouseButton(0, false);
-            EngineHost.RunFrame();
-            // What the click starts, such as a scene load, settles before the next command.
             EngineHost.RunFrame();
         }
 
