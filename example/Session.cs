@@ -198,8 +198,9 @@ namespace Mate3.Example
             ObjectSequenceNumberDisplay display = t.GetComponent<ObjectSequenceNumberDisplay>();
             if (sequence != null && sequence.children.Length > 0)
             {
+                // A clear child shows nothing, so its name, which may be the answer, is not told.
                 SpriteRenderer shown = sequence.CurrentChild.GetComponent<SpriteRenderer>();
-                line.Append($" [shows {sequence.CurrentChild.name}{(shown != null && shown.color.a == 0 ? " (clear)" : "")}]");
+                line.Append(shown != null && shown.color.a == 0 ? " [shows (clear)]" : $" [shows {sequence.CurrentChild.name}]");
             }
             if (display != null) line.Append($" = {display.currentNumber}");
             LifeHUD lives = t.GetComponent<LifeHUD>();
