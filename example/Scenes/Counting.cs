@@ -78,7 +78,7 @@ namespace Mate3.Example
 
             Make.Add<DataOrganizationGame>(Make.Obj("DataOrganization"),
                 "stars", Hidden(Make.Obj("stars")), "lifeHud", Make.Lives(), "hitFx", Make.Clip("hit"), "goodFx", Make.Clip("good"),
-                "starsFX", StarsFX(), "chartParts", parts, "clickableBoxes", boxes, "toAsk", 3);
+                "starsFX", Make.CleanedEffect("starsFX"), "chartParts", parts, "clickableBoxes", boxes, "toAsk", 3);
         }
 
         /// <summary>
@@ -112,7 +112,7 @@ namespace Mate3.Example
             Make.Add<EggGameManager>(Make.Obj("Eggs"),
                 "life", Make.Lives(), "clickFX", Make.Clip("click"), "goodFX", Make.Clip("good"), "badFX", Make.Clip("bad"),
                 "starSpawnPos", Make.Obj("starSpot", null, 0, 2).transform, "label", label, "eggsGrass", eggs, "eggsRow", rows,
-                "checkButton", Make.Box("check", null, 6, -3.5f, 1.5f, 1), "starFX", Burst(), "toAsk", 4);
+                "checkButton", Make.Box("check", null, 6, -3.5f, 1.5f, 1), "starFX", Make.Effect("starsFX"), "toAsk", 4);
         }
 
         /// <summary>
@@ -139,7 +139,7 @@ namespace Mate3.Example
 
             Make.Add<ChairCalculationGameManager>(Make.Obj("Chairs"),
                 "life", Make.Lives(), "clickFX", Make.Clip("click"), "goodFX", Make.Clip("good"), "badFX", Make.Clip("bad"),
-                "starSpawnPos", Make.Obj("starSpot", null, 0, 2).transform, "starsFX", Burst(),
+                "starSpawnPos", Make.Obj("starSpot", null, 0, 2).transform, "starsFX", Make.Effect("starsFX"),
                 "buttons", keys.Concat(types.GetComponentsInChildren<ChairButtonController>(true)).ToArray(),
                 "questionType", types.AddComponent<ObjectSequence>(), "toAsk", 3);
         }
@@ -277,7 +277,7 @@ namespace Mate3.Example
                 "starsTransform", Hidden(Make.Obj("stars")), "levels", new[] { hundreds, tens },
                 "sprites", shapes.Select(n => Make.Blank(2, 2, n)).ToArray(),
                 "puzzleShapesColors", Enumerable.Range(0, 9).Select(i => new Color(1 - i / 9f, i / 9f, 0.5f)).ToArray(),
-                "starsFX", StarsFX(), "answers", answers);
+                "starsFX", Make.CleanedEffect("starsFX"), "answers", answers);
         }
 
         /// <summary>A square puzzle of pieces piece0, piece1, ..., each of its shape, with a label for its number.</summary>
@@ -303,17 +303,6 @@ namespace Mate3.Example
         {
             go.SetActive(false);
             return go;
-        }
-
-        /// <summary>A star burst prefab.</summary>
-        private static ParticleSystem Burst() => Make.Prefab(Make.Obj("starsFX").AddComponent<ParticleSystem>());
-
-        /// <summary>A star burst prefab that plays once and removes itself.</summary>
-        private static ParticleSystemCleaner StarsFX()
-        {
-            GameObject fx = Make.Obj("starsFX");
-            fx.AddComponent<ParticleSystem>();
-            return Make.Prefab(fx.AddComponent<ParticleSystemCleaner>());
         }
 
         /// <summary>

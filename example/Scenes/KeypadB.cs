@@ -88,7 +88,7 @@ namespace Mate3.Example
             }
             Make.Add<StarsDivisionCalcGame>(Make.Obj("StarsDivision"), "lifeHUD", Make.Lives(), "calcStars", stars,
                 "signs", signs, "keyNumber", Keys(Make.DigitNames, -4, -2.5f), "eraser", Make.Box("eraser", null, 3, -2.5f),
-                "stars", Hidden("stars"), "_starsFX", Sparkles(),
+                "stars", Hidden("stars"), "_starsFX", Make.CleanedEffect("sparkles"),
                 "goodFXClip", Make.Clip("good"), "badFXClip", Make.Clip("bad"), "clickFXClip", Make.Clip("click"), "toAsk", 3);
         }
 
@@ -144,7 +144,7 @@ namespace Mate3.Example
                 "firstTermNumber", Make.Number("first", Make.Obj("firstRow", null, 0, 3.8f).transform, places: 3),
                 "secondTermNumber", Make.Number("second", Make.Obj("secondRow", null, 0, 3.2f).transform, places: 3),
                 "calcGenerator", Generator(game, MathOperation.ADDITION, 100, 499, 100, 499), "xPositions", new[] { 0f, 0f, 0f },
-                "fractionsPosTransform", panels.Select(p => p.transform).ToArray(), "starsFX", Sparkles(),
+                "fractionsPosTransform", panels.Select(p => p.transform).ToArray(), "starsFX", Make.CleanedEffect("sparkles"),
                 "keyboard", Keys(labels, -4, -3), "eraser", Make.Box("eraser", null, 3, -3.9f), "finalStars", Hidden("stars"),
                 "goodFXClip", Make.Clip("good"), "badFXClip", Make.Clip("bad"), "clickFXClip", Make.Clip("click"), "toAsk", 3);
         }
@@ -196,14 +196,6 @@ namespace Mate3.Example
             GameObject go = Make.Obj(name);
             go.SetActive(false);
             return go;
-        }
-
-        /// <summary>A burst of stars that removes itself once played.</summary>
-        private static ParticleSystemCleaner Sparkles()
-        {
-            GameObject go = Make.Obj("sparkles");
-            go.AddComponent<ParticleSystem>();
-            return Make.Prefab(go.AddComponent<ParticleSystemCleaner>());
         }
     }
 }
