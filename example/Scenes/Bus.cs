@@ -34,8 +34,7 @@ namespace Mate3.Example
                 "blinker", blinker, "calcNumbers", calc, "moveDuration", 1f);
 
             GameObject game = Make.Obj("game");
-            GameObject stars = Make.Sprite("stars", null, 0, 2, 4, 1).gameObject;
-            stars.SetActive(false);
+            GameObject stars = Make.Hidden(Make.Sprite("stars", null, 0, 2, 4, 1).gameObject);
             Make.Add<BusCalcGame>(game, "customGameScript", game.AddComponent<CustomGameScript>(), "lifeHud", Make.Lives(),
                 "goodFXClip", Make.Clip("good"), "badFXClip", Make.Clip("bad"), "clickFXClip", Make.Clip("click"),
                 "starsFX", stars, "busController", bus.GetComponent<BusController>(), "toAsk", 5,

@@ -77,7 +77,7 @@ namespace Mate3.Example
                 Make.Box("slice" + share, null, 2 + 2.2f * (i % 3), 1.5f - 2.5f * (i / 3), 2, 2), "percentage", share)).ToArray();
 
             Make.Add<DataOrganizationGame>(Make.Obj("DataOrganization"),
-                "stars", Hidden(Make.Obj("stars")), "lifeHud", Make.Lives(), "hitFx", Make.Clip("hit"), "goodFx", Make.Clip("good"),
+                "stars", Make.Hidden(Make.Obj("stars")), "lifeHud", Make.Lives(), "hitFx", Make.Clip("hit"), "goodFx", Make.Clip("good"),
                 "starsFX", Make.CleanedEffect("starsFX"), "chartParts", parts, "clickableBoxes", boxes, "toAsk", 3);
         }
 
@@ -205,7 +205,7 @@ namespace Mate3.Example
                 texts[i] = Make.Obj("equation" + (i + 1), null, -4 + 8 * i, 3.5f).AddComponent<TextMeshPro>();
                 GameObject box = Make.Box("box" + (i + 1), null, -4 + 8 * i, 0.5f, 3, 2);
                 boxes[i] = Make.Add<ClickableBox>(box, "overlay", Selection(box.transform, 3.2f, 2.2f),
-                    "apple", Hidden(Make.Sprite("apple", box.transform, 0, 0.5f).gameObject));
+                    "apple", Make.Hidden(Make.Sprite("apple", box.transform, 0, 0.5f).gameObject));
             }
             var apples = new ClickableApple[5];
             for (int i = 0; i < apples.Length; i++)
@@ -216,7 +216,7 @@ namespace Mate3.Example
             }
             Make.Add<EquationOrderCalcGame>(Make.Obj("EquationOrder"),
                 "lifeHud", Make.Lives(), "goodFXClip", Make.Clip("good"), "badFXClip", Make.Clip("bad"), "clickFXClip", Make.Clip("click"),
-                "stars", Hidden(Make.Obj("stars")), "boxes", boxes, "apples", apples,
+                "stars", Make.Hidden(Make.Obj("stars")), "boxes", boxes, "apples", apples,
                 "firstEquationText", texts[0], "secondEquationText", texts[1], "toAsk", 3);
         }
 
@@ -247,7 +247,7 @@ namespace Mate3.Example
                 Make.Obj("text", sentence.transform).AddComponent<TextMeshPro>().text = said[i];
             }
             Make.Add<GreenWeekQuestionsGame>(Make.Obj("GreenWeek"),
-                "stars", Hidden(Make.Obj("stars")), "lifeHud", Make.Lives(), "hitFx", Make.Clip("hit"), "goodFx", Make.Clip("good"),
+                "stars", Make.Hidden(Make.Obj("stars")), "lifeHud", Make.Lives(), "hitFx", Make.Clip("hit"), "goodFx", Make.Clip("good"),
                 "sentences", sentences.AddComponent<ObjectSequence>(), "trueButton", Make.Box("true", null, -2, -2, 2, 1),
                 "falseButton", Make.Box("false", null, 2, -2, 2, 1), "toAsk", 5);
         }
@@ -274,7 +274,7 @@ namespace Mate3.Example
             Make.Add<RoundingPuzzleGame>(Make.Obj("RoundingPuzzle"),
                 "lifeHud", Make.Lives(), "goodFXClip", Make.Clip("good"), "badFXClip", Make.Clip("bad"),
                 "puzzleImages", new[] { "picture0", "picture1" }.Select(n => Make.Sprite(n, null, -3, 0, 6, 6).gameObject).ToArray(),
-                "starsTransform", Hidden(Make.Obj("stars")), "levels", new[] { hundreds, tens },
+                "starsTransform", Make.Hidden(Make.Obj("stars")), "levels", new[] { hundreds, tens },
                 "sprites", shapes.Select(n => Make.Blank(2, 2, n)).ToArray(),
                 "puzzleShapesColors", Enumerable.Range(0, 9).Select(i => new Color(1 - i / 9f, i / 9f, 0.5f)).ToArray(),
                 "starsFX", Make.CleanedEffect("starsFX"), "answers", answers);
@@ -297,13 +297,7 @@ namespace Mate3.Example
         }
 
         /// <summary>A hidden "select" sprite over its parent, shown while the parent is chosen.</summary>
-        private static GameObject Selection(Transform parent, float w, float h) => Hidden(Make.Sprite("select", parent, 0, 0, w, h).gameObject);
-
-        private static GameObject Hidden(GameObject go)
-        {
-            go.SetActive(false);
-            return go;
-        }
+        private static GameObject Selection(Transform parent, float w, float h) => Make.Hidden(Make.Sprite("select", parent, 0, 0, w, h).gameObject);
 
         /// <summary>
         /// A set of five balls in a column from (x, y) upwards, of that size; at size 0, hidden

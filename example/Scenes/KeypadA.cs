@@ -22,8 +22,7 @@ namespace Mate3.Example
             SimpleCalcGenerator calc = game.AddComponent<SimpleCalcGenerator>();
             calc.firstTermRange = new SimpleCalcGenerator.NumberRange(1, 10);
             calc.secondTermRange = new SimpleCalcGenerator.NumberRange(10, 100);
-            GameObject stars = Make.Sprite("stars", null, 0, 3.5f, 4, 1).gameObject;
-            stars.SetActive(false);
+            GameObject stars = Make.Hidden(Make.Sprite("stars", null, 0, 3.5f, 4, 1).gameObject);
             ObjectSequence[] slots = Enumerable.Range(0, 3).Select(i => Make.Digit("slot" + i, null, 2.4f - i * 0.6f, 0)).ToArray();
             Make.Add<NorthCalcGame>(game, "lifeHud", Make.Lives(), "goodFXClip", Make.Clip("good"),
                 "badFXClip", Make.Clip("bad"), "clickFXClip", Make.Clip("click"), "calGenerator", calc,

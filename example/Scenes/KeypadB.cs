@@ -34,7 +34,7 @@ namespace Mate3.Example
                 "resultNumbers", new[] { Make.Digit("units", null, 1.4f, 1), Make.Digit("tens", null, 1, 1) },
                 "hover", Make.Sprite("hover", null, 1.4f, 1, 0.4f, 0.6f).gameObject,
                 "buttons", Keys(Make.DigitNames, -4, -3), "eraser", Make.Box("eraser", null, 3, -3),
-                "checkButton", Make.Box("check", null, 5, -3), "stars", Hidden("stars"), "calcGenerator", calcs,
+                "checkButton", Make.Box("check", null, 5, -3), "stars", Make.Hidden(Make.Obj("stars")), "calcGenerator", calcs,
                 "goodFXClip", Make.Clip("good"), "badFXClip", Make.Clip("bad"), "clickFXClip", Make.Clip("click"), "toAsk", 3);
         }
 
@@ -49,7 +49,7 @@ namespace Mate3.Example
                 "textNumber", Make.Number("number", null, 0, 2.5f), "calcNumbers", Cells("cell", null, labels, 7, -1.5f, 1),
                 "hover", Make.Sprite("hover", null, -1.5f, 1, 0.4f, 0.6f).gameObject, "numbers", Keys(labels, -4, -2.5f),
                 "eraser", Make.Box("eraser", null, 3, -2.5f), "checkButton", Make.Box("check", null, 5, -2.5f),
-                "stars", Hidden("stars"), "badHovers", new GameObject[0],
+                "stars", Make.Hidden(Make.Obj("stars")), "badHovers", new GameObject[0],
                 "goodFX", Make.Clip("good"), "badFX", Make.Clip("bad"), "toAsk", 3);
         }
 
@@ -88,7 +88,7 @@ namespace Mate3.Example
             }
             Make.Add<StarsDivisionCalcGame>(Make.Obj("StarsDivision"), "lifeHUD", Make.Lives(), "calcStars", stars,
                 "signs", signs, "keyNumber", Keys(Make.DigitNames, -4, -2.5f), "eraser", Make.Box("eraser", null, 3, -2.5f),
-                "stars", Hidden("stars"), "_starsFX", Make.CleanedEffect("sparkles"),
+                "stars", Make.Hidden(Make.Obj("stars")), "_starsFX", Make.CleanedEffect("sparkles"),
                 "goodFXClip", Make.Clip("good"), "badFXClip", Make.Clip("bad"), "clickFXClip", Make.Clip("click"), "toAsk", 3);
         }
 
@@ -123,7 +123,7 @@ namespace Mate3.Example
             Make.Add<GraphicRepresentationCalcGame>(Make.Obj("GraphicRepresentation"), "life", Make.Lives(),
                 "segementDrawHelper", drawing.GetComponent<SegmentDrawHelper>(), "remainingDistanceNumber", distance,
                 "fractionNumeratorNumber", Make.Digit("numerator", null, -7, 2), "fractionDenominatorNumber", Make.Digit("denominator", null, -7, 1.4f),
-                "_calcTemplates", templates, "keyboardNumbers", Keys(labels, -4, -2.5f), "stars", Hidden("stars"),
+                "_calcTemplates", templates, "keyboardNumbers", Keys(labels, -4, -2.5f), "stars", Make.Hidden(Make.Obj("stars")),
                 "goodFX", Make.Clip("good"), "badFX", Make.Clip("bad"), "clickFX", Make.Clip("click"), "toAsk", 3);
         }
 
@@ -145,7 +145,7 @@ namespace Mate3.Example
                 "secondTermNumber", Make.Number("second", Make.Obj("secondRow", null, 0, 3.2f).transform, places: 3),
                 "calcGenerator", Generator(game, MathOperation.ADDITION, 100, 499, 100, 499), "xPositions", new[] { 0f, 0f, 0f },
                 "fractionsPosTransform", panels.Select(p => p.transform).ToArray(), "starsFX", Make.CleanedEffect("sparkles"),
-                "keyboard", Keys(labels, -4, -3), "eraser", Make.Box("eraser", null, 3, -3.9f), "finalStars", Hidden("stars"),
+                "keyboard", Keys(labels, -4, -3), "eraser", Make.Box("eraser", null, 3, -3.9f), "finalStars", Make.Hidden(Make.Obj("stars")),
                 "goodFXClip", Make.Clip("good"), "badFXClip", Make.Clip("bad"), "clickFXClip", Make.Clip("click"), "toAsk", 3);
         }
 
@@ -190,12 +190,5 @@ namespace Mate3.Example
         /// <summary>A row of cells, each a sequence of the labels, named prefix + its index.</summary>
         private static ObjectSequence[] Cells(string prefix, Transform parent, string[] labels, int count, float x, float y) =>
             Enumerable.Range(0, count).Select(i => Make.Sequence(prefix + i, parent, x + i * 0.4f, y, labels)).ToArray();
-
-        private static GameObject Hidden(string name)
-        {
-            GameObject go = Make.Obj(name);
-            go.SetActive(false);
-            return go;
-        }
     }
 }

@@ -259,8 +259,7 @@ namespace Mate3.Example
                 foreach (string element in elements) Make.Sprite(element, answer.transform);
                 return answer.AddComponent<ObjectSequence>();
             }).ToArray();
-            GameObject stars = Make.Obj("stars");
-            stars.SetActive(false);
+            GameObject stars = Make.Hidden(Make.Obj("stars"));
             Make.Add<ShapeElementTypeGame>(Make.Obj("game"),
                 "stars", stars, "lifeHud", Make.Lives(), "hitFx", Make.Clip("hit"), "goodFx", Make.Clip("good"),
                 "elements", Make.Sequence("picture", null, 0, 1.5f, "cube_vertex", "square_side", "triangle_angle", "cube_face", "cube_edge"),
@@ -284,8 +283,7 @@ namespace Mate3.Example
                     elements = Enumerable.Range(0, 8).Select(col => Make.Box($"{letters[col]}{8 - row}", null, -2.8f + col * 0.8f, 2.8f - row * 0.8f, 0.75f, 0.75f)).ToArray(),
                 }).ToArray(),
             };
-            GameObject stars = Make.Obj("stars");
-            stars.SetActive(false);
+            GameObject stars = Make.Hidden(Make.Obj("stars"));
             Make.Add<ShapeLocalizationGame>(Make.Obj("game"),
                 "stars", stars, "lifeHud", Make.Lives(), "hitFx", Make.Clip("hit"), "goodFx", Make.Clip("good"),
                 "starsFX", Make.CleanedEffect("starsFX"),
