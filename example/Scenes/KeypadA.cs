@@ -128,7 +128,8 @@ namespace Mate3.Example
                 "checkButton", Make.Box("check", null, 7.5f, -3.5f), "question", question.GetComponent<HorseQuestion>(),
                 "termen1Raspuns", terms[0], "termen2Raspuns", terms[1], "termen3Raspuns", terms[2],
                 "asnwers", terms.SelectMany(t => t).Concat(total).ToArray(),
-                "buttons", Keys(-3.5f, true),
+                // Each key in a holder of its own (b0 to b9), which the game scales.
+                "buttons", Enumerable.Range(0, 10).Select(i => Make.DigitKey(i, Make.Obj("b" + i, null, -4.5f + i, -3.5f).transform, 0, 0, 0.8f)).ToArray(),
                 "hovers", Enumerable.Range(0, 8).Select(Slot).ToArray());
         }
 
@@ -141,15 +142,6 @@ namespace Mate3.Example
             return Make.Add<HorseHover>(slot, "sequence", Make.Sequence("frame", slot.transform, 0, 0, "normal", "bad"),
                 "number", Make.Add<AppleNumber>(digit.gameObject, "number", digit), "hoverRenderer", slot.GetComponent<SpriteRenderer>());
         }
-
-        /// <summary>
-        /// The keys 0 to 9 in a row, each a clickable digit showing its own digit; held, each in a
-        /// holder of its own (b0 to b9), which the game scales.
-        /// </summary>
-        private static ObjectSequence[] Keys(float y, bool held = false) =>
-            Enumerable.Range(0, 10).Select(i => held
-                ? Make.DigitKey(i, Make.Obj("b" + i, null, -4.5f + i, y).transform, 0, 0, 0.8f)
-                : Make.DigitKey(i, null, -4.5f + i, y, 0.8f)).ToArray();
 
         /// <summary>
         /// A row of digits with their AppleNumbers, the most significant first; the first drawn

@@ -175,17 +175,8 @@ namespace Mate3.Example
         }
 
         /// <summary>Keys "key" + label in rows of seven, each a sequence showing its own label.</summary>
-        private static ObjectSequence[] Keys(string[] labels, float x, float y)
-        {
-            var keys = new ObjectSequence[labels.Length];
-            for (int i = 0; i < labels.Length; i++)
-            {
-                keys[i] = Make.Sequence("key" + labels[i], null, x + i % 7 * 0.9f, y - i / 7 * 0.9f, labels);
-                keys[i].setCurrentChildIndex(i);
-                keys[i].gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 0.8f);
-            }
-            return keys;
-        }
+        private static ObjectSequence[] Keys(string[] labels, float x, float y) =>
+            labels.Select((label, i) => Make.Key("key" + label, null, x + i % 7 * 0.9f, y - i / 7 * 0.9f, 0.8f, labels, i)).ToArray();
 
         /// <summary>A row of cells, each a sequence of the labels, named prefix + its index.</summary>
         private static ObjectSequence[] Cells(string prefix, Transform parent, string[] labels, int count, float x, float y) =>

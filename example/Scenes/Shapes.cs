@@ -73,16 +73,9 @@ namespace Mate3.Example
             return Make.Add<FormCompareFractionNumber>(go, "numberSeqeunce", sequence, "oneDigit", one, "twoDigit", two);
         }
 
-        /// <summary>A key showing a digit: "keyN" holding the clickable digit sequence "digit".</summary>
-        private static ObjectSequence Key(int digit, float x, float y)
-        {
-            ObjectSequence key = Make.Digit("digit", Make.Obj("key" + digit, null, x, y).transform);
-            key.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.6f);
-            key.setCurrentChildIndex(digit);
-            return key;
-        }
-
-        private static ObjectSequence[] Keys(float y) => Enumerable.Range(0, 10).Select(i => Key(i, (i - 4.5f) * 0.8f, y)).ToArray();
+        /// <summary>The keys 0 to 9 in a row, each "keyN" holding the clickable digit sequence "digit".</summary>
+        private static ObjectSequence[] Keys(float y) => Enumerable.Range(0, 10)
+            .Select(i => Make.Key("digit", Make.Obj("key" + i, null, (i - 4.5f) * 0.8f, y).transform, 0, 0, 0.6f, Make.DigitNames, i)).ToArray();
 
         /// <summary>
         /// Type the fraction of the shape that is shaded: click the numerator's key, then the
