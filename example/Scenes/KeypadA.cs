@@ -19,9 +19,7 @@ namespace Mate3.Example
             Make.Camera();
             Make.CloseButton();
             GameObject game = Make.Obj("NorthCalc");
-            SimpleCalcGenerator calc = game.AddComponent<SimpleCalcGenerator>();
-            calc.firstTermRange = new SimpleCalcGenerator.NumberRange(1, 10);
-            calc.secondTermRange = new SimpleCalcGenerator.NumberRange(10, 100);
+            SimpleCalcGenerator calc = Generator(game, MathOperation.ADDITION, 1, 10, 10, 100);
             GameObject stars = Make.Hidden(Make.Sprite("stars", null, 0, 3.5f, 4, 1).gameObject);
             ObjectSequence[] slots = Enumerable.Range(0, 3).Select(i => Make.Digit("slot" + i, null, 2.4f - i * 0.6f, 0)).ToArray();
             Make.Add<NorthCalcGame>(game, "lifeHud", Make.Lives(), "goodFXClip", Make.Clip("good"),
@@ -78,9 +76,7 @@ namespace Mate3.Example
             Make.Camera();
             Make.CloseButton();
             GameObject game = Make.Obj("Candy");
-            SimpleCalcGenerator calc = game.AddComponent<SimpleCalcGenerator>();
-            calc.firstTermRange = new SimpleCalcGenerator.NumberRange(1, 10);
-            calc.secondTermRange = new SimpleCalcGenerator.NumberRange(10, 90);
+            SimpleCalcGenerator calc = Generator(game, MathOperation.ADDITION, 1, 10, 10, 90);
             GameObject question = Make.Obj("question");
             ObjectSequence first = Make.Digit("first", question.transform, -1.5f, 1.5f);
             ObjectSequenceNumberDisplay second = Make.Number("second", question.transform, 0, 1.5f);
