@@ -25,10 +25,10 @@ namespace Mate3.Example
                 GameObject chapter = Make.Obj("cap" + n, map.transform);
                 chapter.SetActive(false);
                 Element(chapter.transform, $"cap{n}lesson1", -7, CapElementType.LESSON, 1);
-                var games = Games.Where(g => g.scene.StartsWith($"cap{n}game")).ToList();
+                var games = Games.Where(g => g.StartsWith($"cap{n}game")).ToList();
                 for (int i = 0; i < games.Count; i++)
                 {
-                    Element(chapter.transform, games[i].scene, -4.5f + i * 2.8f, CapElementType.GAME, i + 1);
+                    Element(chapter.transform, games[i], -4.5f + i * 2.8f, CapElementType.GAME, i + 1);
                 }
                 chapters[n] = chapter;
             }

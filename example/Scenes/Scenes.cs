@@ -37,41 +37,40 @@ namespace Mate3.Example
         }
 
         /// <summary>
-        /// Every game scene with the script that runs it. A game whose namespace names its chapter
-        /// and game keeps that name; the others take free ones. The chapter map holds one element
-        /// each.
+        /// Every game scene. A game whose namespace names its chapter and game keeps that name; the
+        /// others take free ones. The chapter map holds one element each.
         /// </summary>
-        public static readonly (string scene, string game)[] Games =
+        public static readonly string[] Games =
         {
-            ("cap0game1", "RoundingPuzzleGame"),
-            ("cap0game2", "NorthCalcGame"),
-            ("cap0game3", "HorseGameManager"),
-            ("cap0game4", "EquationOrderCalcGame"),
-            ("cap0game5", "FractionCalcGame"),
-            ("cap1game1", "OrangeGameManager"),
-            ("cap1game2", "NorthPoleGameManager"),
-            ("cap1game3", "CandyGameManager"),
-            ("cap1game4", "GreenWeekQuestionsGame"),
-            ("cap2game1", "ChairCalculationGameManager"),
-            ("cap2game2", "CountBallsGameManager"),
-            ("cap2game3", "EggGameManager"),
-            ("cap2game4", "DataOrganizationGame"),
-            ("cap3game1", "BusCalcGame"),
-            ("cap3game2", "CandyMultiplicationCalc"),
-            ("cap3game3", "StarsDivisionCalcGame"),
-            ("cap4game1", "FormCompareFractionGameManager"),
-            ("cap4game2", "FormFractionGameManager"),
-            ("cap4game3", "GraphicRepresentationCalcGame"),
-            ("cap5game1", "FormSideGameManager"),
-            ("cap5game2", "FormsMathGameManager"),
-            ("cap5game3", "ShapeCountGameManager"),
-            ("cap5game4", "ShapeElementTypeGame"),
-            ("cap5game5", "ShapeLocalizationGame"),
-            ("cap6game1", "BusGameManager"),
-            ("cap6game2", "FlyingBirdGame"),
-            ("cap6game3", "RocketRollGame"),
-            ("cap6game4", "RunningBoyGame"),
-            ("cap7game5", "DivisionCalcGame"),
+            "cap0game1",
+            "cap0game2",
+            "cap0game3",
+            "cap0game4",
+            "cap0game5",
+            "cap1game1",
+            "cap1game2",
+            "cap1game3",
+            "cap1game4",
+            "cap2game1",
+            "cap2game2",
+            "cap2game3",
+            "cap2game4",
+            "cap3game1",
+            "cap3game2",
+            "cap3game3",
+            "cap4game1",
+            "cap4game2",
+            "cap4game3",
+            "cap5game1",
+            "cap5game2",
+            "cap5game3",
+            "cap5game4",
+            "cap5game5",
+            "cap6game1",
+            "cap6game2",
+            "cap6game3",
+            "cap6game4",
+            "cap7game5",
         };
 
         public static void RegisterAll()
