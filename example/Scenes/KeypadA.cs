@@ -19,11 +19,8 @@ namespace Mate3.Example
             Make.Camera();
             Make.CloseButton();
             GameObject game = Make.Obj("NorthCalc");
-            SimpleCalcGenerator calc = game.AddComponent<SimpleCalcGenerator>();
-            calc.firstTermRange = new SimpleCalcGenerator.NumberRange(1, 10);
-            calc.secondTermRange = new SimpleCalcGenerator.NumberRange(10, 100);
-            GameObject stars = Make.Sprite("stars", null, 0, 3.5f, 4, 1).gameObject;
-            stars.SetActive(false);
+            SimpleCalcGenerator calc = Generator(game, MathOperation.ADDITION, 1, 10, 10, 100);
+            GameObject stars = Make.Hidden(Make.Sprite("stars", null, 0, 3.5f, 4, 1).gameObject);
             ObjectSequence[] slots = Enumerable.Range(0, 3).Select(i => Make.Digit("slot" + i, null, 2.4f - i * 0.6f, 0)).ToArray();
             Make.Add<NorthCalcGame>(game, "lifeHud", Make.Lives(), "goodFXClip", Make.Clip("good"),
                 "badFXClip", Make.Clip("bad"), "clickFXClip", Make.Clip("click"), "calGenerator", calc,
@@ -79,9 +76,7 @@ namespace Mate3.Example
             Make.Camera();
             Make.CloseButton();
             GameObject game = Make.Obj("Candy");
-            SimpleCalcGenerator calc = game.AddComponent<SimpleCalcGenerator>();
-            calc.firstTermRange = new SimpleCalcGenerator.NumberRange(1, 10);
-            calc.secondTermRange = new SimpleCalcGenerator.NumberRange(10, 90);
+            SimpleCalcGenerator calc = Generator(game, MathOperation.ADDITION, 1, 10, 10, 90);
             GameObject question = Make.Obj("question");
             ObjectSequence first = Make.Digit("first", question.transform, -1.5f, 1.5f);
             ObjectSequenceNumberDisplay second = Make.Number("second", question.transform, 0, 1.5f);
@@ -129,7 +124,8 @@ namespace Mate3.Example
                 "checkButton", Make.Box("check", null, 7.5f, -3.5f), "question", question.GetComponent<HorseQuestion>(),
                 "termen1Raspuns", terms[0], "termen2Raspuns", terms[1], "termen3Raspuns", terms[2],
                 "asnwers", terms.SelectMany(t => t).Concat(total).ToArray(),
-                "buttons", Keys(-3.5f, true),
+                // Each key in a holder of its own (b0 to b9), which the game scales.
+                "buttons", Enumerable.Range(0, 10).Select(i => Make.DigitKey(i, Make.Obj("b" + i, null, -4.5f + i, -3.5f).transform, 0, 0, 0.8f)).ToArray(),
                 "hovers", Enumerable.Range(0, 8).Select(Slot).ToArray());
         }
 
@@ -142,15 +138,6 @@ namespace Mate3.Example
             return Make.Add<HorseHover>(slot, "sequence", Make.Sequence("frame", slot.transform, 0, 0, "normal", "bad"),
                 "number", Make.Add<AppleNumber>(digit.gameObject, "number", digit), "hoverRenderer", slot.GetComponent<SpriteRenderer>());
         }
-
-        /// <summary>
-        /// The keys 0 to 9 in a row, each a clickable digit showing its own digit; held, each in a
-        /// holder of its own (b0 to b9), which the game scales.
-        /// </summary>
-        private static ObjectSequence[] Keys(float y, bool held = false) =>
-            Enumerable.Range(0, 10).Select(i => held
-                ? Make.DigitKey(i, Make.Obj("b" + i, null, -4.5f + i, y).transform, 0, 0, 0.8f)
-                : Make.DigitKey(i, null, -4.5f + i, y, 0.8f)).ToArray();
 
         /// <summary>
         /// A row of digits with their AppleNumbers, the most significant first; the first drawn

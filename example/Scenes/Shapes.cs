@@ -73,16 +73,9 @@ namespace Mate3.Example
             return Make.Add<FormCompareFractionNumber>(go, "numberSeqeunce", sequence, "oneDigit", one, "twoDigit", two);
         }
 
-        /// <summary>A key showing a digit: "keyN" holding the clickable digit sequence "digit".</summary>
-        private static ObjectSequence Key(int digit, float x, float y)
-        {
-            ObjectSequence key = Make.Digit("digit", Make.Obj("key" + digit, null, x, y).transform);
-            key.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.6f);
-            key.setCurrentChildIndex(digit);
-            return key;
-        }
-
-        private static ObjectSequence[] Keys(float y) => Enumerable.Range(0, 10).Select(i => Key(i, (i - 4.5f) * 0.8f, y)).ToArray();
+        /// <summary>The keys 0 to 9 in a row, each "keyN" holding the clickable digit sequence "digit".</summary>
+        private static ObjectSequence[] Keys(float y) => Enumerable.Range(0, 10)
+            .Select(i => Make.Key("digit", Make.Obj("key" + i, null, (i - 4.5f) * 0.8f, y).transform, 0, 0, 0.6f, Make.DigitNames, i)).ToArray();
 
         /// <summary>
         /// Type the fraction of the shape that is shaded: click the numerator's key, then the
@@ -259,8 +252,7 @@ namespace Mate3.Example
                 foreach (string element in elements) Make.Sprite(element, answer.transform);
                 return answer.AddComponent<ObjectSequence>();
             }).ToArray();
-            GameObject stars = Make.Obj("stars");
-            stars.SetActive(false);
+            GameObject stars = Make.Hidden(Make.Obj("stars"));
             Make.Add<ShapeElementTypeGame>(Make.Obj("game"),
                 "stars", stars, "lifeHud", Make.Lives(), "hitFx", Make.Clip("hit"), "goodFx", Make.Clip("good"),
                 "elements", Make.Sequence("picture", null, 0, 1.5f, "cube_vertex", "square_side", "triangle_angle", "cube_face", "cube_edge"),
@@ -284,8 +276,7 @@ namespace Mate3.Example
                     elements = Enumerable.Range(0, 8).Select(col => Make.Box($"{letters[col]}{8 - row}", null, -2.8f + col * 0.8f, 2.8f - row * 0.8f, 0.75f, 0.75f)).ToArray(),
                 }).ToArray(),
             };
-            GameObject stars = Make.Obj("stars");
-            stars.SetActive(false);
+            GameObject stars = Make.Hidden(Make.Obj("stars"));
             Make.Add<ShapeLocalizationGame>(Make.Obj("game"),
                 "stars", stars, "lifeHud", Make.Lives(), "hitFx", Make.Clip("hit"), "goodFx", Make.Clip("good"),
                 "starsFX", Make.CleanedEffect("starsFX"),
