@@ -77,5 +77,23 @@ namespace Mate3.Tests
             play.Do("click result");
             Assert.Equal("Interface_Capitol", play.Scene);
         }
+
+        [Fact]
+        public void ShowRightAfterTheWaitThatEndsAGameTellsTheOutrosResult()
+        {
+            var play = new Play("cap0game2");
+            Play.Script<CustomGameScript>().die(1);
+            while (play.Scene != "Outro") play.Do("wait 0.02");
+            play.Do("show");
+            Assert.Contains("result [shows won]", play.Text);
+        }
+
+        [Fact]
+        public void ShowTellsNotWhatAClearChildOfASequenceHides()
+        {
+            var play = new Play("cap2game2").Do("wait 1", "show");
+            Assert.Contains("number [shows (clear)]", play.Text);
+            Assert.DoesNotMatch(@"\[shows \S+ \(clear\)\]", play.Text);
+        }
     }
 }
