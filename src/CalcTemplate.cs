@@ -54,6 +54,7 @@ public class CalcTemplate : MonoBehaviour
             thing.gameObject.SetActive(false);
         }
         _cellIndex = 0;
+        formedCalcString = "";
     }
 
     void Start()

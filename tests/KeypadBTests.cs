@@ -147,6 +147,18 @@ namespace Mate3.Tests
         }
 
         [Fact]
+        public void PartsRepeatedTaskStartsWithEmptyLinesAndEachEmptyCheckCostsALife()
+        {
+            // Seed 28 asks 12 with d = 4 in the first two rounds.
+            var play = new Play("cap4game3", seed: 28);
+            Parts(play, 0);
+            play.Do("wait 3.5", "click check1");
+            Assert.Equal(2, Lives);
+            Type(play, "12:3=4").Do("click check1", "click check2");
+            Assert.Equal(1, Lives);
+        }
+
+        [Fact]
         public void ColumnSumThenDifferenceWin() => Wins("cap0game5", (play, _) =>
         {
             int a = Number("first"), b = Number("second"), big = Math.Max(a, b), small = Math.Min(a, b);
