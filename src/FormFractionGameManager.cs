@@ -111,13 +111,13 @@ public class FormFractionGameManager : CustomGameScript
     /// <summary>
     /// Writes the clicked digit into the current slot, then moves on. Slot 0 is the numerator and
     /// slot 1 the denominator. Index 2 means both slots are filled and the hover is hidden, and
-    /// further clicks are clamped back to 2.
+    /// further clicks change nothing.
     /// </summary>
     private void doNumberButtonClick(ObjectSequence target, MouseEventType type)
     {
         if (type == MouseEventType.CLICK)
         {
-            if (canClick)
+            if (canClick && _hoverIndex < 2)
             {
                 if (clickSound != null)
                 {

@@ -129,6 +129,16 @@ namespace Mate3.Tests
             Lost(play);
         }
 
+        [Fact]
+        public void NameTheFractionIgnoresAThirdKey()
+        {
+            var play = new Play("cap4game2");
+            var (shaded, pieces) = Shaded();
+            play.Do($"click key{shaded}", $"click key{pieces}", "click key1", "click check");
+            Assert.DoesNotContain("Exception", play.Text);
+            Assert.True(play.Logged("Good"));
+        }
+
         // cap5game1: pick the box with the shape's number of sides.
 
         private static readonly string[] Kinds = { "triangles", "quadrilaterals", "pentagons", "hexagons" };
