@@ -217,6 +217,7 @@ public class FormFractionGameManager : CustomGameScript
         int i;
         foreach (ObjectSequence e in numbers)
         {
+            e.setCurrentChildIndex(0);
             e.gameObject.SetActive(false);
         }
 

@@ -139,6 +139,20 @@ namespace Mate3.Tests
             Assert.True(play.Logged("Good"));
         }
 
+        [Fact]
+        public void NameTheFractionClearsTheSlotsForANewQuestion()
+        {
+            // Question 5 asks x/4 again after 3/4.
+            var play = new Play("cap4game2");
+            for (int round = 0; round < 4; round++)
+            {
+                Fraction(play, Shaded().shaded, Shaded().pieces);
+                play.Do("wait 3");
+            }
+            play.Do($"click key{Shaded().shaded}", "click check");
+            Assert.Equal(2, Lives);
+        }
+
         // cap5game1: pick the box with the shape's number of sides.
 
         private static readonly string[] Kinds = { "triangles", "quadrilaterals", "pentagons", "hexagons" };
