@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using EduUtils.Events;
 using EduUtils.GameUtil;
 using EduUtils.Sound;
@@ -80,7 +81,7 @@ public class RunningBoyGame : CustomGameScript
     private void GameDone()
     {
         // The boy can still reach the end after his lives ran out, and die must not run twice.
-        if (gameIsDead)
+        if (gameIsDead || !lifeHud.transform.Cast<Transform>().Any(life => life.gameObject.activeSelf))
         {
             return;
         }

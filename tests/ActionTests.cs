@@ -159,6 +159,15 @@ namespace Mate3.Tests
         }
 
         [Fact]
+        public void TheLastLifeLostJustBeforeTheEndStillLoses()
+        {
+            // Seed 7: a bee to slide under, then three hazards, the last at x 587.9.
+            var play = new Play("cap6game4", seed: 7).Do("wait 5.8", "key DownArrow", "wait 13.8");
+            Assert.Equal(0, Lives);
+            Ends(play.Do("wait 1"), "lost");
+        }
+
+        [Fact]
         public void EveryHazardHitsAStillBoyWhoThenRunsOnDeafToKeysAndLoses()
         {
             var play = new Play("cap6game4");
