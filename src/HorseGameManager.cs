@@ -110,7 +110,7 @@ public class HorseGameManager : CustomGameScript
                     {
                         // The pair is looked up where both digits agree (index 0, which fails the
                         // check below, when nowhere), and both lists lose that index.
-                        int index = Enumerable.Range(0, correctNumbersZecimaleList.Count).FirstOrDefault(k => correctNumbersZecimaleList[k] == hovers[i].hoverNumber && correctNumbersUnitatiList[k] == hovers[i + 1].hoverNumber);// ma uit unde sunt in alea pe care le verific si daca are si ala unitate aceeasi pozitie in hovers si in vectorul raspuns la unitate o sa fie pe prima pozitie
+                        int index = Enumerable.Range(0, correctNumbersZecimaleList.Count).FirstOrDefault(k => correctNumbersZecimaleList[k] == hovers[i].hoverNumber && correctNumbersUnitatiList[k] == hovers[i + 1].hoverNumber);
                         Debug.Log(index);
                         if (hovers[i].hoverNumber == correctNumbersZecimaleList[index] && hovers[i + 1].hoverNumber == correctNumbersUnitatiList[index])
                         {
