@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 using EduUtils.Events;
 using EduUtils.GameUtil;
 using EduUtils.Sound;
@@ -80,8 +79,8 @@ public class RunningBoyGame : CustomGameScript
 
     private void GameDone()
     {
-        // The boy can still reach the end after his lives ran out, and die must not run twice.
-        if (gameIsDead || !lifeHud.transform.Cast<Transform>().Any(life => life.gameObject.activeSelf))
+        // die must not run twice.
+        if (gameIsDead)
         {
             return;
         }
@@ -147,6 +146,8 @@ public class RunningBoyGame : CustomGameScript
         hitFXClip.Play();
         if (lifeHud.decreaseLifes() <= 0)
         {
+            // Reaching the end once the last life is gone must not win.
+            boy.OnFinish -= GameDone;
             boy.OnDie();
             StartCoroutine(OnDie());
         }
