@@ -79,7 +79,7 @@ public class RunningBoyGame : CustomGameScript
 
     private void GameDone()
     {
-        // The boy can still reach the end after his lives ran out, and die must not run twice.
+        // die must not run twice.
         if (gameIsDead)
         {
             return;
@@ -146,6 +146,8 @@ public class RunningBoyGame : CustomGameScript
         hitFXClip.Play();
         if (lifeHud.decreaseLifes() <= 0)
         {
+            // Reaching the end once the last life is gone must not win.
+            boy.OnFinish -= GameDone;
             boy.OnDie();
             StartCoroutine(OnDie());
         }
