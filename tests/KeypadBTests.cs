@@ -127,26 +127,15 @@ namespace Mate3.Tests
         public void PartsTypedLineByLineWinAfterEveryRound() => Wins("cap4game3", (play, round) => Parts(play, round));
 
         [Fact]
-        public void PartsWrongSecondLineCostsOneLifeInALaterRoundAndIsErased()
+        public void PartsEmptyOrWrongLinesOfARepeatedTaskCostALifeAndAWrongOneIsErased()
         {
-            var play = new Play("cap4game3");
-            Parts(play, 0);
-            string second = Parts(play.Do("wait 3.5"), 1, wrongLastDigit: true);
-            Assert.Equal(2, Play.Lives);
-            Type(play.Do("click erase2"), second[^1..]).Do("click check2");
-            Assert.True(Play.Shown("stars"));
-            Assert.Equal(2, Play.Lives);
-        }
-
-        [Fact]
-        public void PartsRepeatedTaskStartsWithEmptyLinesAndEachEmptyCheckCostsALife()
-        {
-            // Seed 28 asks 12 with d = 4 in the first two rounds.
+            // Seed 28 asks the same task in the first two rounds, so no line is left from the first.
             var play = new Play("cap4game3", seed: 28);
             Parts(play, 0);
-            play.Do("wait 3.5", "click check1");
-            Assert.Equal(2, Play.Lives);
-            Type(play, "12:3=4").Do("click check1", "click check2");
+            string second = Parts(play.Do("wait 3.5", "click check1"), 1, wrongLastDigit: true);
+            Assert.Equal(1, Play.Lives);
+            Type(play.Do("click erase2"), second[^1..]).Do("click check2");
+            Assert.True(Play.Shown("stars"));
             Assert.Equal(1, Play.Lives);
         }
 

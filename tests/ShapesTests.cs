@@ -86,7 +86,7 @@ namespace Mate3.Tests
         }
 
         [Fact]
-        public void NameTheFractionKeepsAWronglyAnsweredQuestionAndTheEraserTakesDigitsBack()
+        public void NameTheFractionKeepsAWronglyAnsweredQuestionTheEraserTakesDigitsBackAndAThirdKeyChangesNothing()
         {
             var play = new Play("cap4game2");
             var (shaded, pieces) = Shaded();
@@ -94,22 +94,13 @@ namespace Mate3.Tests
             Assert.Equal(2, Play.Lives);
             play.Do("click eraser", "click eraser");
             Assert.False(Play.Visible("numerator") || Play.Visible("denominator"));
-            Fraction(play, shaded, pieces);
+            play.Do($"click key{shaded}", $"click key{pieces}", "click key1", "click check");
+            Assert.DoesNotContain("Exception", play.Text);
             Assert.True(play.Logged("Good"));
             play.Do("wait 3");
             Fraction(play, 0, 0);
             play.Do("click check");
             play.Ends("lost");
-        }
-
-        [Fact]
-        public void NameTheFractionIgnoresAThirdKey()
-        {
-            var play = new Play("cap4game2");
-            var (shaded, pieces) = Shaded();
-            play.Do($"click key{shaded}", $"click key{pieces}", "click key1", "click check");
-            Assert.DoesNotContain("Exception", play.Text);
-            Assert.True(play.Logged("Good"));
         }
 
         [Fact]

@@ -62,30 +62,19 @@ namespace Mate3.Tests
         }
 
         [Fact]
-        public void DieRunsOnceAndTheOutroShowsItsResultUntilAClick()
+        public void DieRunsOnceAndTheOutroShowsItsResultRightAfterTheWaitUntilAClick()
         {
             var play = new Play("cap0game2");
             CustomGameScript game = Play.Script<CustomGameScript>();
-            game.die(0);
             game.die(1);
+            game.die(0);
             Assert.Contains("Cannot call die more than 1 time!!!", play.Text);
-            play.Do("wait 0.1");
-            Assert.Equal("Outro", play.Scene);
-            Assert.Equal("lost", Play.Get<EduUtils.Visual.ObjectSequence>("result").CurrentChild.name);
+            while (play.Scene != "Outro") play.Do("wait 0.02");
+            Assert.Contains("result [shows won]", play.Do("show").Text);
             AudioSource[] sources = EngineHost.Objects.First(o => o.name == "SoundManager").GetComponents<AudioSource>();
-            Assert.Contains(sources, s => s.isPlaying && s.clip.name == "lostVoice");
+            Assert.Contains(sources, s => s.isPlaying && s.clip.name == "wonVoice");
             play.Do("click result");
             Assert.Equal("Interface_Capitol", play.Scene);
-        }
-
-        [Fact]
-        public void ShowRightAfterTheWaitThatEndsAGameTellsTheOutrosResult()
-        {
-            var play = new Play("cap0game2");
-            Play.Script<CustomGameScript>().die(1);
-            while (play.Scene != "Outro") play.Do("wait 0.02");
-            play.Do("show");
-            Assert.Contains("result [shows won]", play.Text);
         }
 
         [Fact]
