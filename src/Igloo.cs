@@ -39,7 +39,7 @@ public class Igloo : MonoBehaviour
     void CheckIglooShapes()
     {
         // done keeps GameDone from firing twice when several fades on the last shape complete.
-        if (shapeIndex >= shapeRenders.Length-1 && !done  )
+        if (shapeIndex >= shapeRenders.Length-1 && GetFadeIndex(shapeIndex) > 1 && !done  )
         {
             done = true;
             // All running tweens are killed, not just the igloo's.

@@ -142,6 +142,8 @@ namespace Mate3.Tests
             Assert.Equal("1 0", Step());
             Assert.Equal(0, done);
             Assert.Equal("1 0.5", Step());
+            Assert.Equal(0, done);
+            Assert.Equal("1 1", Step());
             Assert.Equal(1, done);
         }
 
