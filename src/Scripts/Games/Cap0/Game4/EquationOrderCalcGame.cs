@@ -160,14 +160,15 @@ namespace Scripts.Games.Cap0.Game4
             foreach (var box in boxes)
             {
                 // Clicking a box clears every box's selection first, so at most one box is
-                // selected at a time. While a check runs, clicks change no selection.
+                // selected at a time; clicking the selected box unselects it. While a check runs,
+                // clicks change no selection.
                 box.gameObject.AddComponent<ClickableBoxMouseEvent>().MouseEvent += (ClickableBox target, MouseEventType type) => 
                 {
                     if (type == MouseEventType.CLICK && target.CanClick && canClick)
                     {
                         AbstractClickableTarget[] tmp = boxes;
 
-                        ResetTargets(tmp);
+                        if (!target.IsSelected) ResetTargets(tmp);
                         selectedBox = target;
                         HandleTargetClick(target);
                     }
@@ -181,7 +182,7 @@ namespace Scripts.Games.Cap0.Game4
                     if (type == MouseEventType.CLICK && target.CanClick && canClick)
                     {
                         AbstractClickableTarget[] tmp = apples;
-                        ResetTargets(tmp);
+                        if (!target.IsSelected) ResetTargets(tmp);
                         selectedApple = target;
                         HandleTargetClick(target);
                     }
