@@ -135,7 +135,7 @@ public class DataOrganizationGame : CustomGameScript
 
                 // The round ends once every box has been matched; clicks stay off until the fade
                 // finishes.
-                if (_found >= clickableBoxes.Length)
+                if (_found >= clickableBoxes.Length && _canClick)
                 {
                     Debug.Log("END LEVEL!");
                     stars.SetActive(true);
