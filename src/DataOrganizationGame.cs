@@ -206,6 +206,7 @@ public class DataOrganizationGame : CustomGameScript
         // Removes the fruit copies placed on the chart in the previous round.
         foreach (var f in _fruitList)
             Destroy(f);
+        _fruitList.Clear();
 
         // GenerateAndAllocateNumbers begin = genera un numero random fra due estremi --ex. Random(1000, 9999);
         // GenerateAndAllocateNumbers end   = assegna ad un array di interi delle percentuali del numero generato moltiplicati per le percentuali nell'array di interi
