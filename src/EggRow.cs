@@ -5,13 +5,13 @@ public class EggRow : MonoBehaviour
     public EggGrass[] eggsGrass;
 
     /// <summary>
-    /// Turns on the first eggNumber grasses. eggNumber must not exceed eggsGrass.Length.
+    /// Turns the first eggNumber grasses on or off. eggNumber must not exceed eggsGrass.Length.
     /// </summary>
     public void SetEggsActive(bool activ, int eggNumber)
     {
         for (int i = 0; i < eggNumber; i++)
         {
-            eggsGrass[i].SetEggActive(true);
+            eggsGrass[i].SetEggActive(activ);
         }
     }
 
