@@ -138,7 +138,8 @@ public class Fraction : MonoBehaviour {
       }
     }
     else {
-      result = (resultTermNumbers[0].CurrentChildIndex * 100) + (resultTermNumbers[1].CurrentChildIndex * 10) + resultTermNumbers[2].CurrentChildIndex;
+      // A hidden cell counts as 0, so a digit erased or left from an earlier round adds nothing.
+      result = (resultTermNumbers[0].gameObject.activeSelf ? resultTermNumbers[0].CurrentChildIndex * 100 : 0) + (resultTermNumbers[1].gameObject.activeSelf ? resultTermNumbers[1].CurrentChildIndex * 10 : 0) + (resultTermNumbers[2].gameObject.activeSelf ? resultTermNumbers[2].CurrentChildIndex : 0);
     }
     return ((int)firstTerm,(int)secondTerm,(int)result);
   }

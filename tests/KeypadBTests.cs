@@ -152,10 +152,11 @@ namespace Mate3.Tests
         {
             var play = new Play("cap0game5");
             int a = Number("first"), b = Number("second");
-            // The last cell, the hundreds of the sum, wrong, then erased and typed again.
-            Type(play, $"{b}+{a}{Reversed(a + b)[..2]}{((a + b) / 100 + 1) % 10}").Do("click check");
+            // The last cell, the hundreds of the sum, typed, then erased: hidden, its digit counts
+            // for nothing; typed again.
+            Type(play, $"{b}+{a}{Reversed(a + b)}").Do("click eraser", "click check");
             Assert.Equal(2, Play.Lives);
-            Type(play.Do("click eraser"), Reversed(a + b)[2..]).Do("click check");
+            Type(play, Reversed(a + b)[2..]).Do("click check");
             Assert.True(Play.Find("difference/check").activeInHierarchy);
             Type(play, $"{Math.Max(a, b)}+{Math.Min(a, b)}{Reversed(Math.Abs(a - b))}").Do("click check");
             Assert.Equal(1, Play.Lives);
