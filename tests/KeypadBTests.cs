@@ -148,9 +148,10 @@ namespace Mate3.Tests
         });
 
         [Fact]
-        public void ColumnSumTakesEitherOrderAndAnErasedDigitButDifferenceNeedsMinus()
+        public void ColumnSumTakesEitherOrderAndAnErasedDigitButDifferenceNeedsMinusAndTheLargerFirst()
         {
-            var play = new Play("cap0game5");
+            // Seed 5 gives numbers less than 10 apart, a difference that the smaller first can reach.
+            var play = new Play("cap0game5", seed: 5);
             int a = Number("first"), b = Number("second");
             // The last cell, the hundreds of the sum, typed, then erased: hidden, its digit counts
             // for nothing; typed again.
@@ -160,6 +161,7 @@ namespace Mate3.Tests
             Assert.True(Play.Find("difference/check").activeInHierarchy);
             Type(play, $"{Math.Max(a, b)}+{Math.Min(a, b)}{Reversed(Math.Abs(a - b))}").Do("click check");
             Assert.Equal(1, Play.Lives);
+            Type(play.Do(Enumerable.Repeat("click eraser", 8).ToArray()), $"{Math.Min(a, b)}-{Math.Max(a, b)}{Math.Abs(a - b)}").Do("click check").Ends("lost");
         }
     }
 }

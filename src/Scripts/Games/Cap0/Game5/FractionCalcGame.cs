@@ -184,8 +184,7 @@ namespace Scripts.Games.Cap0.Game5
                 Debug.Log("Result: " + result2 + " First: " + firstTerm + " Second: " + secondTerm + " C: " + result);
                 
                 
-				isFractionCorrect = ((result2 == result && firstTerm == first && secondTerm == second) ||
-								(result2 == result && firstTerm == second && secondTerm == first));
+				isFractionCorrect = (result2 == result && firstTerm == first && secondTerm == second);
 
                 // Sign index 11 is the one accepted for subtraction.
                 if (fractions[fractionIndex].SignIndex != 11)
