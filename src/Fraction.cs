@@ -35,9 +35,7 @@ public class Fraction : MonoBehaviour {
 
 
   void Start() {
-    _canClick = false;
     checkButton.AddComponent<MouseEventSystem>().MouseEvent += DoCheck;
-    checkButton.SetActive(false);
   }
 
   void DoCheck(GameObject target,MouseEventType type) {
@@ -164,10 +162,12 @@ public class Fraction : MonoBehaviour {
   }
 
   /// <summary>
-  /// This runs in Awake, so the cell list is ready before other scripts call Init or
-  /// SetCurrentCellNumber in their Start.
+  /// This runs in Awake, so the cell list is ready and the check button hidden before other
+  /// scripts call Init or SetCurrentCellNumber in their Start.
   /// </summary>
   void Awake() {
+    _canClick = false;
+    checkButton.SetActive(false);
     ConvigureFraction();
   }
 
