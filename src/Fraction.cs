@@ -120,10 +120,10 @@ public class Fraction : MonoBehaviour {
     uint result = 0;
     if(mathOperation==MathUtil.MathOperation.SUBTRACTION) {
       int difference = (int)(firstTerm - secondTerm);
-      // Only as many result cells as the difference has digits are read. Any extra visible leading
-      // digit makes the result 0 so the answer fails.
+      // Only as many result cells as the difference has digits are read, a hidden one as 0. Any
+      // extra visible leading digit makes the result 0 so the answer fails.
       if(difference>=100)
-        result = (resultTermNumbers[0].CurrentChildIndex * 100) + (resultTermNumbers[1].CurrentChildIndex * 10) + resultTermNumbers[2].CurrentChildIndex;
+        result = (resultTermNumbers[0].gameObject.activeSelf ? resultTermNumbers[0].CurrentChildIndex * 100 : 0) + (resultTermNumbers[1].gameObject.activeSelf ? resultTermNumbers[1].CurrentChildIndex * 10 : 0) + (resultTermNumbers[2].gameObject.activeSelf ? resultTermNumbers[2].CurrentChildIndex : 0);
       else if(difference>=10 && difference<100) {
         if(resultTermNumbers[1].gameObject.activeSelf && resultTermNumbers[2].gameObject.activeSelf && !resultTermNumbers[0].gameObject.activeSelf)
           result = (resultTermNumbers[1].CurrentChildIndex * 10) + resultTermNumbers[2].CurrentChildIndex;
@@ -132,7 +132,7 @@ public class Fraction : MonoBehaviour {
       else {
         if(resultTermNumbers[1].gameObject.activeSelf)
           result = 0;
-        else result = resultTermNumbers[2].CurrentChildIndex;
+        else result = resultTermNumbers[2].gameObject.activeSelf ? resultTermNumbers[2].CurrentChildIndex : 0;
       }
     }
     else {
