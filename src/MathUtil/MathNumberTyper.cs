@@ -145,6 +145,7 @@ namespace MathUtil
                 }
             
                 digits[currentTypingIndex].setCurrentChildIndex(NoValueIndex);
+                value = Value;
                 showCarret();
             }
 
