@@ -54,7 +54,7 @@ public class SegmentDrawHelper : MonoBehaviour {
 
         remainingDistanceNumber.setNumber(remainingDistance);
         // Centres the label under the bracket, where the two halves meet.
-        Vector2 textSpawnPos = new (sprPos1.x + (spr1.size.x / 2f) + 0.5f, sprPos1.y - 1);
+        Vector2 textSpawnPos = new (sprPos1.x + spr1.size.x + 0.5f, sprPos1.y - 1);
         remainingDistanceNumber.transform.position = textSpawnPos;
         
     }
