@@ -164,11 +164,9 @@ public class StarsDivisionCalcGame : CustomGameScript
             int currentNumber = _numbers[i];
             calcStars[i].InitStar(currentNumber);
             calcStars[i].OnSelect += HandleStarSelect;
-            // These lambdas are new instances, so the matching -= in OnFade removes nothing and
-            // they pile up each round; they only clear activeStar.
-            calcStars[i].OnDeselect += () => { activeStar = null; };
+            calcStars[i].OnDeselect += HandleStarDeselect;
             calcStars[i].OnCheck += HandleStarCheck;
-            calcStars[i].OnReset += () => { activeStar = null; };
+            calcStars[i].OnReset += HandleStarDeselect;
         }
 
         for(int i = 0; i < starsToAsk.Length; i++)
@@ -207,9 +205,9 @@ public class StarsDivisionCalcGame : CustomGameScript
             for (int i = 0; i < _numbers.Count; i++)
             {
                 calcStars[i].OnSelect -= HandleStarSelect;
-                calcStars[i].OnDeselect -= () => { activeStar = null; };
+                calcStars[i].OnDeselect -= HandleStarDeselect;
                 calcStars[i].OnCheck -= HandleStarCheck;
-                calcStars[i].OnReset -= () => { activeStar = null; };
+                calcStars[i].OnReset -= HandleStarDeselect;
             }
             _solved = 0;
             DoAsk();
@@ -284,6 +282,11 @@ public class StarsDivisionCalcGame : CustomGameScript
     private void HandleStarSelect(DivisionCalcStar star)
     {
         activeStar = star;
+    }
+
+    private void HandleStarDeselect()
+    {
+        activeStar = null;
     }
 
     void OnKeyClick(ObjectSequence target, MouseEventType type)
