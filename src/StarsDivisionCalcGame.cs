@@ -295,9 +295,8 @@ public class StarsDivisionCalcGame : CustomGameScript
         {
             _clickFX.Play();
 
-            // Kills tweens on the game object, not on the key, so the two key scale tweens are
-            // left running.
-            transform.DOKill();
+            // Kills the key's running scale tweens, so quick clicks do not overlap them.
+            target.transform.DOKill();
             target.transform.DOScale(1.1f, 0.25f).SetEase(Ease.OutBack);
             target.transform.DOScale(1.0f, 0.25f).SetEase(Ease.OutBack).SetDelay(0.25f);
             if (activeStar)
