@@ -35,9 +35,7 @@ public class Fraction : MonoBehaviour {
 
 
   void Start() {
-    _canClick = false;
     checkButton.AddComponent<MouseEventSystem>().MouseEvent += DoCheck;
-    checkButton.SetActive(false);
   }
 
   void DoCheck(GameObject target,MouseEventType type) {
@@ -122,10 +120,10 @@ public class Fraction : MonoBehaviour {
     uint result = 0;
     if(mathOperation==MathUtil.MathOperation.SUBTRACTION) {
       int difference = (int)(firstTerm - secondTerm);
-      // Only as many result cells as the difference has digits are read. Any extra visible leading
-      // digit makes the result 0 so the answer fails.
+      // Only as many result cells as the difference has digits are read, a hidden one as 0. Any
+      // extra visible leading digit makes the result 0 so the answer fails.
       if(difference>=100)
-        result = (resultTermNumbers[0].CurrentChildIndex * 100) + (resultTermNumbers[1].CurrentChildIndex * 10) + resultTermNumbers[2].CurrentChildIndex;
+        result = (resultTermNumbers[0].gameObject.activeSelf ? resultTermNumbers[0].CurrentChildIndex * 100 : 0) + (resultTermNumbers[1].gameObject.activeSelf ? resultTermNumbers[1].CurrentChildIndex * 10 : 0) + (resultTermNumbers[2].gameObject.activeSelf ? resultTermNumbers[2].CurrentChildIndex : 0);
       else if(difference>=10 && difference<100) {
         if(resultTermNumbers[1].gameObject.activeSelf && resultTermNumbers[2].gameObject.activeSelf && !resultTermNumbers[0].gameObject.activeSelf)
           result = (resultTermNumbers[1].CurrentChildIndex * 10) + resultTermNumbers[2].CurrentChildIndex;
@@ -134,11 +132,12 @@ public class Fraction : MonoBehaviour {
       else {
         if(resultTermNumbers[1].gameObject.activeSelf)
           result = 0;
-        else result = resultTermNumbers[2].CurrentChildIndex;
+        else result = resultTermNumbers[2].gameObject.activeSelf ? resultTermNumbers[2].CurrentChildIndex : 0;
       }
     }
     else {
-      result = (resultTermNumbers[0].CurrentChildIndex * 100) + (resultTermNumbers[1].CurrentChildIndex * 10) + resultTermNumbers[2].CurrentChildIndex;
+      // A hidden cell counts as 0, so a digit erased or left from an earlier round adds nothing.
+      result = (resultTermNumbers[0].gameObject.activeSelf ? resultTermNumbers[0].CurrentChildIndex * 100 : 0) + (resultTermNumbers[1].gameObject.activeSelf ? resultTermNumbers[1].CurrentChildIndex * 10 : 0) + (resultTermNumbers[2].gameObject.activeSelf ? resultTermNumbers[2].CurrentChildIndex : 0);
     }
     return ((int)firstTerm,(int)secondTerm,(int)result);
   }
@@ -163,10 +162,12 @@ public class Fraction : MonoBehaviour {
   }
 
   /// <summary>
-  /// This runs in Awake, so the cell list is ready before other scripts call Init or
-  /// SetCurrentCellNumber in their Start.
+  /// This runs in Awake, so the cell list is ready and the check button hidden before other
+  /// scripts call Init or SetCurrentCellNumber in their Start.
   /// </summary>
   void Awake() {
+    _canClick = false;
+    checkButton.SetActive(false);
     ConvigureFraction();
   }
 

@@ -164,11 +164,9 @@ public class StarsDivisionCalcGame : CustomGameScript
             int currentNumber = _numbers[i];
             calcStars[i].InitStar(currentNumber);
             calcStars[i].OnSelect += HandleStarSelect;
-            // These lambdas are new instances, so the matching -= in OnFade removes nothing and
-            // they pile up each round; they only clear activeStar.
-            calcStars[i].OnDeselect += () => { activeStar = null; };
+            calcStars[i].OnDeselect += HandleStarDeselect;
             calcStars[i].OnCheck += HandleStarCheck;
-            calcStars[i].OnReset += () => { activeStar = null; };
+            calcStars[i].OnReset += HandleStarDeselect;
         }
 
         for(int i = 0; i < starsToAsk.Length; i++)
@@ -207,9 +205,9 @@ public class StarsDivisionCalcGame : CustomGameScript
             for (int i = 0; i < _numbers.Count; i++)
             {
                 calcStars[i].OnSelect -= HandleStarSelect;
-                calcStars[i].OnDeselect -= () => { activeStar = null; };
+                calcStars[i].OnDeselect -= HandleStarDeselect;
                 calcStars[i].OnCheck -= HandleStarCheck;
-                calcStars[i].OnReset -= () => { activeStar = null; };
+                calcStars[i].OnReset -= HandleStarDeselect;
             }
             _solved = 0;
             DoAsk();
@@ -286,15 +284,19 @@ public class StarsDivisionCalcGame : CustomGameScript
         activeStar = star;
     }
 
+    private void HandleStarDeselect()
+    {
+        activeStar = null;
+    }
+
     void OnKeyClick(ObjectSequence target, MouseEventType type)
     {
         if (type == MouseEventType.CLICK)
         {
             _clickFX.Play();
 
-            // Kills tweens on the game object, not on the key, so the two key scale tweens are
-            // left running.
-            transform.DOKill();
+            // Kills the key's running scale tweens, so quick clicks do not overlap them.
+            target.transform.DOKill();
             target.transform.DOScale(1.1f, 0.25f).SetEase(Ease.OutBack);
             target.transform.DOScale(1.0f, 0.25f).SetEase(Ease.OutBack).SetDelay(0.25f);
             if (activeStar)
