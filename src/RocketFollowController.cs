@@ -266,8 +266,8 @@ public class RocketFollowController : MonoBehaviour
             }
         }
 
-        // Leaving every collider clears `done`, so wall hits count again.
-        if (colliders.Length == 0)
+        // Leaving every collider but the rocket's own clears `done`, so wall hits count again.
+        if (System.Array.TrueForAll(colliders, c => c.gameObject == gameObject))
         {
             done = false;
         }

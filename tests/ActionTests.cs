@@ -62,10 +62,13 @@ namespace Mate3.Tests
         private static float Fuel => Play.Get<EduUtils.Visual.ObjectSequenceNumberDisplay>("fuel").currentNumber;
 
         [Fact]
-        public void TheRocketReachesBothFlagsRefuellingOnTheSecondPadToAWin()
+        public void TheRocketReachesBothFlagsRefuellingOnTheSecondPadToAWinAndBreaksOnItsWallWhenEmpty()
         {
             var play = new Play("cap6game3").Do("press 6 -0.5", "wait 1.1", "release", "press 6 -3.2", "wait 1", "release");
             Assert.True(play.Logged("LEVEL DONE!"));
+            // Off the fuel pad, the last of the fuel drives the rocket into the wall.
+            play.Do("wait 0.8", "press -3 -2.5", "wait 0.8", "release", "wait 1.5");
+            Assert.Equal(2, Play.Lives);
             play.Do("wait 3.5");
             Assert.Equal("level2(Clone)", Play.Find("rocket").transform.parent.name);
             Assert.Equal(100, Fuel);
