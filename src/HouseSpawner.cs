@@ -61,6 +61,10 @@ public class HouseSpawner : MonoBehaviour
                     obj2.setRandomCurrentChildIndex();
                     def.startSpawnTransform = obj2.transform;
                 }
+                else
+                {
+                    def.startSpawnTransform = obj1.transform;
+                }
             }
             else
             {

@@ -138,6 +138,14 @@ namespace Mate3.Tests
         }
 
         [Fact]
+        public void TheCityHousesStandApartEvenWhereNoSecondHouseFollows()
+        {
+            new Play("cap6game4").Do("wait 0.5");
+            float[] houses = EngineHost.Objects.Where(go => go.name == "house(Clone)").Select(go => go.transform.position.x).OrderBy(x => x).ToArray();
+            Assert.All(houses.Zip(houses.Skip(1)), pair => Assert.True(pair.Second - pair.First >= 10));
+        }
+
+        [Fact]
         public void TheBoyJumpsOnceMoreInTheAirAndSlidesOnlyOnTheGround()
         {
             var play = new Play("cap6game4").Do("wait 0.1", "key Space", "wait 0.3", "key Space");
@@ -156,8 +164,8 @@ namespace Mate3.Tests
         [Fact]
         public void TheLastLifeLostJustBeforeTheEndStillLoses()
         {
-            // Seed 7: a bee to slide under, then three hazards, the last at x 587.9.
-            var play = new Play("cap6game4", seed: 7).Do("wait 5.8", "key DownArrow", "wait 13.8");
+            // Seed 11: a bee to slide under, then three hazards, the last at x 588.4.
+            var play = new Play("cap6game4", seed: 11).Do("wait 5.8", "key DownArrow", "wait 13.8");
             Assert.Equal(0, Play.Lives);
             play.Do("wait 1").Ends("lost");
         }
