@@ -2,8 +2,7 @@ using System.Threading.Tasks.Sources;
 using UnityEngine;
 
 /// <summary>
-/// Points an arrow at the nearest station, but only while the bus is within disableDistance of the
-/// last chosen station.
+/// Points an arrow at the nearest station, but only while the bus is within disableDistance of it.
 /// </summary>
 public class StationIndicator : MonoBehaviour
 {
@@ -25,16 +24,14 @@ public class StationIndicator : MonoBehaviour
 
     void Update()
     {       
-      // When the bus is 25 units or more away from the last chosen station, the arrow hides and
-      // that station is not recomputed. This can keep the arrow hidden even after another station
-      // comes near.
+        closestStation = GetClosestStation();
+      // When the bus is 25 units or more away from the nearest station, the arrow hides.
       if(bus != null && closestStation != null && Vector3.Distance(bus.transform.position, closestStation.position) >= disableDistance)
         {
             indicator.enabled = false;
             return;
         }
 
-        closestStation = GetClosestStation();
         if (closestStation == null)
         {
             indicator.enabled = false;

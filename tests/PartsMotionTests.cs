@@ -132,6 +132,24 @@ namespace Mate3.Tests
         }
 
         [Fact]
+        public void TheStationArrowShowsWhileTheNearestStationToTheBusIsWithinReach()
+        {
+            Fresh();
+            Transform bus = Wake<Bus>(Make.Obj("bus"), "moveSpeed", 0f, "seats", new SpriteRenderer[0]).transform;
+            SpriteRenderer arrow = Make.Sprite("arrow");
+            Wake<StationIndicator>(arrow.gameObject, "stations", new[] { Make.Obj("near", null, 0, 20).transform, Make.Obj("far", null, 60, 20).transform },
+                "indicator", arrow, "mainCamera", Camera.main);
+            var shown = new List<bool>();
+            foreach (float x in new[] { 0f, 30f, 60f })
+            {
+                bus.position = new Vector3(x, 0, 0);
+                RunFrame();
+                shown.Add(arrow.enabled);
+            }
+            Assert.Equal(new[] { true, false, true }, shown);
+        }
+
+        [Fact]
         public void ABookAreaLightsUpWhilePressedAndClicksWithItsMetadata()
         {
             Fresh();
