@@ -85,7 +85,7 @@ public class Bus : MonoBehaviour
                 .OnComplete(() => {
                 var childrenPickedUp = stop.PickUpChildren(availableSeats);
                 // Seats fill from the front: with 14 seats and 3 free, seats 0 to 10 turn red.
-                availableSeats -= Mathf.Clamp(childrenPickedUp, 0, 14);
+                availableSeats -= Mathf.Clamp(childrenPickedUp, 0, seats.Length);
 
                 for (var i = 0; i < seats.Length - availableSeats; i++)
                 {
@@ -110,8 +110,8 @@ public class Bus : MonoBehaviour
             transform.DOMoveX(other.transform.position.x, 1f).SetEase(Ease.Linear).OnComplete(() =>
             {
                 BusGameManager.Instance.DeliverChildren(seats.Length - availableSeats);
-                // Resetting to 14 assumes the bus has 14 seats, matching the clamp above.
-                availableSeats = 14;
+                // Every seat is free again.
+                availableSeats = seats.Length;
 
                 foreach (var seat in seats)
                 {
