@@ -117,4 +117,9 @@ public class BusStop : MapElement
 
         return childrenPickedUp;
     }
+
+    private void OnDestroy()
+    {
+        barTweeen?.Kill();
+    }
 }
