@@ -98,9 +98,9 @@ public class NorthCalcGame : CustomGameScript
         // Key i shows digit i, so the key's child index is the digit it types.
         for (int i = 0; i < keys.Length; i++)
         {
-            ObjectSequence temp = keys[i];
-            temp.setCurrentChildIndex(i);
-            temp.gameObject.AddComponent<SequenceMouseEvent>().MouseEvent += HandleKeyClick;
+            ObjectSequence key = keys[i];
+            key.setCurrentChildIndex(i);
+            key.gameObject.AddComponent<SequenceMouseEvent>().MouseEvent += HandleKeyClick;
         }
         eraser.AddComponent<MouseEventSystem>().MouseEvent += HandleEraserClick;
         checkButton.AddComponent<MouseEventSystem>().MouseEvent += HandleCheckClick;
