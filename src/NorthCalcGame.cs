@@ -119,8 +119,7 @@ public class NorthCalcGame : CustomGameScript
             {
                 if (resultNumbers[i].gameObject.activeSelf)
                 {
-                    int temp = (int)resultNumbers[i].CurrentChildIndex;
-                    result.Append(temp);
+                    result.Append((int)resultNumbers[i].CurrentChildIndex);
                 }
             }
 
