@@ -78,8 +78,7 @@ public class HorseQuestion : MonoBehaviour
         char[] numbers = finalNumber.ToString().ToCharArray();
         for (int i = 0; i < numbers.Length; i++)
         {
-            string aux = numbers[i].ToString();
-            termen4Intrebare[i].currentNumber = int.Parse(aux);
+            termen4Intrebare[i].currentNumber = int.Parse(numbers[i].ToString());
             termen4Intrebare[i].number.setCurrentChildIndex(termen4Intrebare[i].currentNumber);
         }
     }
