@@ -86,8 +86,7 @@ public class ImpartiriiQuestion : MonoBehaviour
 
         for (int i = 0; i < digits.Length; i++)
         {
-            var tempString = digits[i].ToString();
-            termen3[i].currentNumber = int.Parse(tempString);
+            termen3[i].currentNumber = int.Parse(digits[i].ToString());
             termen3[i].number.setCurrentChildIndex(termen3[i].currentNumber);
         } 
 
