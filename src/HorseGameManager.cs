@@ -174,8 +174,8 @@ public class HorseGameManager : CustomGameScript
                     if (badSound != null)
                         badSound.Stop();
                     badSound = sManager.Play(badFXClip);
-                    int aux = correctNumbersZecimaleList.Count + correctNumbersUnitatiList.Count + correctAnswerList.Count;
-                    Array.Resize(ref lastNumbers, aux);
+                    int answerDigitCount = correctNumbersZecimaleList.Count + correctNumbersUnitatiList.Count + correctAnswerList.Count;
+                    Array.Resize(ref lastNumbers, answerDigitCount);
                     for (int i = 0; i < hovers.Length; i++)
                     {
                         lastNumbers[i] = hovers[i].hoverNumber;
@@ -299,9 +299,9 @@ public class HorseGameManager : CustomGameScript
         correctAnswerList = new List<int>();
         AddToCorrcetLists();
 
-        int aux = correctNumbersZecimaleList.Count + correctNumbersUnitatiList.Count + correctAnswerList.Count;
+        int answerDigitCount = correctNumbersZecimaleList.Count + correctNumbersUnitatiList.Count + correctAnswerList.Count;
 
-        Array.Resize(ref lastNumbers, aux);
+        Array.Resize(ref lastNumbers, answerDigitCount);
         for (int i = 0; i < lastNumbers.Length; i++)
         {
             lastNumbers[i] = 0;
