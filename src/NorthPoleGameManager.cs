@@ -193,13 +193,13 @@ public class NorthPoleGameManager : CustomGameScript {
         hovers[currentAnswer].gameObject.SetActive(true);
         // The line is drawn longer only when no answer slot is skipped, which means all answer
         // digits are used.
-        bool ok = true;
+        bool allDigitsUsed = true;
         for(i = 0; i < asnwers.Length; i ++)
         {
             if (asnwers[i].skip)
-                ok = false;
+                allDigitsUsed = false;
         }
-        if (ok)
+        if (allDigitsUsed)
         {
             liniuta.transform.localScale = Vector3.one * 1.35f;
         }
