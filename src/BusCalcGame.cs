@@ -52,13 +52,13 @@ public class BusCalcGame : MathUtil.SimpleCalcGenerator {
   /// </summary>
   void GetDivisionTable() {
     for(int i = 0;i<10;i++) {
-      int _n = i + 1;
-      int _s = 0;
+      int denominator = i + 1;
+      int numerator = 0;
       for(int j = 0;j<10;j++) {
-        _s += _n;
+        numerator += denominator;
         DivisionTable td = new DivisionTable();
-        td.Numerator = _s;
-        td.Denominator = _n;
+        td.Numerator = numerator;
+        td.Denominator = denominator;
         divisionTables.Add(td);
       }
     }
