@@ -187,9 +187,9 @@ public class BusController : MonoBehaviour
 
         // Digits stay hidden until typed, so WrittenResult returns -1 while nothing has been
         // entered.
-        foreach (var obj in calcNumbers.resultTerms)
+        foreach (var resultTerm in calcNumbers.resultTerms)
         {
-            obj.gameObject.SetActive(false);
+            resultTerm.gameObject.SetActive(false);
         }
     }
 
@@ -204,9 +204,9 @@ public class BusController : MonoBehaviour
     /// </summary>
     public void OnRemove()
     {
-        foreach (var obj in calcNumbers.resultTerms)
+        foreach (var resultTerm in calcNumbers.resultTerms)
         {
-            obj.gameObject.SetActive(false);
+            resultTerm.gameObject.SetActive(false);
         }
 
         index = 0;
@@ -216,11 +216,11 @@ public class BusController : MonoBehaviour
     public void OnCheck()
     {
         // A wrong answer keeps the blinker on so the player can clear and type again.
-        var result = calcNumbers.WrittenResult() == currentCalc.getResult();
-        busStopped = !result;
+        var correct = calcNumbers.WrittenResult() == currentCalc.getResult();
+        busStopped = !correct;
         blinker.SetActive(busStopped);
 
-        OnAnswer?.Invoke(result);
+        OnAnswer?.Invoke(correct);
     }
 
     private int index = 0;
