@@ -135,7 +135,7 @@ public class BusController : MonoBehaviour
         // zero point.
         bus.DOMove(Vector3.zero, moveDuration)
             .From(start.position, true)
-            .SetEase(Ease.OutQuad).OnComplete(DispatchMBusMoveComplete);
+            .SetEase(Ease.OutQuad).OnComplete(DispatchBusMoveComplete);
 
         foreach (var wheel in wheels)
         {
@@ -268,7 +268,7 @@ public class BusController : MonoBehaviour
     /// Answer entry opens only when the bus has arrived; OnRemove resets the slots and shows the
     /// blinker.
     /// </summary>
-    private void DispatchMBusMoveComplete()
+    private void DispatchBusMoveComplete()
     {
         busStopped = true;
         BusMoveComplete?.Invoke();
