@@ -78,8 +78,7 @@ public class BusController : MonoBehaviour
 
     public void MoveBusToEnd()
     {
-        var target = targets[1];
-        bus.DOMove(target.position, moveDuration).SetEase(Ease.InOutQuad)
+        bus.DOMove(targets[1].position, moveDuration).SetEase(Ease.InOutQuad)
             .OnComplete(() => { OnEnd?.Invoke(); });
 
         foreach (var wheel in wheels)
