@@ -149,11 +149,11 @@ namespace ObvoVik.Scripts.Games.Cap3.Game2
                 // The answer is read as two digits: slot 1 is tens and slot 0 is units, so child
                 // indices 4 and 2 give 42. A hidden slot counts as 0, so a one-digit product is
                 // typed as one digit.
-                int secondNumber = (resultNumbers[1].gameObject.activeSelf ? (int)resultNumbers[1].CurrentChildIndex * 10 : 0) + (resultNumbers[0].gameObject.activeSelf ? (int)resultNumbers[0].CurrentChildIndex : 0);
-                Debug.Log("Result: " + secondNumber);
+                int answer = (resultNumbers[1].gameObject.activeSelf ? (int)resultNumbers[1].CurrentChildIndex * 10 : 0) + (resultNumbers[0].gameObject.activeSelf ? (int)resultNumbers[0].CurrentChildIndex : 0);
+                Debug.Log("Result: " + answer);
                 Debug.Log("Calc result: " + _calc.getResult());
 
-                if(_calc.getResult() == secondNumber)
+                if(_calc.getResult() == answer)
                 {
                     // Blocked before the delayed call so repeated clicks cannot count the same
                     // answer twice.
