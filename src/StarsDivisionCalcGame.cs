@@ -107,9 +107,9 @@ public class StarsDivisionCalcGame : CustomGameScript
         DoAsk();
         for (int i = 0; i < keyNumber.Length; i++)
         {
-            ObjectSequence temp = keyNumber[i];
-           temp.setCurrentChildIndex(i);
-            temp.gameObject.AddComponent<SequenceMouseEvent>().MouseEvent += OnKeyClick;
+            ObjectSequence key = keyNumber[i];
+           key.setCurrentChildIndex(i);
+            key.gameObject.AddComponent<SequenceMouseEvent>().MouseEvent += OnKeyClick;
         }
     }
 
