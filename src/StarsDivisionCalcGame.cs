@@ -128,7 +128,6 @@ public class StarsDivisionCalcGame : CustomGameScript
     {
         equation = equations[equationRandom.getRandom()];
         _numbers = ExtractNumbers(equation);
-        var randomStars = new Randomizer(calcStars);
 
         int firstIndex;
         int secondIndex;
@@ -161,8 +160,7 @@ public class StarsDivisionCalcGame : CustomGameScript
         // is seven for every listed equation.
         for (int i = 0; i < _numbers.Count; i++)
         {
-            int currentNumber = _numbers[i];
-            calcStars[i].InitStar(currentNumber);
+            calcStars[i].InitStar(_numbers[i]);
             calcStars[i].OnSelect += HandleStarSelect;
             calcStars[i].OnDeselect += HandleStarDeselect;
             calcStars[i].OnCheck += HandleStarCheck;
