@@ -20,7 +20,7 @@ public class DivisionCalcStar : MonoBehaviour
     private bool isClickable = true;
 
     private const float _AXIS = -0.17f;
-    private int tempNumber = -1;
+    private int typedNumber = -1;
 
     private int _positionIndex;
 
@@ -103,18 +103,18 @@ public class DivisionCalcStar : MonoBehaviour
     public void SetNumber(int number)
     {
         // -1 means nothing typed yet; otherwise digits accumulate, so typing 4 then 2 gives 42.
-        if(tempNumber != -1)
+        if(typedNumber != -1)
         {
-            tempNumber = tempNumber * 10 + number;
+            typedNumber = typedNumber * 10 + number;
         }
 
         else
         {
-            tempNumber = number;
+            typedNumber = number;
         }
 
         numberSequence.gameObject.SetActive(true);
-        numberSequence.setNumber(tempNumber);
+        numberSequence.setNumber(typedNumber);
 
         // Two-digit targets are only checked after the second key; the first key just moves the
         // digit into the left slot.
@@ -170,10 +170,10 @@ public class DivisionCalcStar : MonoBehaviour
     {
         _positionIndex = 0;
         hover.gameObject.SetActive(false);
-        // tempNumber set back to -1 so the next key starts a fresh number.
+        // typedNumber set back to -1 so the next key starts a fresh number.
         numberSequence.setNumber(0);
         numberSequence.gameObject.SetActive(false);
-        tempNumber = -1;
+        typedNumber = -1;
         Deactivate();
         OnReset?.Invoke();
     }
