@@ -42,7 +42,7 @@ public class DivisionCalcStar : MonoBehaviour
     {
         // Starting layout of the two digit sprites, restored by InitStar through
         // ResetNumbersPositions.
-        _numberPositions = new Vector3[] {new Vector3(-0.19f, -0.17f, 0.0f), new Vector3(0.19f, -0.17f, 0.0f) };
+        _numberPositions = new Vector3[] {new Vector3(-0.19f, _AXIS, 0.0f), new Vector3(0.19f, _AXIS, 0.0f) };
         gameObject.AddComponent<MouseEventSystem>().MouseEvent += OnStarClick;
     }
 
