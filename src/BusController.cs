@@ -78,8 +78,7 @@ public class BusController : MonoBehaviour
 
     public void MoveBusToEnd()
     {
-        var target = targets[1];
-        bus.DOMove(target.position, moveDuration).SetEase(Ease.InOutQuad)
+        bus.DOMove(targets[1].position, moveDuration).SetEase(Ease.InOutQuad)
             .OnComplete(() => { OnEnd?.Invoke(); });
 
         foreach (var wheel in wheels)
@@ -135,7 +134,7 @@ public class BusController : MonoBehaviour
         // zero point.
         bus.DOMove(Vector3.zero, moveDuration)
             .From(start.position, true)
-            .SetEase(Ease.OutQuad).OnComplete(DispatchMBusMoveComplete);
+            .SetEase(Ease.OutQuad).OnComplete(DispatchBusMoveComplete);
 
         foreach (var wheel in wheels)
         {
@@ -187,9 +186,9 @@ public class BusController : MonoBehaviour
 
         // Digits stay hidden until typed, so WrittenResult returns -1 while nothing has been
         // entered.
-        foreach (var obj in calcNumbers.resultTerms)
+        foreach (var resultTerm in calcNumbers.resultTerms)
         {
-            obj.gameObject.SetActive(false);
+            resultTerm.gameObject.SetActive(false);
         }
     }
 
@@ -204,9 +203,9 @@ public class BusController : MonoBehaviour
     /// </summary>
     public void OnRemove()
     {
-        foreach (var obj in calcNumbers.resultTerms)
+        foreach (var resultTerm in calcNumbers.resultTerms)
         {
-            obj.gameObject.SetActive(false);
+            resultTerm.gameObject.SetActive(false);
         }
 
         index = 0;
@@ -216,11 +215,11 @@ public class BusController : MonoBehaviour
     public void OnCheck()
     {
         // A wrong answer keeps the blinker on so the player can clear and type again.
-        var result = calcNumbers.WrittenResult() == currentCalc.getResult();
-        busStopped = !result;
+        var correct = calcNumbers.WrittenResult() == currentCalc.getResult();
+        busStopped = !correct;
         blinker.SetActive(busStopped);
 
-        OnAnswer?.Invoke(result);
+        OnAnswer?.Invoke(correct);
     }
 
     private int index = 0;
@@ -268,7 +267,7 @@ public class BusController : MonoBehaviour
     /// Answer entry opens only when the bus has arrived; OnRemove resets the slots and shows the
     /// blinker.
     /// </summary>
-    private void DispatchMBusMoveComplete()
+    private void DispatchBusMoveComplete()
     {
         busStopped = true;
         BusMoveComplete?.Invoke();
