@@ -167,14 +167,14 @@ public class CalcTemplate : MonoBehaviour
     }
 
     /// <summary>
-    /// s1 is the expected answer and s2 an optional accepted alternative, compared with the text
+    /// answer is the expected text and altAnswer an optional accepted alternative, compared with the text
     /// from FormatCalcString.
     /// </summary>
-    public void Init(string s1, string s2)
+    public void Init(string answer, string altAnswer)
     {
         isLocked = false;
-        altCalcString = s2;
-        calcString = s1;
+        altCalcString = altAnswer;
+        calcString = answer;
 
         hover.SetActive(true);
         hover.transform.position = calcNumbers[0].transform.position;
