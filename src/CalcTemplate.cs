@@ -49,9 +49,9 @@ public class CalcTemplate : MonoBehaviour
 
     public void OnReset()
     {
-        foreach (var thing in calcNumbers)
+        foreach (var cell in calcNumbers)
         {
-            thing.gameObject.SetActive(false);
+            cell.gameObject.SetActive(false);
         }
         _cellIndex = 0;
         formedCalcString = "";
@@ -59,9 +59,9 @@ public class CalcTemplate : MonoBehaviour
 
     void Start()
     {
-        foreach (var thing in calcNumbers)
+        foreach (var cell in calcNumbers)
         {
-            thing.gameObject.SetActive(false);
+            cell.gameObject.SetActive(false);
         }
 
         checkButton.AddComponent<MouseEventSystem>().MouseEvent += OnCheckClick;
@@ -121,31 +121,31 @@ public class CalcTemplate : MonoBehaviour
     string FormatCalcString()
     {
         var sb = new StringBuilder();
-        foreach (var thing in calcNumbers)
+        foreach (var cell in calcNumbers)
         {
-            if (!thing.gameObject.activeSelf)
+            if (!cell.gameObject.activeSelf)
                 continue;
             // Children 10 to 13 stand for symbols and 0 to 9 for digits, so the text produced must
             // match the answer strings given to Init.
-            if (thing.CurrentChildIndex == 10)
+            if (cell.CurrentChildIndex == 10)
             {
                 sb.Append("-"); // Negare
             }
-            else if (thing.CurrentChildIndex == 11)
+            else if (cell.CurrentChildIndex == 11)
             {
                 sb.Append(":"); // Impartire
             }
-            else if (thing.CurrentChildIndex == 12)
+            else if (cell.CurrentChildIndex == 12)
             {
                 sb.Append("*"); // Inmultire
             }
-            else if (thing.CurrentChildIndex == 13)
+            else if (cell.CurrentChildIndex == 13)
             {
                 sb.Append("="); // Egal
             }
             else
             {
-                sb.Append(thing.CurrentChildIndex);
+                sb.Append(cell.CurrentChildIndex);
             }
 
         }
