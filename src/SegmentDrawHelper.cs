@@ -21,24 +21,24 @@ public class SegmentDrawHelper : MonoBehaviour {
     public void Draw(int segments, int remainingDistance) {
         // Objects from the previous round are destroyed first so lines do not pile up.
         Clear();
-        List<Transform> list = new() {
+        List<Transform> verticalLines = new() {
             Instantiate(verticalLinePrefab, startSegmentTransform.position, Quaternion.identity)
         };
         // Because it starts at 1 and one vertical line was already placed
         for (int i = 1; i < segments; i++) {
             // Example: with 4 segments the inner lines sit at 25%, 50% and 75% between the ends.
-            list.Add(Instantiate(verticalLinePrefab, Vector3.Lerp(startSegmentTransform.position, endSegmentTransform.position, i / (float)segments), Quaternion.identity));
+            verticalLines.Add(Instantiate(verticalLinePrefab, Vector3.Lerp(startSegmentTransform.position, endSegmentTransform.position, i / (float)segments), Quaternion.identity));
         }
-        list.Add(Instantiate(verticalLinePrefab, endSegmentTransform.position, Quaternion.identity));
+        verticalLines.Add(Instantiate(verticalLinePrefab, endSegmentTransform.position, Quaternion.identity));
         // Instantiate Bicyclist at 0.5 "meters" of the first vertical line
-        Vector3 pos = new(list[1].position.x - 0.5f, list[1].position.y + 0.5f);
+        Vector3 pos = new(verticalLines[1].position.x - 0.5f, verticalLines[1].position.y + 0.5f);
         _spawnedObjects.Add(Instantiate(bicyclistTransform, pos, Quaternion.identity));
         // Put vertical lines into a single list
-        _spawnedObjects.AddRange(list);
+        _spawnedObjects.AddRange(verticalLines);
         // Configurate segment sprites at 0.01 "meters" since the end of the first vertical line
-        Vector2 sprPos1 = new(list[1].position.x + 0.01f, list[1].position.y - 0.5f);
+        Vector2 sprPos1 = new(verticalLines[1].position.x + 0.01f, verticalLines[1].position.y - 0.5f);
         // The second half is flipped so the two tiled sprites meet in the middle as one bracket.
-        Vector2 sprPos2 = new(endSegmentTransform.position.x - 0.01f, list[1].position.y - 0.5f);
+        Vector2 sprPos2 = new(endSegmentTransform.position.x - 0.01f, verticalLines[1].position.y - 0.5f);
         SpriteRenderer spr1 = Instantiate(segmentSpriteRenderer, sprPos1, Quaternion.identity);
         _spawnedObjects.Add(spr1.transform);
         SpriteRenderer spr2 = Instantiate(segmentSpriteRenderer, sprPos2, Quaternion.identity);
@@ -46,7 +46,7 @@ public class SegmentDrawHelper : MonoBehaviour {
         _spawnedObjects.Add(spr2.transform);
 
         // Each half spans half the distance from the first inner line to the end.
-        float size = Vector3.Distance(list[1].position, endSegmentTransform.position);
+        float size = Vector3.Distance(verticalLines[1].position, endSegmentTransform.position);
         spr1.drawMode = SpriteDrawMode.Tiled;
         spr1.size = new Vector2(size / 2, 0.28f);
         spr2.drawMode = SpriteDrawMode.Tiled;
