@@ -36,25 +36,25 @@ public class SegmentDrawHelper : MonoBehaviour {
         // Put vertical lines into a single list
         _spawnedObjects.AddRange(verticalLines);
         // Configurate segment sprites at 0.01 "meters" since the end of the first vertical line
-        Vector2 sprPos1 = new(verticalLines[1].position.x + 0.01f, verticalLines[1].position.y - 0.5f);
+        Vector2 firstHalfPos = new(verticalLines[1].position.x + 0.01f, verticalLines[1].position.y - 0.5f);
         // The second half is flipped so the two tiled sprites meet in the middle as one bracket.
-        Vector2 sprPos2 = new(endSegmentTransform.position.x - 0.01f, verticalLines[1].position.y - 0.5f);
-        SpriteRenderer spr1 = Instantiate(segmentSpriteRenderer, sprPos1, Quaternion.identity);
-        _spawnedObjects.Add(spr1.transform);
-        SpriteRenderer spr2 = Instantiate(segmentSpriteRenderer, sprPos2, Quaternion.identity);
-        spr2.flipX = true;
-        _spawnedObjects.Add(spr2.transform);
+        Vector2 secondHalfPos = new(endSegmentTransform.position.x - 0.01f, verticalLines[1].position.y - 0.5f);
+        SpriteRenderer firstHalf = Instantiate(segmentSpriteRenderer, firstHalfPos, Quaternion.identity);
+        _spawnedObjects.Add(firstHalf.transform);
+        SpriteRenderer secondHalf = Instantiate(segmentSpriteRenderer, secondHalfPos, Quaternion.identity);
+        secondHalf.flipX = true;
+        _spawnedObjects.Add(secondHalf.transform);
 
         // Each half spans half the distance from the first inner line to the end.
         float size = Vector3.Distance(verticalLines[1].position, endSegmentTransform.position);
-        spr1.drawMode = SpriteDrawMode.Tiled;
-        spr1.size = new Vector2(size / 2, 0.28f);
-        spr2.drawMode = SpriteDrawMode.Tiled;
-        spr2.size = new Vector2(size / 2, 0.28f);
+        firstHalf.drawMode = SpriteDrawMode.Tiled;
+        firstHalf.size = new Vector2(size / 2, 0.28f);
+        secondHalf.drawMode = SpriteDrawMode.Tiled;
+        secondHalf.size = new Vector2(size / 2, 0.28f);
 
         remainingDistanceNumber.setNumber(remainingDistance);
         // Centres the label under the bracket, where the two halves meet.
-        Vector2 textSpawnPos = new (sprPos1.x + spr1.size.x + 0.5f, sprPos1.y - 1);
+        Vector2 textSpawnPos = new (firstHalfPos.x + firstHalf.size.x + 0.5f, firstHalfPos.y - 1);
         remainingDistanceNumber.transform.position = textSpawnPos;
         
     }
