@@ -164,7 +164,7 @@ namespace Scripts.Games.Cap0.Game5
             {
                 int firstTerm = 0;
 				int secondTerm = 0;
-				int result2 = 0;
+				int difference = 0;
 
 				// The larger given number becomes the minuend so the expected difference is never
 				// negative; for 3 and 8 it expects 8 - 3 = 5.
@@ -179,12 +179,12 @@ namespace Scripts.Games.Cap0.Game5
 					secondTerm = calc.FirstTerm;
 				}
 
-                result2 = firstTerm - secondTerm;
+                difference = firstTerm - secondTerm;
 
-                Debug.Log("Result: " + result2 + " First: " + firstTerm + " Second: " + secondTerm + " C: " + result);
+                Debug.Log("Result: " + difference + " First: " + firstTerm + " Second: " + secondTerm + " C: " + result);
                 
                 
-				isFractionCorrect = (result2 == result && firstTerm == first && secondTerm == second);
+				isFractionCorrect = (difference == result && firstTerm == first && secondTerm == second);
 
                 // Sign index 11 is the one accepted for subtraction.
                 if (fractions[fractionIndex].SignIndex != 11)
