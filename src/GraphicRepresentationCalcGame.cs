@@ -190,8 +190,8 @@ public class GraphicRepresentationCalcGame : CustomGameScript {
 
     private (int, int) CalculateLengths(int remainingDistance, int y) {
         // Exact because GetValidRemaingingDistance only returns multiples of y-1.
-        int newSegments = remainingDistance / (y - 1);
-        int x = newSegments * y;
-        return (x, newSegments);
+        int segmentLength = remainingDistance / (y - 1);
+        int x = segmentLength * y;
+        return (x, segmentLength);
     }
 }
