@@ -97,17 +97,17 @@ public class EggGameManager : CustomGameScript
                     return;
                 }
                 canClick = false;
-                int x = 0;
+                int selectedCount = 0;
                 for (int i = 0; i < eggsClickList.Count; i++)
                 {
                     eggsClickList[i].SetEggHoverActive(false);
                     if (eggsClickList[i].isSelected)
                     {
-                        x++;
+                        selectedCount++;
                     }
                 }
                 // A correct answer marks every chosen egg as good.
-                if (eggNumberToClick == x)
+                if (eggNumberToClick == selectedCount)
                 {
                     for (int j = 0; j < eggsClickList.Count; j++)
                     {
@@ -235,11 +235,11 @@ public class EggGameManager : CustomGameScript
             eggNumber = randomEggNumber.getRandom();
         } while (eggNumber % labelNumber != 0 || eggNumber % 2 != 0);
         // Each row shows half of the eggs, which assumes the layout has two rows.
-        int j = eggNumber / 2;
+        int eggsPerRow = eggNumber / 2;
         foreach (EggRow e in eggsRow)
         {
             e.ResetEggs();
-            e.SetEggsActive(true, j);
+            e.SetEggsActive(true, eggsPerRow);
         }
         eggNumberToClick = eggNumber / labelNumber;
     }
