@@ -221,8 +221,7 @@ public class EggGameManager : CustomGameScript
     {
         asked++;
 
-        int i = randomLabel.getRandom();
-        label.setCurrentChildIndex(i);
+        label.setCurrentChildIndex(randomLabel.getRandom());
         eggsClickList.Clear();
         labelScript = label.GetCurrentSavedComponent<EggLabel>();
         labelNumber = labelScript.number;
