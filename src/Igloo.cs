@@ -25,15 +25,15 @@ public class Igloo : MonoBehaviour
     public void ShowShape()
     {
         
-        var index =  GetFadeIndex(shapeIndex);
-        if (index>1)
+        var alpha =  GetFadeIndex(shapeIndex);
+        if (alpha>1)
         {
             shapeIndex ++;
             ShowShape();
             return;
         }
 
-        shapeRenders[shapeIndex].DOFade(index, .5f).SetEase(Ease.Linear).OnComplete(CheckIglooShapes);
+        shapeRenders[shapeIndex].DOFade(alpha, .5f).SetEase(Ease.Linear).OnComplete(CheckIglooShapes);
     }
 
     void CheckIglooShapes()
