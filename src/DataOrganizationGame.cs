@@ -152,8 +152,7 @@ public class DataOrganizationGame : CustomGameScript
         Debug.Log("Bad!");
 
         // A wrong slice costs a life, and the selection is kept so the player can try again.
-        var lifes = lifeHud.decreaseLifes();
-        if(lifes <= 0)
+        if(lifeHud.decreaseLifes() <= 0)
         {
             Debug.Log("END GAME BAD!");
             die(0);
