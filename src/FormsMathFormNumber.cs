@@ -21,7 +21,7 @@ public class FormsMathFormNumber : MonoBehaviour
 
     public void SetNumber(int numberToSet)
     {
-        string numberTemp = numberToSet.ToString();
+        string numberString = numberToSet.ToString();
 
         if(oneDigit)
         {
@@ -31,14 +31,14 @@ public class FormsMathFormNumber : MonoBehaviour
 
         if(twoDigit)
         {
-            char[] numberChar = numberTemp.ToCharArray();
+            char[] digits = numberString.ToCharArray();
 
             // Digits run left to right into twoDigitSequence, so more than two digits would
             // overflow it.
-            for(int i = 0; i < numberChar.Length; i ++)
+            for(int i = 0; i < digits.Length; i ++)
             {
-                int characterInt = int.Parse(numberChar[i].ToString());
-                twoDigitSequence[i].setCurrentChildIndex(characterInt);
+                int digit = int.Parse(digits[i].ToString());
+                twoDigitSequence[i].setCurrentChildIndex(digit);
             }
         }
     }
@@ -91,12 +91,12 @@ public class FormsMathFormNumber : MonoBehaviour
 
         if (twoDigit)
         {
-            char[] numberTemp = askedNumber.ToString().ToCharArray();
+            char[] digits = askedNumber.ToString().ToCharArray();
 
-            for(int i = 0; i < numberTemp.Length; i ++)
+            for(int i = 0; i < digits.Length; i ++)
             {
-                int charTemp = int.Parse(numberTemp[i].ToString());
-                twoDigitHover[i].askedNumber = charTemp;
+                int digit = int.Parse(digits[i].ToString());
+                twoDigitHover[i].askedNumber = digit;
             }
         }
     }
