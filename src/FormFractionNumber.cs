@@ -34,11 +34,11 @@ public class FormFractionNumber : MonoBehaviour
         {
             number = NumberToSet; // HoverActive reads it to pick the one- or two-digit hover
             numberSeqeunce.setCurrentChildIndex(1);
-            char[] sirr = numberString.ToCharArray();
-            for (int i = 0; i < sirr.Length; i++)
+            char[] digits = numberString.ToCharArray();
+            for (int i = 0; i < digits.Length; i++)
             {
-                int slotColor = int.Parse(sirr[i].ToString());
-                twoDigit[i].setCurrentChildIndex(slotColor);
+                int digit = int.Parse(digits[i].ToString());
+                twoDigit[i].setCurrentChildIndex(digit);
             }
         }
     }
