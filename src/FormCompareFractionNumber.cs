@@ -40,8 +40,8 @@ public class FormCompareFractionNumber : MonoBehaviour
             char [] chars =  nr.ToCharArray();
             for (int  i = 0;  i < chars.Length;  i++)
             {
-                int aux = int.Parse(chars[i].ToString());
-                twoDigit[i].setCurrentChildIndex(aux);
+                int digit = int.Parse(chars[i].ToString());
+                twoDigit[i].setCurrentChildIndex(digit);
             }
 
         }
