@@ -200,15 +200,15 @@ public class FormCompareFractionGameManager : CustomGameScript
     bool TakeLife()
     {
 
-        bool tod = false;
+        bool toDie = false;
         // Ends the game when decreaseLifes reports zero or fewer lives left.
         if (life.decreaseLifes() <= 0)
         {
             Debug.Log("End Game Bad");
             die(0);
-            tod = true;
+            toDie = true;
         }
-        return tod;
+        return toDie;
 
     }
 
