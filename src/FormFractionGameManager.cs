@@ -214,15 +214,15 @@ public class FormFractionGameManager : CustomGameScript
             randomForm.randomRule.addBlock(0);
         }
 
-        int i;
+        int formIndex;
         foreach (ObjectSequence e in numbers)
         {
             e.setCurrentChildIndex(0);
             e.gameObject.SetActive(false);
         }
 
-        i = randomForm.getRandom();
-        form.setCurrentChildIndex(i);
+        formIndex = randomForm.getRandom();
+        form.setCurrentChildIndex(formIndex);
         formScript = form.GetCurrentSavedComponent<FormFractionForm>();
         // The form is reset before shading, because a reused form still shows the shading from its
         // last round.
