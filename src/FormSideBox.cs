@@ -14,14 +14,14 @@ public class FormSideBox : MonoBehaviour {
     /// Maps the shown child index 0..3 to 3..6 sides; any other index leaves sideNumber unchanged.
     /// </summary>
     public void Init() {
-        int x = (int)sideNumberSequence.CurrentChildIndex;
-        if(x == 0) {
+        int childIndex = (int)sideNumberSequence.CurrentChildIndex;
+        if(childIndex == 0) {
             sideNumber = 3;
-        } else if(x == 1) {
+        } else if(childIndex == 1) {
             sideNumber = 4;
-        } else if(x == 2) {
+        } else if(childIndex == 2) {
             sideNumber = 5;
-        } else if(x == 3) {
+        } else if(childIndex == 3) {
             sideNumber = 6;
         }
     }
