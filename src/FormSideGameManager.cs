@@ -56,8 +56,7 @@ public class FormSideGameManager : CustomGameScript {
             if(target.sideNumber == form.sideNumber) {
                 // Stops the hover lift so the chosen box stays put while the shape flies to it.
                 canMoveBox = false;
-                Vector3 v = new(target.transform.position.x, boxYposOffset);
-                target.transform.position = v;
+                target.transform.position = new Vector3(target.transform.position.x, boxYposOffset);
                 
                 canClick = false;
                 sManager.Play(goodFXClip);
@@ -68,8 +67,7 @@ public class FormSideGameManager : CustomGameScript {
             } else {
                 sManager.Play(badFXClip);
                 target.transform.DOScale(Vector3.one * 0.7f, 0.5f).SetEase(Ease.Linear);
-                Vector3 v = new(target.transform.position.x, boxYposOffset);
-                target.transform.position = v;
+                target.transform.position = new Vector3(target.transform.position.x, boxYposOffset);
                 target.bad = true;
                 Debug.Log("Bad");
                 
@@ -81,17 +79,14 @@ public class FormSideGameManager : CustomGameScript {
             }
         }
         if (type == MouseEventType.ENTER && canClick && canMoveBox && !target.bad) {
-            Vector3 v = new(target.transform.position.x, target.transform.position.y + 0.7f);
-            target.transform.position = v;
+            target.transform.position = new Vector3(target.transform.position.x, target.transform.position.y + 0.7f);
         }
         // Lifts a box clicked while still resting at the base height, as if entered.
         if (type == MouseEventType.OVER && canClick && canMoveBox && !target.bad && target.transform.position.y == boxYposOffset) {
-            Vector3 v = new(target.transform.position.x, target.transform.position.y + 0.7f);
-            target.transform.position = v;
+            target.transform.position = new Vector3(target.transform.position.x, target.transform.position.y + 0.7f);
         }
         if (type == MouseEventType.EXIT && canClick && canMoveBox && !target.bad) {
-            Vector3 v = new(target.transform.position.x, boxYposOffset);
-            target.transform.position = v;
+            target.transform.position = new Vector3(target.transform.position.x, boxYposOffset);
         }
     }
 
