@@ -38,8 +38,7 @@ public class FormSideGameManager : CustomGameScript {
         // One randomizer per side count picks which drawing of that shape appears, so
         // formSideTypes needs an entry per child of the form sequence.
         for (int i = 0; i < form.sideNumberSequence.children.Length; i++) {
-            Randomizer randomizer = new(formSideTypes[i].children);
-            formSideRandomizer.Add(randomizer);
+            formSideRandomizer.Add(new Randomizer(formSideTypes[i].children));
         }
         foreach(FormSideBox box in boxes) {
             box.Init();
