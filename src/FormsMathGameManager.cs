@@ -202,8 +202,7 @@ public class FormsMathGameManager : CustomGameScript
 
     private void TakeLife()
     {
-        int life = this.life.decreaseLifes();
-        if (life <= 0)
+        if (life.decreaseLifes() <= 0)
         {
             Debug.Log("Game Over Bad");
             die(0);
