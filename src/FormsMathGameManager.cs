@@ -238,9 +238,7 @@ public class FormsMathGameManager : CustomGameScript
     {
         // A knowNumber of 0 would make q3 divide by zero, and a knowNumber of 1 would give 0 to q3
         // and a division by zero in q4, so minValue must be at least 2.
-        EduUtils.GameUtil.Randomizer number1 = new EduUtils.GameUtil.Randomizer(minValue, maxValue);
-
-        int knowNumber = number1.getRandom();
+        int knowNumber = new EduUtils.GameUtil.Randomizer(minValue, maxValue).getRandom();
         int unknowNumber = question1.InitQuestion1(knowNumber);
         int unknowNumber2 = question2.InitQuestion2(knowNumber, unknowNumber);
         int unknowNumber3 = question3.InitQuestion3(knowNumber, unknowNumber2);
