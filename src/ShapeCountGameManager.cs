@@ -80,9 +80,9 @@ public class ShapeCountGameManager : CustomGameScript
         fadeScreen.FadeEvent += doFadeScreen;
 
         //Init Buttons
-        foreach (FormCompareFractionNumber t in numberButtons)
+        foreach (FormCompareFractionNumber button in numberButtons)
         {
-            t.gameObject.AddComponent<ShapeCountNumberEvent>().MouseEvent += doNumberButtonClick;
+            button.gameObject.AddComponent<ShapeCountNumberEvent>().MouseEvent += doNumberButtonClick;
         }
 
         //Init Shape
@@ -130,11 +130,11 @@ public class ShapeCountGameManager : CustomGameScript
 
                 Instantiate(explosionFX, target.transform.position, Quaternion.identity);
 
-                foreach (FormCompareFractionNumber b in numberButtons)
+                foreach (FormCompareFractionNumber button in numberButtons)
                 {
-                    if (b != target)
+                    if (button != target)
                     {
-                        b.DoFadeBadButton(0.0f);
+                        button.DoFadeBadButton(0.0f);
                     }
                 }
 
