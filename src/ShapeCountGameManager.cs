@@ -215,16 +215,16 @@ public class ShapeCountGameManager : CustomGameScript
 
         badTarget = new List<FormCompareFractionNumber>();
 
-        int a = asked <= 2 ? formeUsoareIndex[easyShapeRandom.getRandom()] : shapeRandom.getRandom();
+        int shapeIndex = asked <= 2 ? formeUsoareIndex[easyShapeRandom.getRandom()] : shapeRandom.getRandom();
 
         // Blocks a shape used in an easy round so the main randomizer does not pick it again
         // later.
         if (asked <= 2)
         {
-            shapeRandom.randomRule.addBlock(a);
+            shapeRandom.randomRule.addBlock(shapeIndex);
         }
 
-        shapeSequence.setCurrentChildIndex(a);
+        shapeSequence.setCurrentChildIndex(shapeIndex);
 
         shapeScript = shapeSequence.GetCurrentSavedComponent<ShapeCountShape>();
 
