@@ -51,7 +51,7 @@ public class ShapeCountGameManager : CustomGameScript
     /// Only one looping hover tween runs at a time; every path that ends hover kills it and
     /// restores scale 1.
     /// </summary>
-    private Tween ballTween = null;
+    private Tween hoverTween = null;
     public int toAsk;
 
     [ReadOnly]
@@ -121,11 +121,11 @@ public class ShapeCountGameManager : CustomGameScript
                 //Cica he's good
                 canClick = false;
 
-                if (ballTween != null)
+                if (hoverTween != null)
                 {
-                    ballTween.Kill(false);
+                    hoverTween.Kill(false);
                 }
-                ballTween = null;
+                hoverTween = null;
                 target.transform.localScale = Vector3.one;
 
                 Instantiate(explosionFX, target.transform.position, Quaternion.identity);
@@ -149,11 +149,11 @@ public class ShapeCountGameManager : CustomGameScript
             {
                 badTarget.Add(target);
                 sManager.Play(badFXClip);
-                if (ballTween != null)
+                if (hoverTween != null)
                 {
-                    ballTween.Kill(false);
+                    hoverTween.Kill(false);
                 }
-                ballTween = null;
+                hoverTween = null;
                 target.transform.localScale = Vector3.one;
                 target.DoFadeBadButton(0.6f);
 
@@ -173,19 +173,19 @@ public class ShapeCountGameManager : CustomGameScript
 
         // Hover starts the pulsing only when no tween is running, so moving between buttons cannot
         // stack tweens.
-        if (type == MouseEventType.OVER && canClick && !badTarget.Contains(target) && ballTween == null)
+        if (type == MouseEventType.OVER && canClick && !badTarget.Contains(target) && hoverTween == null)
         {
-            ballTween = target.transform.DOScale(1.3f, 0.75f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
+            hoverTween = target.transform.DOScale(1.3f, 0.75f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
         }
 
         if (type == MouseEventType.EXIT && canClick)
         {
-            if (ballTween != null)
+            if (hoverTween != null)
             {
-                ballTween.Kill(false);
+                hoverTween.Kill(false);
             }
 
-            ballTween = null;
+            hoverTween = null;
             target.transform.localScale = Vector3.one;
         }
 
