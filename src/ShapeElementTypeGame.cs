@@ -156,18 +156,18 @@ public class ShapeElementTypeGame : CustomGameScript
         elements.setCurrentChildIndex(elementIndex);
         answerButtons[indexOfGood].setCurrentChildIndex(elementIndex);
 
-        Randomizer colorRandom = new Randomizer(answerButtons[0].children, false);
+        Randomizer wrongElementRandom = new Randomizer(answerButtons[0].children, false);
         // Blocks the right element so no wrong button can show the same child index as the answer.
-        colorRandom.randomRule.addBlock(elementIndex);
+        wrongElementRandom.randomRule.addBlock(elementIndex);
 
         for (int i = 0; i < answerButtons.Length; i++)
         {
             var button = answerButtons[i];
             if (i != indexOfGood)
             {
-                int colorIndex = colorRandom.getRandom(false);
+                int wrongElementIndex = wrongElementRandom.getRandom(false);
 
-                button.setCurrentChildIndex(colorIndex);
+                button.setCurrentChildIndex(wrongElementIndex);
             }
         }
 
