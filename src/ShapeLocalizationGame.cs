@@ -126,8 +126,8 @@ public class ShapeLocalizationGame : CustomGameScript {
     }
 
     private GridPoint GetCell(string position) {
-        if (_gridMap.TryGetValue(position, out GridPoint r)) {
-            return r;
+        if (_gridMap.TryGetValue(position, out GridPoint cell)) {
+            return cell;
         } else {
             throw new ArgumentException("Invalid position");
         }
