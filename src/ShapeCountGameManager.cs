@@ -51,7 +51,7 @@ public class ShapeCountGameManager : CustomGameScript
     /// Only one looping hover tween runs at a time; every path that ends hover kills it and
     /// restores scale 1.
     /// </summary>
-    private Tween ballTween = null;
+    private Tween hoverTween = null;
     public int toAsk;
 
     [ReadOnly]
@@ -80,9 +80,9 @@ public class ShapeCountGameManager : CustomGameScript
         fadeScreen.FadeEvent += doFadeScreen;
 
         //Init Buttons
-        foreach (FormCompareFractionNumber t in numberButtons)
+        foreach (FormCompareFractionNumber button in numberButtons)
         {
-            t.gameObject.AddComponent<ShapeCountNumberEvent>().MouseEvent += doNumberButtonClick;
+            button.gameObject.AddComponent<ShapeCountNumberEvent>().MouseEvent += doNumberButtonClick;
         }
 
         //Init Shape
@@ -121,20 +121,20 @@ public class ShapeCountGameManager : CustomGameScript
                 //Cica he's good
                 canClick = false;
 
-                if (ballTween != null)
+                if (hoverTween != null)
                 {
-                    ballTween.Kill(false);
+                    hoverTween.Kill(false);
                 }
-                ballTween = null;
+                hoverTween = null;
                 target.transform.localScale = Vector3.one;
 
                 Instantiate(explosionFX, target.transform.position, Quaternion.identity);
 
-                foreach (FormCompareFractionNumber b in numberButtons)
+                foreach (FormCompareFractionNumber button in numberButtons)
                 {
-                    if (b != target)
+                    if (button != target)
                     {
-                        b.DoFadeBadButton(0.0f);
+                        button.DoFadeBadButton(0.0f);
                     }
                 }
 
@@ -149,11 +149,11 @@ public class ShapeCountGameManager : CustomGameScript
             {
                 badTarget.Add(target);
                 sManager.Play(badFXClip);
-                if (ballTween != null)
+                if (hoverTween != null)
                 {
-                    ballTween.Kill(false);
+                    hoverTween.Kill(false);
                 }
-                ballTween = null;
+                hoverTween = null;
                 target.transform.localScale = Vector3.one;
                 target.DoFadeBadButton(0.6f);
 
@@ -173,19 +173,19 @@ public class ShapeCountGameManager : CustomGameScript
 
         // Hover starts the pulsing only when no tween is running, so moving between buttons cannot
         // stack tweens.
-        if (type == MouseEventType.OVER && canClick && !badTarget.Contains(target) && ballTween == null)
+        if (type == MouseEventType.OVER && canClick && !badTarget.Contains(target) && hoverTween == null)
         {
-            ballTween = target.transform.DOScale(1.3f, 0.75f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
+            hoverTween = target.transform.DOScale(1.3f, 0.75f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
         }
 
         if (type == MouseEventType.EXIT && canClick)
         {
-            if (ballTween != null)
+            if (hoverTween != null)
             {
-                ballTween.Kill(false);
+                hoverTween.Kill(false);
             }
 
-            ballTween = null;
+            hoverTween = null;
             target.transform.localScale = Vector3.one;
         }
 
@@ -215,16 +215,16 @@ public class ShapeCountGameManager : CustomGameScript
 
         badTarget = new List<FormCompareFractionNumber>();
 
-        int a = asked <= 2 ? formeUsoareIndex[easyShapeRandom.getRandom()] : shapeRandom.getRandom();
+        int shapeIndex = asked <= 2 ? formeUsoareIndex[easyShapeRandom.getRandom()] : shapeRandom.getRandom();
 
         // Blocks a shape used in an easy round so the main randomizer does not pick it again
         // later.
         if (asked <= 2)
         {
-            shapeRandom.randomRule.addBlock(a);
+            shapeRandom.randomRule.addBlock(shapeIndex);
         }
 
-        shapeSequence.setCurrentChildIndex(a);
+        shapeSequence.setCurrentChildIndex(shapeIndex);
 
         shapeScript = shapeSequence.GetCurrentSavedComponent<ShapeCountShape>();
 
