@@ -44,9 +44,9 @@ public class HouseSpawner : MonoBehaviour
             if (spawnPosition.x > def.endX)
                 break;
 
-            var obj1 = Instantiate(def.houseType1, spawnPosition, Quaternion.identity);
-            destructibleObjects.Add(obj1.gameObject.AddComponent<DestructibleObject>());
-            obj1.setRandomCurrentChildIndex();
+            var house1 = Instantiate(def.houseType1, spawnPosition, Quaternion.identity);
+            destructibleObjects.Add(house1.gameObject.AddComponent<DestructibleObject>());
+            house1.setRandomCurrentChildIndex();
             if (def.isCity)
             {
                 // In the city a second house follows about three times in four, within 10 units of
@@ -56,19 +56,19 @@ public class HouseSpawner : MonoBehaviour
 
                 if (hasHouse2)
                 {
-                    var obj2 = Instantiate(def.houseType2, spawnPosition2, Quaternion.identity);
-                    destructibleObjects.Add(obj2.gameObject.AddComponent<DestructibleObject>());
-                    obj2.setRandomCurrentChildIndex();
-                    def.startSpawnTransform = obj2.transform;
+                    var house2 = Instantiate(def.houseType2, spawnPosition2, Quaternion.identity);
+                    destructibleObjects.Add(house2.gameObject.AddComponent<DestructibleObject>());
+                    house2.setRandomCurrentChildIndex();
+                    def.startSpawnTransform = house2.transform;
                 }
                 else
                 {
-                    def.startSpawnTransform = obj1.transform;
+                    def.startSpawnTransform = house1.transform;
                 }
             }
             else
             {
-                def.startSpawnTransform = obj1.transform;
+                def.startSpawnTransform = house1.transform;
             }
 
 
