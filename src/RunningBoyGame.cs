@@ -102,8 +102,8 @@ public class RunningBoyGame : CustomGameScript
 
     private void SpawnRandomObject()
     {
-        var szam = obstacleRandom.getRandom(false);
-        spawnFunctions[szam]();
+        var spawnIndex = obstacleRandom.getRandom(false);
+        spawnFunctions[spawnIndex]();
     }
 
     private void SpawnCloud()
