@@ -233,9 +233,9 @@ public class FlyingBirdGame : CustomGameScript
             // Move in the X axis.            
             if (bird.velocity.x != 11f)
             {
-                Vector2 myVect = bird.velocity;
-                myVect.x = 11f;
-                bird.velocity = myVect;
+                Vector2 velocity = bird.velocity;
+                velocity.x = 11f;
+                bird.velocity = velocity;
             }
             // Fell to the ground.
             if (bird.transform.position.y < mouseMinY && !throwArrow && !isBad)
@@ -347,7 +347,7 @@ public class FlyingBirdGame : CustomGameScript
 
         // Turns current vertical velocity into a force for one physics step, so the added force
         // tops up to jumpForce instead of stacking.
-        float birdVelocity = bird.velocity.y / Time.fixedDeltaTime * bird.mass;
+        float currentForce = bird.velocity.y / Time.fixedDeltaTime * bird.mass;
 
         float jumpForce = jumpMaxForce;
 
@@ -357,10 +357,10 @@ public class FlyingBirdGame : CustomGameScript
         }
 
         // If the bird is already rising faster than the target, no force and no sound are applied.
-        if ((jumpForce - birdVelocity) > 0)
+        if ((jumpForce - currentForce) > 0)
         {
             sManager.Play(cannon ? bamfFXClip : clickFXClip);
-            bird.AddForce(new Vector2(0, jumpForce - birdVelocity));
+            bird.AddForce(new Vector2(0, jumpForce - currentForce));
         }        
     }
 
