@@ -77,11 +77,11 @@ public class FlyingBirdGame : CustomGameScript
 
         tCalc = new TimeCalculator(moveTime, 1f);
 
-        // Every trigger the bird enters goes through liftArrowHit, which sorts it by tag.
-        bird.gameObject.AddComponent<ColliderEventSystem>().TriggerEntered += liftArrowHit;
+        // Every trigger the bird enters goes through OnBirdTrigger, which sorts it by tag.
+        bird.gameObject.AddComponent<ColliderEventSystem>().TriggerEntered += OnBirdTrigger;
     }
 
-    void liftArrowHit(ColliderEventSystem eventTarget, Collider2D other)
+    void OnBirdTrigger(ColliderEventSystem eventTarget, Collider2D other)
     {
 
         if (imune)
