@@ -203,9 +203,9 @@ public class RocketFollowController : MonoBehaviour
 
                 // Adding 90 degrees turns the sprite's up axis toward the cursor.
                 float angle = Mathf.Atan2(offset.y, offset.x) * Mathf.Rad2Deg + 90;
-                Quaternion target2 = Quaternion.AngleAxis(angle, Vector3.forward);
+                Quaternion targetRotation = Quaternion.AngleAxis(angle, Vector3.forward);
 
-                transform.rotation = Quaternion.Slerp(transform.rotation, target2, Time.deltaTime * lookSpeed);
+                transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * lookSpeed);
             }
         }
     }
