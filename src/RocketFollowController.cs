@@ -197,7 +197,7 @@ public class RocketFollowController : MonoBehaviour
             {
                 // Force grows with distance to the cursor, so the rocket pulls harder toward a far
                 // target.
-                rb.AddForce((Vector2)(toPos * 0.5f));
+                rb.AddForce(toPos * 0.5f);
 
                 Vector3 offset = (transform.position - mousePosition) / 2;
 
