@@ -74,9 +74,9 @@ public class GPSPanel : MonoBehaviour
         // z of -10 keeps the camera in front of the 2D scene.
         targetPosition.z = -10;
         uiManager.SetActive(false);
-        foreach (var p in indicators)
+        foreach (var indicator in indicators)
         {
-            p.SetActive(false);
+            indicator.SetActive(false);
         }
 
         StartCoroutine(SmoothTransition(targetPosition));
@@ -111,9 +111,9 @@ public class GPSPanel : MonoBehaviour
         Camera.main.GetComponent<FollowerCam>().enabled = true;
         Hide();
         uiManager.SetActive(true);
-        foreach (var p in indicators)
+        foreach (var indicator in indicators)
         {
-            p.SetActive(true);
+            indicator.SetActive(true);
         }
     }
 
