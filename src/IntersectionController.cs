@@ -172,12 +172,12 @@ public class IntersectionController : MonoBehaviour
     {
         if (type == MouseEventType.CLICK)
         {
-            var fromtransform = transform.position;
-            var totransform = target.transform.position;
+            var fromPosition = transform.position;
+            var toPosition = target.transform.position;
 
             // The path runs from the crossing centre to the clicked arrow, so the new leg starts
             // from the middle of the junction.
-            bus.MoveBus(new Vector3[] { fromtransform, totransform });
+            bus.MoveBus(new Vector3[] { fromPosition, toPosition });
 
             foreach (var arrow in arrows)
             {
