@@ -65,12 +65,12 @@ public class IntersectionController : MonoBehaviour
         bus.StopBus();
         // Define margin for detecting side hits
         float margin = boxCollider.bounds.extents.x;
-        float lowerMargin = boxCollider.bounds.extents.y;
+        float verticalMargin = boxCollider.bounds.extents.y;
         // Determine hit side
         if (Mathf.Abs(hitPoint.x - (centerPoint.x - margin)) <
-            Mathf.Abs(hitPoint.y - (centerPoint.y + lowerMargin)) &&
+            Mathf.Abs(hitPoint.y - (centerPoint.y + verticalMargin)) &&
             Mathf.Abs(hitPoint.x - (centerPoint.x - margin)) <
-            Mathf.Abs(hitPoint.y - (centerPoint.y - lowerMargin)) &&
+            Mathf.Abs(hitPoint.y - (centerPoint.y - verticalMargin)) &&
             Mathf.Abs(hitPoint.x - (centerPoint.x - margin)) <
             Mathf.Abs(hitPoint.x - (centerPoint.x + margin)))
         {
@@ -78,31 +78,31 @@ public class IntersectionController : MonoBehaviour
             hitSide = HitSide.Left;
         }
         else if (Mathf.Abs(hitPoint.x - (centerPoint.x + margin)) <
-                 Mathf.Abs(hitPoint.y - (centerPoint.y + lowerMargin)) &&
+                 Mathf.Abs(hitPoint.y - (centerPoint.y + verticalMargin)) &&
                  Mathf.Abs(hitPoint.x - (centerPoint.x + margin)) <
-                 Mathf.Abs(hitPoint.y - (centerPoint.y - lowerMargin)) &&
+                 Mathf.Abs(hitPoint.y - (centerPoint.y - verticalMargin)) &&
                  Mathf.Abs(hitPoint.x - (centerPoint.x + margin)) <
                  Mathf.Abs(hitPoint.x - (centerPoint.x - margin)))
         {
             Debug.Log("Hit from the right side");
             hitSide = HitSide.Right;
         }
-        else if (Mathf.Abs(hitPoint.y - (centerPoint.y + lowerMargin)) <
+        else if (Mathf.Abs(hitPoint.y - (centerPoint.y + verticalMargin)) <
                  Mathf.Abs(hitPoint.x - (centerPoint.x - margin)) &&
-                 Mathf.Abs(hitPoint.y - (centerPoint.y + lowerMargin)) <
+                 Mathf.Abs(hitPoint.y - (centerPoint.y + verticalMargin)) <
                  Mathf.Abs(hitPoint.x - (centerPoint.x + margin)) &&
-                 Mathf.Abs(hitPoint.y - (centerPoint.y + lowerMargin)) <
-                 Mathf.Abs(hitPoint.y - (centerPoint.y - lowerMargin)))
+                 Mathf.Abs(hitPoint.y - (centerPoint.y + verticalMargin)) <
+                 Mathf.Abs(hitPoint.y - (centerPoint.y - verticalMargin)))
         {
             Debug.Log("Hit from the top side");
             hitSide = HitSide.Top;
         }
-        else if (Mathf.Abs(hitPoint.y - (centerPoint.y - lowerMargin)) <
+        else if (Mathf.Abs(hitPoint.y - (centerPoint.y - verticalMargin)) <
                  Mathf.Abs(hitPoint.x - (centerPoint.x - margin)) &&
-                 Mathf.Abs(hitPoint.y - (centerPoint.y - lowerMargin)) <
+                 Mathf.Abs(hitPoint.y - (centerPoint.y - verticalMargin)) <
                  Mathf.Abs(hitPoint.x - (centerPoint.x + margin)) &&
-                 Mathf.Abs(hitPoint.y - (centerPoint.y - lowerMargin)) <
-                 Mathf.Abs(hitPoint.y - (centerPoint.y + lowerMargin)))
+                 Mathf.Abs(hitPoint.y - (centerPoint.y - verticalMargin)) <
+                 Mathf.Abs(hitPoint.y - (centerPoint.y + verticalMargin)))
         {
             Debug.Log("Hit from the bottom side");
             hitSide = HitSide.Bottom;
