@@ -33,7 +33,7 @@ public class Bus : MonoBehaviour
     [ReadOnly]
     private int availableSeats = 0;
 
-    private int attempts;
+    private int schoolContacts;
 
     private float defaultMoveSpeed;
 
@@ -100,9 +100,9 @@ public class Bus : MonoBehaviour
         {
             // The first school contact is ignored, so the first pass at the school does not count
             // as a delivery.
-            if (attempts == 0)
+            if (schoolContacts == 0)
             {
-                attempts = 1;
+                schoolContacts = 1;
                 return;
             }
             busStopped = true;
