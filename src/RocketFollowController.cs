@@ -197,15 +197,15 @@ public class RocketFollowController : MonoBehaviour
             {
                 // Force grows with distance to the cursor, so the rocket pulls harder toward a far
                 // target.
-                rb.AddForce((Vector2)(toPos * 0.5f));
+                rb.AddForce(toPos * 0.5f);
 
                 Vector3 offset = (transform.position - mousePosition) / 2;
 
                 // Adding 90 degrees turns the sprite's up axis toward the cursor.
                 float angle = Mathf.Atan2(offset.y, offset.x) * Mathf.Rad2Deg + 90;
-                Quaternion target2 = Quaternion.AngleAxis(angle, Vector3.forward);
+                Quaternion targetRotation = Quaternion.AngleAxis(angle, Vector3.forward);
 
-                transform.rotation = Quaternion.Slerp(transform.rotation, target2, Time.deltaTime * lookSpeed);
+                transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * lookSpeed);
             }
         }
     }
