@@ -28,8 +28,7 @@ public class Mate3CapGameButton : MonoBehaviour
         // Expects "cap<N>game<M>" and uses only the first two characters: "cap2game3" gives
         // "c2i3", but "cap1game12" gives "c1i1".
         string numberString = name.Replace("cap", "").Replace("game","");
-        string intro = string.Format("c{0}i{1}",numberString[0], numberString[1]);
-        Intro = intro;
+        Intro = string.Format("c{0}i{1}",numberString[0], numberString[1]);
     }
     
     private void OnClick(GameObject target, MouseEventType eventType)
