@@ -190,8 +190,7 @@ public class Mate3CapInterface : MonoBehaviour
     {
         if (type == MouseEventType.CLICK)
         {
-            Element e = targetObject.GetComponent<Element>();
-            ActiveELement = e;
+            ActiveELement = targetObject.GetComponent<Element>();
         }
 
         if (type == MouseEventType.DOUBLE_CLICK)
