@@ -110,7 +110,6 @@ public class Intro : MonoBehaviour
     private void LoadIntro()
     {
         // Throws when no slide was found for the intro name.
-        Sprite introSprite = introSprites[0];
-        introRenderer.sprite = introSprite;
+        introRenderer.sprite = introSprites[0];
     }
 }
