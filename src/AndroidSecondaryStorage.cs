@@ -62,8 +62,7 @@ public static class AndroidSecondaryStorage
             {
                 var encodedValue = File.ReadAllText(filePath);
 
-                var decodedValue = encodedValue.Base64Decode();
-                return decodedValue;
+                return encodedValue.Base64Decode();
             }
             catch (IOException e)
             {
