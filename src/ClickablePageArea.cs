@@ -45,8 +45,7 @@ public class ClickablePageArea : MonoBehaviour
         _areaRenderer.color = Vector4.zero;
         var collider = gameObject.AddComponent<BoxCollider2D>();
         // Collider is sized from the renderer bounds so it matches the drawn sprite.
-        var col = _areaRenderer.bounds.size;
-        collider.size = col;
+        collider.size = _areaRenderer.bounds.size;
     }
 
     private void OnBookAreaClick(GameObject target, MouseEventType type)
