@@ -36,7 +36,7 @@ namespace EduUtils.Common
         /// </summary>
         public void updateAspect(int sWidth, int sHeight)
         {
-            float windowaspect = (float) sWidth / (float) sHeight / targetaspect;
+            float windowaspect = (float) sWidth / sHeight / targetaspect;
 
 
             // if scaled height is less than current height, add letterbox
