@@ -36,36 +36,36 @@ public class ChairQuestionType : MonoBehaviour
 
         Randomizer random = new Randomizer(signWithChairs);
 
-        int t1 = term1.getRandom();
-        int t2 = term1.getRandom();
-        int t3 = term1.getRandom();
+        int firstTerm = term1.getRandom();
+        int secondTerm = term1.getRandom();
+        int multiplier = term1.getRandom();
 
         int sign = sign1.getRandom();
 
 
-        // When the sign equals the lowest value of its range, t1 must not be smaller than t2; t3
-        // is blocked during rerolls so the new terms differ from it.
+        // When the sign equals the lowest value of its range, the first term must not be smaller than
+        // the second; the multiplier is blocked during rerolls so the new terms differ from it.
         if (sign == signs[0].minRange)
-            while (t2 > t1)
+            while (secondTerm > firstTerm)
             {
                 term1.randomRule.Reset();
-                term1.randomRule.addBlock(t3);
-                t1 = term1.getRandom();
-                t2 = term1.getRandom();
+                term1.randomRule.addBlock(multiplier);
+                firstTerm = term1.getRandom();
+                secondTerm = term1.getRandom();
             }
 
         for (int i = 0; i < terms1.Length; i++)
         {
-            terms1[i].SetSign(t1);
+            terms1[i].SetSign(firstTerm);
         }
 
         for (int i = 0; i < terms2.Length; i++)
         {
-            terms2[i].SetSign(t2);
+            terms2[i].SetSign(secondTerm);
         }
         for (int i = 0; i < termsMultipli.Length; i++)
         {
-            termsMultipli[i].SetSign(t3);
+            termsMultipli[i].SetSign(multiplier);
         }
 
         for (int i = 0; i < signs.Length; i++)
