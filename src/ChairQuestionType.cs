@@ -30,17 +30,17 @@ public class ChairQuestionType : MonoBehaviour
             signWithChairs[i].SetChair(false);
         }
 
-        Randomizer term1 = new Randomizer(terms1[0].minRange, terms1[0].maxRange);
-        Randomizer sign1 = new Randomizer(signs[0].minRange, signs[0].maxRange);
+        Randomizer termRandom = new Randomizer(terms1[0].minRange, terms1[0].maxRange);
+        Randomizer signRandom = new Randomizer(signs[0].minRange, signs[0].maxRange);
 
 
-        Randomizer random = new Randomizer(signWithChairs);
+        Randomizer chairRandom = new Randomizer(signWithChairs);
 
-        int firstTerm = term1.getRandom();
-        int secondTerm = term1.getRandom();
-        int multiplier = term1.getRandom();
+        int firstTerm = termRandom.getRandom();
+        int secondTerm = termRandom.getRandom();
+        int multiplier = termRandom.getRandom();
 
-        int sign = sign1.getRandom();
+        int sign = signRandom.getRandom();
 
 
         // When the sign equals the lowest value of its range, the first term must not be smaller than
@@ -48,10 +48,10 @@ public class ChairQuestionType : MonoBehaviour
         if (sign == signs[0].minRange)
             while (secondTerm > firstTerm)
             {
-                term1.randomRule.Reset();
-                term1.randomRule.addBlock(multiplier);
-                firstTerm = term1.getRandom();
-                secondTerm = term1.getRandom();
+                termRandom.randomRule.Reset();
+                termRandom.randomRule.addBlock(multiplier);
+                firstTerm = termRandom.getRandom();
+                secondTerm = termRandom.getRandom();
             }
 
         for (int i = 0; i < terms1.Length; i++)
@@ -75,17 +75,17 @@ public class ChairQuestionType : MonoBehaviour
 
         for (int i = 0; i < numberChair; i++)
         {
-            int random_sign = random.getRandom();
+            int chairIndex = chairRandom.getRandom();
             // Rerolls if the chosen sign shows a number already hidden, but only once per earlier
             // entry, so duplicates can still occur.
             for (int k = 0; k < usedNumber.Count; k++)
             {
-                if (signWithChairs[usedNumber[k]].chair.number == signWithChairs[random_sign].chair.number)
-                    random_sign = random.getRandom();
+                if (signWithChairs[usedNumber[k]].chair.number == signWithChairs[chairIndex].chair.number)
+                    chairIndex = chairRandom.getRandom();
             }
 
-            usedNumber.Add(random_sign);
-            signWithChairs[random_sign].SetChair(true);
+            usedNumber.Add(chairIndex);
+            signWithChairs[chairIndex].SetChair(true);
         }
 
 
