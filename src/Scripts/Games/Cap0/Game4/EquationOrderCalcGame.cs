@@ -166,9 +166,7 @@ namespace Scripts.Games.Cap0.Game4
                 {
                     if (type == MouseEventType.CLICK && target.CanClick && canClick)
                     {
-                        AbstractClickableTarget[] tmp = boxes;
-
-                        if (!target.IsSelected) ResetTargets(tmp);
+                        if (!target.IsSelected) ResetTargets(boxes);
                         selectedBox = target;
                         HandleTargetClick(target);
                     }
@@ -181,8 +179,7 @@ namespace Scripts.Games.Cap0.Game4
                 {
                     if (type == MouseEventType.CLICK && target.CanClick && canClick)
                     {
-                        AbstractClickableTarget[] tmp = apples;
-                        if (!target.IsSelected) ResetTargets(tmp);
+                        if (!target.IsSelected) ResetTargets(apples);
                         selectedApple = target;
                         HandleTargetClick(target);
                     }
