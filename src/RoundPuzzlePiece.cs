@@ -77,8 +77,7 @@ public class RoundPuzzlePiece : MonoBehaviour {
     float blinkDuration = 0.5f; // Define the blink duration
     while (true) {
       // Set the alpha to 0.5 (fade out)
-      Color color = new Color(1f, 1f, 1f, 0.5f);
-      target.color = color;
+      target.color = new Color(1f, 1f, 1f, 0.5f);
 
       yield return new WaitForSeconds(blinkDuration / 2);
 
