@@ -9,7 +9,7 @@ public class RoundPuzzlePiece : MonoBehaviour {
   SpriteRenderer spriteRenderer;
   ObjectSequence pieceSequence;
   Coroutine blinkCoroutine;
-  Color c;
+  Color pieceColor;
 
   public void SetNumber(int number,Color c) {
     if(this.number==null) this.number = GetComponentInChildren<ObjectSequenceNumberDisplay>(true);
@@ -19,7 +19,7 @@ public class RoundPuzzlePiece : MonoBehaviour {
       // The colour is stored only on the first call, while the sequence is still unset, so Hide
       // keeps restoring the first colour even if later calls pass another.
       pieceSequence = GetComponent<ObjectSequence>();
-      this.c = c;
+      pieceColor = c;
     }
     if(spriteRenderer==null) spriteRenderer = GetComponentInChildren<SpriteRenderer>();
     spriteRenderer.color = c;
@@ -49,7 +49,7 @@ public class RoundPuzzlePiece : MonoBehaviour {
   void Hide() {
     textContainer.SetActive(false);
     number.gameObject.SetActive(false);
-    spriteRenderer.color = c;
+    spriteRenderer.color = pieceColor;
     spriteRenderer.gameObject.SetActive(false);
   }
 
