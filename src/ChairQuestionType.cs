@@ -16,14 +16,14 @@ public class ChairQuestionType : MonoBehaviour
     public ChairSign[] signWithChairs;
     public int numberChair;
 
-    private List<int> usedNumber;
+    private List<int> usedChairIndexes;
 
     #endregion
 
     #region method
     public void Question()
     {
-        usedNumber = new List<int>();
+        usedChairIndexes = new List<int>();
 
         for (int i = 0; i < signWithChairs.Length; i++)
         {
@@ -78,13 +78,13 @@ public class ChairQuestionType : MonoBehaviour
             int chairIndex = chairRandom.getRandom();
             // Rerolls if the chosen sign shows a number already hidden, but only once per earlier
             // entry, so duplicates can still occur.
-            for (int k = 0; k < usedNumber.Count; k++)
+            for (int k = 0; k < usedChairIndexes.Count; k++)
             {
-                if (signWithChairs[usedNumber[k]].chair.number == signWithChairs[chairIndex].chair.number)
+                if (signWithChairs[usedChairIndexes[k]].chair.number == signWithChairs[chairIndex].chair.number)
                     chairIndex = chairRandom.getRandom();
             }
 
-            usedNumber.Add(chairIndex);
+            usedChairIndexes.Add(chairIndex);
             signWithChairs[chairIndex].SetChair(true);
         }
 
