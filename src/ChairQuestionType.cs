@@ -16,56 +16,56 @@ public class ChairQuestionType : MonoBehaviour
     public ChairSign[] signWithChairs;
     public int numberChair;
 
-    private List<int> usedNumber;
+    private List<int> usedChairIndexes;
 
     #endregion
 
     #region method
     public void Question()
     {
-        usedNumber = new List<int>();
+        usedChairIndexes = new List<int>();
 
         for (int i = 0; i < signWithChairs.Length; i++)
         {
             signWithChairs[i].SetChair(false);
         }
 
-        Randomizer term1 = new Randomizer(terms1[0].minRange, terms1[0].maxRange);
-        Randomizer sign1 = new Randomizer(signs[0].minRange, signs[0].maxRange);
+        Randomizer termRandom = new Randomizer(terms1[0].minRange, terms1[0].maxRange);
+        Randomizer signRandom = new Randomizer(signs[0].minRange, signs[0].maxRange);
 
 
-        Randomizer random = new Randomizer(signWithChairs);
+        Randomizer chairRandom = new Randomizer(signWithChairs);
 
-        int t1 = term1.getRandom();
-        int t2 = term1.getRandom();
-        int t3 = term1.getRandom();
+        int firstTerm = termRandom.getRandom();
+        int secondTerm = termRandom.getRandom();
+        int multiplier = termRandom.getRandom();
 
-        int sign = sign1.getRandom();
+        int sign = signRandom.getRandom();
 
 
-        // When the sign equals the lowest value of its range, t1 must not be smaller than t2; t3
-        // is blocked during rerolls so the new terms differ from it.
+        // When the sign equals the lowest value of its range, the first term must not be smaller than
+        // the second; the multiplier is blocked during rerolls so the new terms differ from it.
         if (sign == signs[0].minRange)
-            while (t2 > t1)
+            while (secondTerm > firstTerm)
             {
-                term1.randomRule.Reset();
-                term1.randomRule.addBlock(t3);
-                t1 = term1.getRandom();
-                t2 = term1.getRandom();
+                termRandom.randomRule.Reset();
+                termRandom.randomRule.addBlock(multiplier);
+                firstTerm = termRandom.getRandom();
+                secondTerm = termRandom.getRandom();
             }
 
         for (int i = 0; i < terms1.Length; i++)
         {
-            terms1[i].SetSign(t1);
+            terms1[i].SetSign(firstTerm);
         }
 
         for (int i = 0; i < terms2.Length; i++)
         {
-            terms2[i].SetSign(t2);
+            terms2[i].SetSign(secondTerm);
         }
         for (int i = 0; i < termsMultipli.Length; i++)
         {
-            termsMultipli[i].SetSign(t3);
+            termsMultipli[i].SetSign(multiplier);
         }
 
         for (int i = 0; i < signs.Length; i++)
@@ -75,17 +75,17 @@ public class ChairQuestionType : MonoBehaviour
 
         for (int i = 0; i < numberChair; i++)
         {
-            int random_sign = random.getRandom();
+            int chairIndex = chairRandom.getRandom();
             // Rerolls if the chosen sign shows a number already hidden, but only once per earlier
             // entry, so duplicates can still occur.
-            for (int k = 0; k < usedNumber.Count; k++)
+            for (int k = 0; k < usedChairIndexes.Count; k++)
             {
-                if (signWithChairs[usedNumber[k]].chair.number == signWithChairs[random_sign].chair.number)
-                    random_sign = random.getRandom();
+                if (signWithChairs[usedChairIndexes[k]].chair.number == signWithChairs[chairIndex].chair.number)
+                    chairIndex = chairRandom.getRandom();
             }
 
-            usedNumber.Add(random_sign);
-            signWithChairs[random_sign].SetChair(true);
+            usedChairIndexes.Add(chairIndex);
+            signWithChairs[chairIndex].SetChair(true);
         }
 
 
